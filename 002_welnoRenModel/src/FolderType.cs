@@ -1,0 +1,20 @@
+namespace welnoRen.Model
+{
+	/// <summary>
+	/// Summary description for FileFolder.
+	/// </summary>
+	public enum FolderType
+	{
+		/// <summary>
+		/// Folder marks a user-created folder, as opposed to the fixed system folders listed before
+		/// it.
+		/// </summary>
+		Root,
+		Inbox,
+		Outbox,
+		Sent,
+		Aborted,
+		Deleted,
+		Folder
+	}
+}

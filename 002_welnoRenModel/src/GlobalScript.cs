@@ -1,0 +1,53 @@
+using System;
+using System.Text;
+using ActivePlus.Text;
+
+namespace welnoRen.Model
+{
+	/// <summary>
+	/// Holds the mailing's script text, read from the mailing's files on first access and cached.
+	/// </summary>
+	public sealed class GlobalScript
+	{
+		private readonly Mailing _mailing;
+		private string _script;
+		internal GlobalScript(Mailing mailing)
+		{
+			_mailing = mailing;
+		}
+
+		public string Script
+		{
+			get
+			{
+				// Loaded once; a null value set later makes the next read fetch the file again.
+				if (_script == null)
+				{
+					try
+					{
+						Byte[] data = _mailing.ReadFile("Milset.vbs");
+						_script = StringUtility.GetDecodedString(data);
+					}
+					catch (Exception e)
+					{
+						// A read failure is not rethrown: the exception message becomes the script
+						// text, and GetBytes would then write that message out.
+						_script = e.Message;
+					}
+				}
+				return _script;
+			}
+			set
+			{
+				_script = value;
+			}
+		}
+
+		internal Byte[] GetBytes()
+		{
+			// Encoding.Default is the system ANSI code page, so characters outside it are replaced
+			// on the way out.
+			return Encoding.Default.GetBytes(Script);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace welnoRen.Model
+{
+	/// <summary>
+	/// Describes the type of list.
+	/// </summary>
+	public enum ListType
+	{
+		/// <summary>
+		/// Receivers is a simple list of receivers.
+		/// </summary>
+		Receivers,
+		/// <summary>
+		/// <para>Blacklists perform a remove of the "name" when the "addresses" (@seeListColumn.Type, @seeListColumn.LinkedColumn) already exist within the list.</para>
+		/// </summary>
+		Blacklists
+	}
+
+}

@@ -1,0 +1,12 @@
+namespace welnoRen.Model
+{
+    public enum MailerStatus
+    {
+        /// <summary>
+        /// These numbers match MailerStopped and MailerStarted in MailingEventStatus.
+        /// </summary>
+        NotAvailable = 0,
+        Stopped = 1,
+        Started = 2
+    }
+}
