@@ -1,0 +1,42 @@
+#!/bin/bash
+# Builds welnoRen, prepares data/ and the settings, and serves the site on http://127.0.0.1:8080/
+# through fastcgi-mono-server4 behind nginx. Ctrl-C stops both.
+set -e
+here=$(cd "$(dirname "$0")" && pwd)
+cd "$here"
+dotnet build welnoRen.sln -nologo -v q
+
+data="$here/data"
+webroot="$here/003_welnoRenUIWeb/src"
+mkdir -p "$data/root/bin" "$data/pub" "$data/tmp" "$data/nginx/body" "$data/nginx/fastcgi" "$data/nginx/proxy"
+[ -d engine ] && cp -rn engine/. "$data/root/"
+
+# Settings: the code reads HKLM\Software\Active+\welnoRen; under Mono this is a file store.
+reg="$data/registry/LocalMachine/software/active+/welnoren"
+mkdir -p "$reg"
+cat > "$reg/values.xml" <<XML
+<values>
+<value name="RootDir" type="string">$data/root</value>
+<value name="PubDir" type="string">$data/pub</value>
+</values>
+XML
+export MONO_IOMAP=all
+export MONO_REGISTRY_PATH="$data/registry"
+
+sed -e "s#@DATA@#$data#g" -e "s#@WEBROOT@#$webroot#g" nginx.conf > "$data/nginx/nginx.conf"
+
+pids=()
+stop() {
+    trap - INT TERM EXIT
+    kill "${pids[@]}" 2>/dev/null || true
+    wait 2>/dev/null || true
+}
+trap stop INT TERM EXIT
+
+fastcgi-mono-server4 /applications=/:"$webroot" /socket=tcp:127.0.0.1:9000 > "$data/fastcgi.log" 2>&1 &
+pids+=($!)
+nginx -e "$data/nginx/error.log" -p "$data/nginx" -c "$data/nginx/nginx.conf" -g 'daemon off;' &
+pids+=($!)
+
+echo "welnoRen is at http://127.0.0.1:8080/ (Ctrl-C stops it)"
+wait -n "${pids[@]}"
