@@ -1,0 +1,18 @@
+// Stand-in for the welnoRen mail engine: the fields of the current record of its list cursor, read
+// late-bound by the client (Count, Item).
+namespace welnoRenClient
+{
+    internal sealed class MilFields
+    {
+        private readonly MilList _list;
+
+        internal MilFields(MilList list)
+        {
+            _list = list;
+        }
+
+        public int Count => _list.Names.Count;
+
+        public MilField this[int index] => new MilField(_list, index);
+    }
+}

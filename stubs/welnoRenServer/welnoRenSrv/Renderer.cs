@@ -1,0 +1,221 @@
+// Stand-in for the welnoRen mail engine: the render. It makes one MIME message for each record of
+// the active receivers lists whose address is not on an active blacklist, from the project's
+// header and contents, and puts it in the outbox. "{Field}" in the header and in text contents is
+// replaced by the record's value; script blocks ("<% %>") are not run, they are left out.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using welnoRenClient;
+
+namespace welnoRenSrv
+{
+    internal static class Renderer
+    {
+        internal static IEnumerable<XElement> Contents(XElement mil)
+        {
+            XElement contents = mil.Element("Contents");
+            return contents == null ? new XElement[0] : contents.Elements("Content");
+        }
+
+        private static IEnumerable<XElement> Active(XElement mil, string lists)
+        {
+            XElement element = mil.Element(lists);
+            return element == null ? new XElement[0] : element.Elements("DataSource").Where(d => (string) d.Attribute("active") != "0");
+        }
+
+        private static IEnumerable<IDictionary<string, object>> Records(MilProjectClass project, XElement source)
+        {
+            MilList list = project.List(source);
+            for (list.position = 1; !list.EOF; list.Move(1))
+                yield return list.Record;
+        }
+
+        private static string Field(IDictionary<string, object> record, XElement source, string element)
+        {
+            object value;
+            string name = (string) source.Element(element);
+            return name != null && record.TryGetValue(name, out value) ? Convert.ToString(value).Trim() : string.Empty;
+        }
+
+        internal static void Render(Store store, string id, bool resume)
+        {
+            store.Render = 51;
+            Stopwatch watch = Stopwatch.StartNew();
+            int count = 0;
+            long bytes = 0;
+            try
+            {
+                XElement mil = Engine.LoadMil(id);
+                MilProjectClass project = new MilProjectClass();
+                project.Open(id);
+                HashSet<string> left = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                foreach (XElement source in Active(mil, "Blacklists"))
+                    foreach (IDictionary<string, object> record in Records(project, source))
+                        left.Add(Field(record, source, "EMailField"));
+                if (resume)
+                    foreach (XElement message in store.Messages)
+                        left.Add((string) message.Attribute("X-Receiver") ?? string.Empty);
+                bool duplicates = (string) (mil.Element("Render") ?? new XElement("Render")).Element("NoDuplicates") != "1";
+                foreach (XElement source in Active(mil, "Receivers"))
+                    foreach (IDictionary<string, object> record in Records(project, source))
+                    {
+                        string email = Field(record, source, "EMailField");
+                        if (email.Length == 0 || left.Contains(email))
+                            continue;
+                        if (!duplicates)
+                            left.Add(email);
+                        byte[] message = Message(id, mil, source, record);
+                        store.Add(Store.Outbox, message, "sendpending", email);
+                        count++;
+                        bytes += message.Length;
+                    }
+                store.Render = 54;
+                store.Log(string.Format("Render completed: {0} message(s) put in the outbox", count));
+            }
+            catch (Exception e)
+            {
+                store.Render = 53;
+                store.Log("Render aborted: " + e.Message);
+            }
+            store.Count("totalMessagesRendered", count);
+            store.Count("totalBytesRendered", bytes);
+            store.Count("totalRenderTime", watch.ElapsedMilliseconds);
+            if (store.Render == 54 && store.Mailer == 2)
+                store.Send();
+        }
+
+        /// <summary>
+        /// The message of one record of a receivers list (a DataSource element).
+        /// </summary>
+        internal static byte[] Message(string id, XElement mil, XElement source, IDictionary<string, object> record)
+        {
+            Func<string, string> fill = text => Regex.Replace(text ?? string.Empty, @"\{([^{}]+)\}", m =>
+            {
+                object value;
+                return record.TryGetValue(m.Groups[1].Value.Trim(), out value) ? Convert.ToString(value) : m.Value;
+            });
+            XElement header = mil.Element("Header") ?? new XElement("Header");
+            Encoding encoding;
+            try
+            {
+                encoding = Encoding.GetEncoding((int?) (mil.Element("Render") ?? new XElement("Render")).Element("CodePage") ?? 65001);
+            }
+            catch (Exception)
+            {
+                encoding = Encoding.UTF8;
+            }
+
+            string email = Field(record, source, "EMailField");
+            string name = (Field(record, source, "FirstNameField") + " " + Field(record, source, "LastNameField")).Trim();
+            StringBuilder message = new StringBuilder();
+            Action<string, string> add = (field, value) =>
+            {
+                if (!string.IsNullOrEmpty(value))
+                    message.Append(field).Append(": ").Append(value).Append("\r\n");
+            };
+            add("From", Word(fill((string) header.Element("From")), encoding));
+            add("Sender", fill((string) header.Element("Sender")));
+            add("Reply-To", fill((string) header.Element("ReplyTo")));
+            add("Organization", Word(fill((string) header.Element("Organization")), encoding));
+            add("To", name.Length == 0 ? email : Word(name, encoding) + " <" + email + ">");
+            add("Subject", Word(fill((string) header.Element("Subject")), encoding));
+            add("Date", DateTime.UtcNow.ToString("r"));
+            add("Message-ID", "<" + Guid.NewGuid().ToString("N") + "@" + Environment.MachineName + ">");
+            string priority = (string) header.Element("Priority");
+            add("X-Priority", priority == "3" ? null : priority);
+            add("X-Receiver", email);
+            add("MIME-Version", "1.0");
+
+            List<XElement> contents = Contents(mil).Where(c => (string) c.Element("Enabled") != "No")
+                .OrderBy(c => (int?) c.Attribute("index") ?? int.MaxValue).ToList();
+            List<string> bodies = new List<string>();
+            List<string> attachments = new List<string>();
+            foreach (XElement content in contents)
+            {
+                string type;
+                byte[] data = Data(id, content, fill, encoding, out type);
+                string fileName = Path.GetFileName(Engine.Local(fill((string) content.Element("FileName") ?? string.Empty)));
+                if ((string) content.Element("MessageBody") == "yes" && type.StartsWith("text/"))
+                    bodies.Add(Leaf(type, data, null));
+                else
+                    attachments.Add(Leaf(type, data, ((string) content.Element("Disposition") == "Inline" ? "inline" : "attachment") + "; filename=\"" + fileName + "\""));
+            }
+            bodies.Sort((a, b) => a.Contains("text/html").CompareTo(b.Contains("text/html")));
+            string body = bodies.Count == 0 ? Leaf("text/plain; charset=" + encoding.WebName, new byte[0], null)
+                : bodies.Count == 1 ? bodies[0] : Multi("alternative", bodies);
+            message.Append(attachments.Count == 0 ? body : Multi("mixed", new[] { body }.Concat(attachments)));
+            return Encoding.ASCII.GetBytes(message.ToString());
+        }
+
+        private static string Word(string text, Encoding encoding)
+        {
+            return text.All(c => c < 128) ? text : "=?" + encoding.WebName + "?B?" + Convert.ToBase64String(encoding.GetBytes(text)) + "?=";
+        }
+
+        private static string Leaf(string type, byte[] data, string disposition)
+        {
+            return "Content-Type: " + type + "\r\nContent-Transfer-Encoding: base64\r\n" + (disposition == null ? string.Empty : "Content-Disposition: " + disposition + "\r\n")
+                + "\r\n" + Convert.ToBase64String(data, Base64FormattingOptions.InsertLineBreaks) + "\r\n";
+        }
+
+        private static string Multi(string subtype, IEnumerable<string> parts)
+        {
+            string boundary = "=_" + Guid.NewGuid().ToString("N");
+            return "Content-Type: multipart/" + subtype + "; boundary=\"" + boundary + "\"\r\n\r\n"
+                + string.Concat(parts.Select(p => "--" + boundary + "\r\n" + p)) + "--" + boundary + "--\r\n";
+        }
+
+        /// <summary>
+        /// The bytes of a content: a project file, or the web page of an Http content; text is
+        /// personalized and has its charset added to its type.
+        /// </summary>
+        private static byte[] Data(string id, XElement content, Func<string, string> fill, Encoding encoding, out string type)
+        {
+            string file = fill((string) content.Element("FileName") ?? string.Empty);
+            byte[] data;
+            type = (string) content.Element("ContentType");
+            if ((string) content.Attribute("type") == "Http")
+            {
+                string fetched;
+                data = Fetch(content, out fetched);
+                type = string.IsNullOrEmpty(type) ? fetched : type;
+            }
+            else
+                data = File.ReadAllBytes(Path.IsPathRooted(Engine.Local(file)) ? Engine.Local(file) : Engine.ProjectFile(Engine.MailingDir(id), file));
+            if (string.IsNullOrEmpty(type))
+            {
+                string extension = Path.GetExtension(file).ToLowerInvariant();
+                type = extension.StartsWith(".htm") ? "text/html" : extension == ".txt" ? "text/plain" : "application/octet-stream";
+            }
+            if (!type.StartsWith("text/"))
+                return data;
+            string text = fill(Regex.Replace(encoding.GetString(data), "<%.*?%>", string.Empty, RegexOptions.Singleline));
+            type = type.Split(';')[0] + "; charset=" + encoding.WebName;
+            return encoding.GetBytes(text);
+        }
+
+        /// <summary>
+        /// Gets the web page of an Http content (its FileName is the address).
+        /// </summary>
+        internal static byte[] Fetch(XElement content, out string type)
+        {
+            HttpWebRequest request = (HttpWebRequest) WebRequest.Create((string) content.Element("FileName"));
+            XElement http = content.Element("Http");
+            if (http != null && !string.IsNullOrEmpty((string) http.Element("UserName")))
+                request.Credentials = new NetworkCredential((string) http.Element("UserName"), (string) http.Element("Password"));
+            using (WebResponse response = request.GetResponse())
+            using (MemoryStream body = new MemoryStream())
+            {
+                response.GetResponseStream().CopyTo(body);
+                type = response.ContentType;
+                return body.ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,419 @@
+// Stand-in for the welnoRen mail engine: a mailing's message store, kept in store.xml (folders,
+// message index, render and mailer states, counters, subscribed outgoing queues) and
+// messages\<id>.eml (the MIME sources) in the mailing folder. QueryStore's XML queries are answered
+// from it.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Mail;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using System.Xml.Linq;
+using welnoRenClient;
+
+namespace welnoRenSrv
+{
+    internal sealed class Store
+    {
+        internal const long Inbox = 2, Outbox = 3, Sent = 4, Aborted = 5, Deleted = 6;
+
+        private static readonly string[] WellKnown = { "WK_Root", "WK_Inbox", "WK_Outbox", "WK_Sent", "WK_Aborted", "WK_Deleted" };
+
+        private static readonly string[] Fields =
+        {
+            "MessageID", "MessageDate", "SendDate", "OpenDate", "RetryDate", "RetryCount", "Size", "Status", "Diagnostic",
+            "Archive", "Message-ID", "X-Receiver", "X-Sender", "From", "To", "Subject"
+        };
+
+        private readonly string _dir;
+        private readonly XDocument _doc;
+        private bool _changed;
+
+        /// <summary>
+        /// Mailing events to tell once the store is saved: 32 render status, 33 mailer status, 39 log.
+        /// </summary>
+        internal readonly List<int> Events = new List<int>();
+
+        private Store(string dir)
+        {
+            _dir = dir;
+            string file = Path.Combine(dir, "store.xml");
+            if (File.Exists(file))
+                _doc = XDocument.Load(file);
+            else
+                _doc = new XDocument(new XElement("store", new XAttribute("nextId", 1), new XAttribute("render", 0), new XAttribute("mailer", 1),
+                    WellKnown.Select((name, i) => new XElement("folder", new XAttribute("id", i + 1), new XAttribute("parent", i == 0 ? 0 : 1), new XAttribute("name", name)))));
+            _doc.Changed += (sender, e) => _changed = true;
+        }
+
+        /// <summary>
+        /// Runs an action on the store of a mailing folder under the engine lock and saves what it
+        /// changed.
+        /// </summary>
+        internal static T Use<T>(string dir, Func<Store, T> action, out List<int> events)
+        {
+            lock (Engine.Lock)
+            {
+                Store store = new Store(dir);
+                T result = action(store);
+                if (store._changed)
+                    store._doc.Save(Path.Combine(dir, "store.xml"));
+                events = store.Events;
+                return result;
+            }
+        }
+
+        internal XElement Root => _doc.Root;
+
+        internal string Dir => _dir;
+
+        internal int Render
+        {
+            get { return (int) Root.Attribute("render"); }
+            set { Root.SetAttributeValue("render", value); Events.Add(32); }
+        }
+
+        internal int Mailer
+        {
+            get { return (int) Root.Attribute("mailer"); }
+            set { Root.SetAttributeValue("mailer", value); Events.Add(33); }
+        }
+
+        internal string[] Queues
+        {
+            get { return Root.Elements("queue").Select(q => q.Value).ToArray(); }
+            set
+            {
+                Root.Elements("queue").Remove();
+                Root.Add(value.Select(q => new XElement("queue", q)));
+            }
+        }
+
+        internal XElement Stats
+        {
+            get
+            {
+                XElement stats = Root.Element("stats");
+                if (stats == null)
+                    Root.Add(stats = new XElement("stats"));
+                return stats;
+            }
+        }
+
+        internal void Count(string name, long value)
+        {
+            Stats.SetAttributeValue(name, ((long?) Stats.Attribute(name) ?? 0) + value);
+        }
+
+        internal void Log(string text)
+        {
+            Engine.Log(_dir, text);
+            Events.Add(39);
+        }
+
+        internal IEnumerable<XElement> Messages => Root.Elements("message");
+
+        private string MessageFile(long id)
+        {
+            return Path.Combine(_dir, "messages", id + ".eml");
+        }
+
+        internal byte[] Source(long id)
+        {
+            string file = MessageFile(id);
+            return Messages.Any(m => (long) m.Attribute("MessageID") == id) && File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+
+        internal static string Now => XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc);
+
+        internal XElement Add(long folder, byte[] mime, string status, string receiver)
+        {
+            long id = (long) Root.Attribute("nextId");
+            Root.SetAttributeValue("nextId", id + 1);
+            Directory.CreateDirectory(Path.Combine(_dir, "messages"));
+            File.WriteAllBytes(MessageFile(id), mime);
+            MimeEntity headers = new MimeEntity(mime, string.Empty);
+            string from = headers.GetHeader("From");
+            XElement message = new XElement("message", new XAttribute("MessageID", id), new XAttribute("FolderID", folder),
+                new XAttribute("MessageDate", Now), new XAttribute("Status", status), new XAttribute("Size", mime.Length), new XAttribute("RetryCount", 0));
+            message.SetAttributeValue("Message-ID", headers.GetHeader("Message-ID"));
+            message.SetAttributeValue("X-Receiver", receiver ?? Address(headers.GetHeader("To")));
+            message.SetAttributeValue("X-Sender", Address(headers.GetHeader("Sender") ?? from));
+            message.SetAttributeValue("From", from);
+            message.SetAttributeValue("To", headers.GetHeader("To"));
+            message.SetAttributeValue("Subject", headers.GetHeader("Subject"));
+            Root.Add(message);
+            return message;
+        }
+
+        private static string Address(string addresses)
+        {
+            try
+            {
+                MailAddressCollection list = new MailAddressCollection();
+                list.Add(addresses);
+                return list.Count > 0 ? list[0].Address : null;
+            }
+            catch (Exception)
+            {
+                return addresses;
+            }
+        }
+
+        private static void Move(XElement message, long folder, string status)
+        {
+            message.SetAttributeValue("FolderID", folder);
+            message.SetAttributeValue("Status", status);
+        }
+
+        private void Remove(XElement message)
+        {
+            File.Delete(MessageFile((long) message.Attribute("MessageID")));
+            message.Remove();
+        }
+
+        /// <summary>
+        /// The mailer: moves every message of the outbox to the sent folder as if it was sent.
+        /// </summary>
+        internal void Send()
+        {
+            List<XElement> outbox = Messages.Where(m => (long) m.Attribute("FolderID") == Outbox).ToList();
+            if (outbox.Count == 0)
+                return;
+            Stopwatch watch = Stopwatch.StartNew();
+            foreach (XElement message in outbox)
+            {
+                Move(message, Sent, "sent");
+                message.SetAttributeValue("SendDate", Now);
+                Count("totalMessagesSent", 1);
+                Count("totalBytesSent", (long) message.Attribute("Size"));
+            }
+            Count("totalSendingTime", watch.ElapsedMilliseconds);
+            Log(string.Format("Mailer: {0} message(s) moved from the outbox to the sent folder (simulated, nothing was sent)", outbox.Count));
+        }
+
+        /// <summary>
+        /// The messages a query names: &lt;ids&gt; or the messages of &lt;folderId&gt;.
+        /// </summary>
+        private List<XElement> Select(XElement selection)
+        {
+            if (selection == null)
+                return new List<XElement>();
+            XElement ids = selection.Element("ids");
+            if (ids != null)
+            {
+                HashSet<long> set = new HashSet<long>(Regex.Matches(ids.Value, @"\d+").Cast<Match>().Select(m => long.Parse(m.Value)));
+                return Messages.Where(m => set.Contains((long) m.Attribute("MessageID"))).ToList();
+            }
+            long folder = (long) selection.Element("folderId");
+            return Messages.Where(m => (long) m.Attribute("FolderID") == folder).ToList();
+        }
+
+        private static void Table(XElement parent, IEnumerable<string> fields, IEnumerable<IEnumerable<object>> rows)
+        {
+            parent.Add(new XElement("fields", fields.Select(f => new XElement("field", f))),
+                new XElement("rows", rows.Select(r => new XElement("row", r.Select(v => v as XElement ?? new XElement("value", v))))));
+        }
+
+        private static IEnumerable<object> Row(XElement message, string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                string value = (string) message.Attribute(field) ?? string.Empty;
+                XElement element = new XElement("value", value);
+                if (field.EndsWith("Date") && value.Length > 0)
+                    element.SetAttributeValue("type", "DateTime");
+                yield return element;
+            }
+        }
+
+        internal string Query(string xml)
+        {
+            XElement query = XElement.Parse(xml);
+            string type = (string) query.Attribute("type");
+            XElement selection = query.Element("messages");
+            XElement result = new XElement("result", new XAttribute("type", type));
+            switch (type)
+            {
+                case "Folders":
+                    Table(result, new[] { "FolderID", "ParentID", "Name" },
+                        Root.Elements("folder").Select(f => new object[] { (long) f.Attribute("id"), (long) f.Attribute("parent"), (string) f.Attribute("name") }));
+                    break;
+                case "CreateFolder":
+                    long parent = (long) query.Element("parentId");
+                    if (Root.Elements("folder").Any(f => (long) f.Attribute("id") == parent))
+                    {
+                        long id = Root.Elements("folder").Max(f => (long) f.Attribute("id")) + 1;
+                        Root.Add(new XElement("folder", new XAttribute("id", id), new XAttribute("parent", parent), new XAttribute("name", (string) query.Element("name"))));
+                        result.Add(new XElement("folderId", id));
+                    }
+                    break;
+                case "DeleteFolder":
+                    long folder = (long) query.Element("folderId");
+                    if (folder > Deleted)
+                    {
+                        foreach (XElement message in Messages.Where(m => (long) m.Attribute("FolderID") == folder).ToList())
+                            Remove(message);
+                        Root.Elements("folder").Where(f => (long) f.Attribute("id") == folder).Remove();
+                    }
+                    break;
+                case "MessagesSizeCount":
+                    List<XElement> counted = Select(selection);
+                    Table(result, new[] { "TotalMessage", "TotalSize" }, new[] { new object[] { counted.Count, counted.Sum(m => (long) m.Attribute("Size")) } });
+                    break;
+                case "Messages":
+                    XElement messages = new XElement("messages");
+                    result.Add(messages);
+                    Listing(query, messages);
+                    break;
+                case "StatisticsMessages":
+                case "StatisticsClicks":
+                    Listing(query, result);
+                    break;
+                case "StatisticsSentCount":
+                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Tracked(query).Count() } });
+                    break;
+                case "StatisticsAbortedCount":
+                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Messages.Count(m => (string) m.Attribute("Status") == "aborted") } });
+                    break;
+                case "StatisticsOpenCount":
+                case "StatisticsClickCount":
+                    Table(result, new[] { type == "StatisticsOpenCount" ? "MessageCount" : "ClickCount" }, new[] { new object[] { 0 } });
+                    break;
+                case "MoveMessages":
+                    long target = (long) query.Element("folderId");
+                    foreach (XElement message in Select(selection))
+                        message.SetAttributeValue("FolderID", target);
+                    break;
+                case "DeleteMessages":
+                    foreach (XElement message in Select(selection))
+                        if ((long) message.Attribute("FolderID") == Deleted)
+                            Remove(message);
+                        else
+                            message.SetAttributeValue("FolderID", Deleted);
+                    break;
+                case "AbortMessages":
+                    foreach (XElement message in Select(selection))
+                        Move(message, Aborted, "aborted");
+                    break;
+                case "ResendMessages":
+                    foreach (XElement message in Select(selection))
+                        Move(message, Outbox, "sendpending");
+                    if (Mailer == 2)
+                        Send();
+                    break;
+                case "RedirectMessages":
+                    MailAddressCollection receivers = new MailAddressCollection();
+                    receivers.Add((string) query.Element("receivers"));
+                    foreach (XElement message in Select(selection))
+                        foreach (MailAddress receiver in receivers)
+                            Add(Outbox, Source((long) message.Attribute("MessageID")), "sendpending", receiver.Address);
+                    if (Mailer == 2)
+                        Send();
+                    break;
+            }
+            return result.ToString(SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>
+        /// The rows of a listing query: "Messages" (a folder's messages, in the asked order and
+        /// 0-based positions "a..b", or the messages of &lt;ids&gt;), or the tracking lists
+        /// "StatisticsMessages" (the sent messages) and "StatisticsClicks". Nothing is sent for
+        /// real, so no message is ever opened or clicked.
+        /// </summary>
+        private IEnumerable<XElement> Listing(XElement query, out string[] fields)
+        {
+            string type = (string) query.Attribute("type");
+            string wanted = (string) query.Element("fields");
+            if (type == "Messages")
+            {
+                fields = wanted != null ? wanted.Split(',') : Fields;
+                return Page(query.Element("messages"));
+            }
+            if (type == "StatisticsClicks")
+            {
+                fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "IP", "User-Agent", "Date", "URL", "UrlName", "Format" };
+                return new XElement[0];
+            }
+            fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "To", "X-Receiver", "MessageDate", "SendDate", "OpenDate" };
+            if (query.Element("state") != null)
+                return new XElement[0];
+            XElement limit = query.Element("limit");
+            return limit == null ? Tracked(query) : Tracked(query).Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
+        }
+
+        private void Listing(XElement query, XElement parent)
+        {
+            string[] fields;
+            List<XElement> rows = Listing(query, out fields).ToList();
+            Table(parent, fields, rows.Select(m => Row(m, fields)));
+        }
+
+        /// <summary>
+        /// The sent messages, within the &lt;sent&gt; days of a tracking query.
+        /// </summary>
+        private IEnumerable<XElement> Tracked(XElement query)
+        {
+            XElement sent = query.Element("sent");
+            string begin = sent == null ? string.Empty : (string) sent.Element("begin");
+            string end = sent == null ? "9" : (string) sent.Element("end") + "T99";
+            return Messages.Where(m => (string) m.Attribute("Status") == "sent" && string.CompareOrdinal((string) m.Attribute("SendDate"), begin) >= 0
+                && string.CompareOrdinal((string) m.Attribute("SendDate"), end) <= 0);
+        }
+
+        private IEnumerable<XElement> Page(XElement selection)
+        {
+            IEnumerable<XElement> messages = Select(selection);
+            string order = (string) selection.Element("order");
+            if (!string.IsNullOrEmpty(order))
+            {
+                string field = order.Substring(1);
+                Func<XElement, object> key = m => field == "MessageID" || field == "Size" || field == "RetryCount"
+                    ? (object) ((long?) m.Attribute(field) ?? 0) : ((string) m.Attribute(field) ?? string.Empty).ToLowerInvariant();
+                messages = order[0] == '-' ? messages.OrderByDescending(key) : messages.OrderBy(key);
+            }
+            string positions = (string) selection.Element("positions");
+            if (!string.IsNullOrEmpty(positions))
+            {
+                string[] range = positions.Split(new[] { ".." }, StringSplitOptions.None);
+                int first = int.Parse(range[0]);
+                messages = messages.Skip(first).Take(int.Parse(range[1]) - first + 1);
+            }
+            return messages;
+        }
+
+        /// <summary>
+        /// A listing query with a &lt;format&gt;: its rows as CSV in the asked code page.
+        /// </summary>
+        internal byte[] Csv(string xml)
+        {
+            XElement query = XElement.Parse(xml);
+            XElement format = query.Element("format");
+            string separator = (string) format.Element("separator");
+            Encoding encoding;
+            try
+            {
+                encoding = Encoding.GetEncoding((int) format.Element("codePage"));
+            }
+            catch (Exception)
+            {
+                encoding = Encoding.UTF8;
+            }
+            string[] fields;
+            List<XElement> rows = Listing(query, out fields).ToList();
+            StringBuilder csv = new StringBuilder();
+            csv.AppendLine(string.Join(separator, fields));
+            foreach (XElement message in rows)
+                csv.AppendLine(string.Join(separator, fields.Select(f => Quote((string) message.Attribute(f) ?? string.Empty, separator))));
+            return encoding.GetBytes(csv.ToString());
+        }
+
+        private static string Quote(string value, string separator)
+        {
+            return value.Contains(separator) || value.Contains("\"") || value.Contains("\n") ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
+        }
+    }
+}
