@@ -251,7 +251,7 @@ namespace welnoRen.Model {
 		public void Dispose() {
 
 			if (null != _license) {
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(_license);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(_license)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_license);
 				_license = null;
 			}
 		}

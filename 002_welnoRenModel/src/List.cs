@@ -891,7 +891,7 @@ namespace welnoRen.Model
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(secureAcces);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(secureAcces)) System.Runtime.InteropServices.Marshal.ReleaseComObject(secureAcces);
             }
 
             return connectString;
@@ -910,7 +910,7 @@ namespace welnoRen.Model
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(secureAcces);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(secureAcces)) System.Runtime.InteropServices.Marshal.ReleaseComObject(secureAcces);
             }
 
         }

@@ -612,7 +612,7 @@ namespace welnoRen.Model
             {
                 // The COM wrapper is released explicitly so the server object does not stay alive
                 // until garbage collection.
-                Marshal.ReleaseComObject(_milMailerMailing);
+                if (Marshal.IsComObject(_milMailerMailing)) Marshal.ReleaseComObject(_milMailerMailing);
                 _milMailerMailing = null;
                 _milMailerMailingOnXmlResult = null;
             }
@@ -624,7 +624,7 @@ namespace welnoRen.Model
                 {
                     _milProject.Close();
                 }
-                Marshal.ReleaseComObject(_milProject);
+                if (Marshal.IsComObject(_milProject)) Marshal.ReleaseComObject(_milProject);
                 _milProject = null;
             }
         }

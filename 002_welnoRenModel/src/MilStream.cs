@@ -119,7 +119,7 @@ namespace welnoRen.Model
 		{
 			if (_stream != null)
 			{
-				Marshal.ReleaseComObject(_stream);
+				if (Marshal.IsComObject(_stream)) Marshal.ReleaseComObject(_stream);
 				_stream = null;
 			}
 		}

@@ -554,7 +554,7 @@ namespace welnoRen.Model
                 {
                     try
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(_milList);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(_milList)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_milList);
                     }
                     catch (System.Runtime.InteropServices.COMException)
                     {

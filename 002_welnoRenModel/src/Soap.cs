@@ -117,7 +117,7 @@ namespace welnoRen.Model
 		{
 			if (_milSoap != null)
 			{
-				Marshal.ReleaseComObject(_milSoap);
+				if (Marshal.IsComObject(_milSoap)) Marshal.ReleaseComObject(_milSoap);
 				_milSoap = null;
 			}
 		}

@@ -210,7 +210,8 @@ namespace welnoRenSrv
             XElement statistics = Engine.LoadMil(_id).Element("Statistics");
             return Use(store => new XElement("xemill", new XAttribute("type", "Infos"),
                 new XElement("renderStatus", store.Render), new XElement("mailerStatus", store.Mailer),
-                new XElement("statistics", statistics != null && (string) statistics.Element("Enabled") == "1" ? "yes" : "no")).ToString());
+                new XElement("statistics", statistics != null && (string) statistics.Element("Enabled") == "1" ? "yes" : "no"),
+                new XElement("trackingMode", statistics == null ? null : (string) statistics.Element("TrackingMode"))).ToString());
         }
 
         public void StartRender()
