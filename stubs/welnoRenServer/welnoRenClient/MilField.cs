@@ -3,7 +3,7 @@ using ADODB;
 
 namespace welnoRenClient
 {
-    internal sealed class MilField
+    public sealed class MilField
     {
         private readonly MilList _list;
         private readonly int _index;
@@ -14,14 +14,16 @@ namespace welnoRenClient
             _index = index;
         }
 
-        public string Name => _list.Names[_index];
+        private Field Field => _list.Records.Fields[_index];
 
-        public DataTypeEnum Type => _list.Type(_index);
+        public string Name => Field.Name;
+
+        public DataTypeEnum Type => Field.Type;
 
         public object Value
         {
-            get { return _list[_index]; }
-            set { _list[_index] = value; }
+            get { return Field.Value; }
+            set { Field.Value = value; }
         }
     }
 }

@@ -2,7 +2,7 @@
 // late-bound by the client (Count, Item).
 namespace welnoRenClient
 {
-    internal sealed class MilFields
+    public sealed class MilFields
     {
         private readonly MilList _list;
 
@@ -11,7 +11,7 @@ namespace welnoRenClient
             _list = list;
         }
 
-        public int Count => _list.Names.Count;
+        public int Count => _list.Records.Fields.Count;
 
         public MilField this[int index] => new MilField(_list, index);
     }

@@ -82,7 +82,7 @@ namespace welnoRenClient
             result.Add(new XElement("connectString", connectString), new XElement("provider", Value(full, "Provider")), new XElement("quotingChars", quoting));
             if (type == "All" || type.StartsWith("Tables"))
                 result.Add(new XElement("tables", Tables(full).Select(t => new XElement("table", new XAttribute("name", t),
-                    type == "All" ? Columns(full, "SELECT * FROM " + quoting[0] + t + quoting[2]) : null))));
+                    type == "All" ? Columns(full, "SELECT * FROM " + quoting[0] + t + quoting[2] + " WHERE 1 = 0") : null))));
             if (type.StartsWith("Fields"))
             {
                 string sql = (string) request.Element("select");
@@ -102,19 +102,19 @@ namespace welnoRenClient
             MilList tables = new MilList(connectString, sql);
             List<string> names = new List<string>();
             for (tables.position = 1; !tables.EOF; tables.Move(1))
-                names.Add(Convert.ToString(tables[0]));
+                names.Add(Convert.ToString(tables.Records.Fields[0].Value));
+            tables.Close();
             return names.OrderBy(n => n, StringComparer.OrdinalIgnoreCase);
         }
 
         private static IEnumerable<XElement> Columns(string connectString, string sql)
         {
+            MilList list = new MilList(connectString, sql);
             List<XElement> columns = new List<XElement>();
-            MilList.Open(connectString, sql, records =>
-            {
-                for (int i = 0; i < records.Fields.Count; i++)
-                    columns.Add(new XElement("column", new XAttribute("name", records.Fields[i].Name), new XAttribute("type", records.Fields[i].Type.ToString().Substring(2)),
-                        new XAttribute("length", records.Fields[i].DefinedSize)));
-            });
+            foreach (Field field in list.Records.Fields)
+                columns.Add(new XElement("column", new XAttribute("name", field.Name), new XAttribute("type", field.Type.ToString().Substring(2)),
+                    new XAttribute("length", field.DefinedSize)));
+            list.Close();
             return columns;
         }
 
@@ -183,10 +183,17 @@ namespace welnoRenClient
             XElement mil = Engine.LoadMil(_id);
             XElement source = ListSource(mil, MIL_LIST_TYPE.MIL_LIST_TYPE_TO, listName);
             MilList list = List(source);
-            list.position = position;
-            if (list.EOF || list.BOF)
-                throw Engine.Error("The list " + listName + " has no record " + position);
-            return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty);
+            try
+            {
+                list.position = position;
+                if (list.EOF || list.BOF)
+                    throw Engine.Error("The list " + listName + " has no record " + position);
+                return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty);
+            }
+            finally
+            {
+                list.Close();
+            }
         }
     }
 }

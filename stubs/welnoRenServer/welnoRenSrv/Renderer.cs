@@ -32,8 +32,15 @@ namespace welnoRenSrv
         private static IEnumerable<IDictionary<string, object>> Records(MilProjectClass project, XElement source)
         {
             MilList list = project.List(source);
-            for (list.position = 1; !list.EOF; list.Move(1))
-                yield return list.Record;
+            try
+            {
+                for (list.position = 1; !list.EOF; list.Move(1))
+                    yield return list.Record;
+            }
+            finally
+            {
+                list.Close();
+            }
         }
 
         private static string Field(IDictionary<string, object> record, XElement source, string element)
