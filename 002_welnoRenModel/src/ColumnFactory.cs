@@ -114,7 +114,7 @@ namespace welnoRen.Model
 			{
 				if (connection.State != (int) ADODB.ObjectStateEnum.adStateClosed)
 					connection.Close();
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(connection);
+				if (Marshal.IsComObject(connection)) Marshal.ReleaseComObject(connection);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace welnoRen.Model
 					connection.Close();
 					// Released only when the connection is still open, so a failed Open skips the
 					// release.
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(connection);
+					if (Marshal.IsComObject(connection)) Marshal.ReleaseComObject(connection);
 				}
 			}
 			// Saves once, after the connection is closed, and only when something was removed.

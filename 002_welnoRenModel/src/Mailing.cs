@@ -742,7 +742,7 @@ namespace welnoRen.Model
                     if (connection.State != (int) ObjectStateEnum.adStateClosed) {
 						connection.Close();
 					}
-                    Marshal.ReleaseComObject(connection);
+                    if (Marshal.IsComObject(connection)) Marshal.ReleaseComObject(connection);
 				}
 				if (error && fileName != null && File.Exists(fileName)) {
 					File.Delete(fileName);

@@ -19,7 +19,7 @@ namespace welnoRen.Model.Data
   {
     #region Member Variables
     private Connection _connection;
-    private Recordset _recordset;
+    private ADODB.Recordset _recordset;
 
     private readonly QueryInfo _queryInfo;
     #endregion //Member Variables
@@ -84,9 +84,9 @@ namespace welnoRen.Model.Data
     {
       int cnt = 0;
 
-      Field oEmail = Recordset.Fields[emailField];
-      Field oFirstName = Recordset.Fields[firstNameField];
-      Field oLastName = Recordset.Fields[lastNameField];
+      ADODB.Field oEmail = Recordset.Fields[emailField];
+      ADODB.Field oFirstName = Recordset.Fields[firstNameField];
+      ADODB.Field oLastName = Recordset.Fields[lastNameField];
 
       foreach (DictionaryEntry entry in list)
       {
@@ -136,7 +136,7 @@ namespace welnoRen.Model.Data
       }
     }
 
-    public Recordset Recordset
+    public ADODB.Recordset Recordset
     {
       get
       {
@@ -176,7 +176,7 @@ namespace welnoRen.Model.Data
         {
         }
 
-        Marshal.ReleaseComObject (oConn);
+        if (Marshal.IsComObject (oConn)) Marshal.ReleaseComObject (oConn);
         oConn = null;
       }
 
@@ -184,7 +184,7 @@ namespace welnoRen.Model.Data
     #endregion //CloseConnection
 
     #region CloseRecordset
-    private static void CloseRecordset (ref Recordset oRst)
+    private static void CloseRecordset (ref ADODB.Recordset oRst)
     {
       if (null != oRst)
       {
@@ -200,7 +200,7 @@ namespace welnoRen.Model.Data
         {
         }
 
-        Marshal.ReleaseComObject (oRst);
+        if (Marshal.IsComObject (oRst)) Marshal.ReleaseComObject (oRst);
         oRst = null;
       }
     }
