@@ -101,6 +101,7 @@ namespace ADODB
                             : (string.IsNullOrEmpty(owner) ? "" : _connection.Quote(owner) + ".") + _connection.Quote(table));
                         _columns[i] = string.IsNullOrEmpty(name) ? null : _connection.Quote(name);
                         _keys[i] = column["IsKey"] as bool? == true;
+                        // The only key, typed INTEGER, of a SQLite table is its row number.
                         if (_keys[i])
                             _rowid = _connection.Db is SqliteConnection && _rowid == -1 && type.ToUpperInvariant() == "INTEGER" ? i : -2;
                     }
