@@ -1,0 +1,49 @@
+using System;
+
+namespace welnoRen.Model.Data
+{
+  /// <summary>
+  /// A column of a table or query result. A column made from a name alone, as a list binding
+  /// is, has no type.
+  /// </summary>
+  [Serializable]
+  public class Column
+  {
+    #region Member Variables
+    private readonly string _name;
+    private readonly FieldType _type;
+    #endregion //Member Variables
+
+
+    #region Construction
+    public Column (string name) : this (name, null)
+    {
+    }
+
+    internal Column (string name, FieldType type)
+    {
+      _name = name;
+      _type = type;
+    }
+    #endregion //Construction
+
+
+    #region Member Accessors
+    public string Name
+    {
+      get
+      {
+        return _name;
+      }
+    }
+
+    public FieldType Type
+    {
+      get
+      {
+        return _type;
+      }
+    }
+    #endregion //Member Accessors
+  }
+}
