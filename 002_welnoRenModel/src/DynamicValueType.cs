@@ -17,6 +17,7 @@ namespace welnoRen.Model
         DsnRecipient,
         DsnStatus,
         DsnDiagnostic,
+        FirstBodyLike,
         Unknown
     }
 }

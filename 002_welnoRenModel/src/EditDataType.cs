@@ -32,6 +32,14 @@ namespace welnoRen.Model
 		/// <summary>
 		/// Memo Data Type conforms to any non null string.
 		/// </summary>
-		Memo
+		Memo,
+		/// <summary>
+		/// None marks a value that is not a constant; DateTime, Computed and Hyperlink are
+		/// kinds the pages test for that FieldType never gives.
+		/// </summary>
+		None,
+		DateTime,
+		Computed,
+		Hyperlink
 	}
 }

@@ -15,6 +15,10 @@ namespace welnoRen.Model
 		Sent,
 		Aborted,
 		Deleted,
-		Folder
+		Folder,
+		/// <summary>
+		/// Composition marks the folders under which messages may be processed again.
+		/// </summary>
+		Composition
 	}
 }

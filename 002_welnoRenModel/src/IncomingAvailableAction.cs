@@ -7,6 +7,9 @@ namespace welnoRen.Model
     {
         Download,
         Script,
-        Conditions
+        Conditions,
+        Save,
+        Delete,
+        RedirectUrl
     }
 }

@@ -6,6 +6,13 @@ namespace welnoRen.Model
     public enum IncomingRuleOperator
     {
         Rules,
-        Script
+        Script,
+        /// <summary>
+        /// First stops at the first rule that matches, All runs every matching rule and Move is
+        /// set by the opt-in page.
+        /// </summary>
+        First,
+        All,
+        Move
     }
 }

@@ -14,7 +14,13 @@ namespace welnoRen.Model
 		/// <summary>
 		/// <para>Blacklists perform a remove of the "name" when the "addresses" (@seeListColumn.Type, @seeListColumn.LinkedColumn) already exist within the list.</para>
 		/// </summary>
-		Blacklists
+		Blacklists,
+		/// <summary>
+		/// Business lists skip the channel step of the wizard; MsAccess2007 asks for a new
+		/// receivers database.
+		/// </summary>
+		Business,
+		MsAccess2007
 	}
 
 }

@@ -7,6 +7,7 @@ namespace welnoRen.Model
         /// </summary>
         NotAvailable = 0,
         Stopped = 1,
-        Started = 2
+        Started = 2,
+        Error = 3
     }
 }

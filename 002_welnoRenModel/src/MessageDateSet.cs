@@ -12,6 +12,10 @@ namespace welnoRen.Model
 		/// <summary>
 		/// SendingTime destinguishes the message date set represents the SendingDateTime.
 		/// </summary>
-		SendingTime
+		SendingTime,
+		/// <summary>
+		/// Now is the default of a mailing that has not chosen.
+		/// </summary>
+		Now
 	}
 }

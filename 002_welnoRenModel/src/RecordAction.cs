@@ -178,7 +178,7 @@ namespace welnoRen.Model {
 
 				XmlElement oConnStrElement = oDataSource.SelectSingleNode(ConnectionStringElement) as XmlElement;
 				if (oConnStrElement == null) return false;
-				this._connectionString = welnoRen.Model.Data.List.UnencryptConnectionString(oConnStrElement.InnerText, this._password);
+				this._connectionString = welnoRen.Model.List.UnencryptConnectionString(oConnStrElement.InnerText, this._password);
 
 				XmlElement oSqlElement = oDataSource.SelectSingleNode(SqlQueryElement) as XmlElement;
 				if (oSqlElement == null) return false;
@@ -208,7 +208,7 @@ namespace welnoRen.Model {
 
 				XmlElement oConnStrElement = oListElementDef.SelectSingleNode(ExternalConnectionStringElement) as XmlElement;
 				if (oConnStrElement == null) return false;
-				this._connectionString = welnoRen.Model.Data.List.UnencryptConnectionString(oConnStrElement.InnerText, this._password);
+				this._connectionString = welnoRen.Model.List.UnencryptConnectionString(oConnStrElement.InnerText, this._password);
 
 				XmlElement oSqlElement = oListElementDef.SelectSingleNode(ExternalSqlQueryElement) as XmlElement;
 				if (oSqlElement == null) return false;
@@ -237,7 +237,7 @@ namespace welnoRen.Model {
 
 					// Encryption yields both the stored connection string and the password that
 					// Load later needs to decrypt it.
-					welnoRen.Model.Data.List.EncryptConnectionString(ConnectionString, out sConnectionString, out sPassword);
+					welnoRen.Model.List.EncryptConnectionString(ConnectionString, out sConnectionString, out sPassword);
 
 					XmlElement oConnectionElement = oDoc.CreateElement(ConnectionStringElement);
 					oConnectionElement.InnerText = sConnectionString;
@@ -294,12 +294,12 @@ namespace welnoRen.Model {
 				string sConnString;
 				// The stored connection string is decrypted with the stored password before being
 				// used for the query.
-				sConnString = welnoRen.Model.Data.List.UnencryptConnectionString(this.ConnectionString, this.Password);
+				sConnString = welnoRen.Model.List.UnencryptConnectionString(this.ConnectionString, this.Password);
 
 				oObject = mailing.DatabaseManager.GetQueryInfo(sConnString, SqlQuery).Columns;
 			} else {
 
-				welnoRen.Model.Data.List oList;
+				welnoRen.Model.List oList;
 				if (Type == RecordActionListType.Receivers) {
 					oList = mailing.Receivers[ListName];
 				} else {

@@ -342,7 +342,7 @@ namespace welnoRen.Model
 
             // The Render element is built again from scratch, so settings saved earlier under it
             // do not survive.
-            XmlElement render = h.Rebuild(RenderElement);
+            XmlElement render = (XmlElement)h.Rebuild(RenderElement);
             XmlHelper xh = new XmlHelper(render);
 
             xh.SetValue(LcidElement, LocaleId, true);

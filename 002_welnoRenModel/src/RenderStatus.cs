@@ -13,6 +13,7 @@ namespace welnoRen.Model
 		Completed = 54,
         Stopping = 55,
         Starting = 56,
-        AbortedResumable = 57
+        AbortedResumable = 57,
+        Unknown = 58
     }
 }

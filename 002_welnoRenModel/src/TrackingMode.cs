@@ -14,7 +14,10 @@ namespace welnoRen.Model
         Opens       = 1,
         Clicks      = 2,
         Anonymous   = 4,
-        Disabled    = 8
+        Disabled    = 8,
+        OpenClick   = Opens | Clicks,
+        CookieTicket = 16,
+        RecordRowData = 32
     }
 
     #endregion
