@@ -141,7 +141,7 @@ namespace welnoRen.UI.Web
                 else
                 {
                     sb.AppendFormat( "'{0}'",
-                        StringUtility.Escape( (DynamicValueType.String).ToString(), "'" ) );
+                        StringUtility.Escape( (DynamicValueType.Unknown).ToString(), "'" ) );
                 }
             }
             return sb.ToString();
@@ -302,7 +302,7 @@ namespace welnoRen.UI.Web
             else
             {
                 //Default
-                dynType = DynamicValueType.String;
+                dynType = DynamicValueType.Unknown;
             }
             return dynType.ToString();
         }

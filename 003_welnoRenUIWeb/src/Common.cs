@@ -51,10 +51,10 @@ namespace welnoRen.UI.Web
 				case BindingType.Sms:
 					result = Image.SmsIcon;
 					break;
-				case BindingType.First:
+				case BindingType.FirstName:
 					result = Image.FirstNameIcon;
 					break;
-				case BindingType.Last:
+				case BindingType.LastName:
 					result = Image.LastNameIcon;
 					break;
 			}
@@ -452,7 +452,7 @@ namespace welnoRen.UI.Web
 			RenderStatus status2 = (RenderStatus)status;
 			// Start is disabled while rendering is running or waiting, and also when the status is
 			// unknown.
-			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Running || status2 == RenderStatus.Waiting ? Image.RenderStartDisabledIcon : Image.RenderStartIcon;
+			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Working || status2 == RenderStatus.Waiting ? Image.RenderStartDisabledIcon : Image.RenderStartIcon;
 		}
 
 		public static string GetStopRenderIcon(object status)
@@ -460,13 +460,13 @@ namespace welnoRen.UI.Web
 			RenderStatus status2 = (RenderStatus) status;
 			// Stop is enabled for Unknown, Running and Paused; for Unknown, both start and stop
 			// are treated as in progress.
-			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Running || status2 == RenderStatus.Paused ? Image.RenderStopIcon : Image.RenderStopDisabledIcon;
+			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Working || status2 == RenderStatus.Paused ? Image.RenderStopIcon : Image.RenderStopDisabledIcon;
 		}
 
 		public static string GetPauseContinueRenderIcon(object status)
 		{
 			RenderStatus status2 = (RenderStatus) status;
-			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Running ? Image.RenderPauseIcon : Image.RenderPauseDisabledIcon;
+			return status2 == RenderStatus.Unknown || status2 == RenderStatus.Working ? Image.RenderPauseIcon : Image.RenderPauseDisabledIcon;
 		}
 
 		public static string GetStartRenderCaption(object status)
@@ -484,13 +484,13 @@ namespace welnoRen.UI.Web
 			MailerStatus status2 = (MailerStatus)status;
 			// Any status other than Closed, Opened or Error yields an empty string, meaning no
 			// icon.
-			return status2 == MailerStatus.Closed ? Image.MailerStartIcon : status2 == MailerStatus.Opened || status2 == MailerStatus.Error ? Image.MailerStartDisabledIcon : String.Empty;
+			return status2 == MailerStatus.Stopped ? Image.MailerStartIcon : status2 == MailerStatus.Started || status2 == MailerStatus.Error ? Image.MailerStartDisabledIcon : String.Empty;
 		}
 
 		public static string GetStopMailerIcon(object status)
 		{
 			MailerStatus status2 = (MailerStatus)status;
-			return status2 == MailerStatus.Opened ? Image.MailerStopIcon : status2 == MailerStatus.Closed || status2 == MailerStatus.Error ? Image.MailerStopDisabledIcon : String.Empty;
+			return status2 == MailerStatus.Started ? Image.MailerStopIcon : status2 == MailerStatus.Stopped || status2 == MailerStatus.Error ? Image.MailerStopDisabledIcon : String.Empty;
 		}
 
 		/// <summary>

@@ -132,13 +132,13 @@ namespace welnoRen.UI.Web
                     this.Condition.Type = listType;
                     this.CurrentRuleCondition = this.Condition;
                     // are we a data source wizard?
-                    if (listType != RecordActionListType.DataSource)
+                    if (listType != RecordActionListType.Ado)
                     {
                         // Marked dirty before the list check, so a failed selection still leaves
                         // the condition flagged as changed.
                         this.RuleConditionDirty = true;
                         // get selected list
-                        string sList = listType == RecordActionListType.Receiver ? this._ddlReceivers.SelectedValue : this._ddlBlacklists.SelectedValue;
+                        string sList = listType == RecordActionListType.Receivers ? this._ddlReceivers.SelectedValue : this._ddlBlacklists.SelectedValue;
                         // An empty selection, such as a drop-down with no items, is reported as an
                         // error page rather than saved with a blank list name.
                         if (string.IsNullOrEmpty(sList))
@@ -151,7 +151,7 @@ namespace welnoRen.UI.Web
                         List oList;
                         // The lookup uses the same type that picked the drop-down value above, so
                         // the name is looked up in the collection it came from.
-                        if (listType == RecordActionListType.Receiver)
+                        if (listType == RecordActionListType.Receivers)
                             oList = Receivers[sList];
                         else
                             oList = Blacklists[sList];
@@ -163,7 +163,7 @@ namespace welnoRen.UI.Web
                         // keep rule conditions and still tell we're editing the conditions
                         KeepRuleConditionConditionsAndRedirect("conditionrecordedit.aspx", new string[] { ConditionTypeQuery, RuleConditionQueryValue });
                     }
-                    else if (this.Condition.Type == RecordActionListType.DataSource)
+                    else if (this.Condition.Type == RecordActionListType.Ado)
                     {
                         // create the data source wizard container
                         this.CurrentContainer = new DataSourceWizardContainer(DataSourceWizardEntry.RecordCondition, GetConditionRecordEditUrl(), DataSourceWizardBase.GetDataSourceWizardProvidersUrl(), GetConditionRecordEditUrl(), IncomingBase.GetRuleUrl());
@@ -214,11 +214,11 @@ namespace welnoRen.UI.Web
             // radio button is checked.
             RecordActionListType listType;
             if (this._rbAdo.Checked)
-                listType = RecordActionListType.DataSource;
+                listType = RecordActionListType.Ado;
             else if (this._rbBlacklists.Checked)
-                listType = RecordActionListType.BlackList;
+                listType = RecordActionListType.Blacklist;
             else
-                listType = RecordActionListType.Receiver;
+                listType = RecordActionListType.Receivers;
             return listType;
         }
         #endregion Public Methods

@@ -229,7 +229,7 @@ namespace welnoRen.UI.Web
                 if (oValue is DynamicValue)
                     s.AppendFormat("'{0}'", StringUtility.Escape(((DynamicValue)oValue).Type.ToString(), "'"));
                 else
-                    s.AppendFormat("'{0}'", StringUtility.Escape(DynamicValueType.Value.ToString(), "'"));
+                    s.AppendFormat("'{0}'", StringUtility.Escape(DynamicValueType.Unknown.ToString(), "'"));
             }
             return s.ToString();
         }
@@ -457,7 +457,7 @@ namespace welnoRen.UI.Web
             if (val != null && val.GetType() == typeof(DynamicValue))
                 dynType = ((DynamicValue)val).Type;
             else
-                dynType = DynamicValueType.Value;
+                dynType = DynamicValueType.Unknown;
             return dynType.ToString();
         }
         #endregion GetDynTypeFromValue

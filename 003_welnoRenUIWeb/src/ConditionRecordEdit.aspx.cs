@@ -42,14 +42,14 @@ namespace welnoRen.UI.Web
             get
             {
                 // Data source conditions have no named list, so they are always considered valid.
-                if (this.Condition.Type == RecordActionListType.DataSource)
+                if (this.Condition.Type == RecordActionListType.Ado)
                     return true;
                 else
                 {
                     string sListName = this.Condition.ListName;
                     // Any type other than Receiver or DataSource is looked up among the
                     // blacklists.
-                    if (this.Condition.Type == RecordActionListType.Receiver)
+                    if (this.Condition.Type == RecordActionListType.Receivers)
                         return Mailing.Receivers[sListName] != null;
                     else
                         return Mailing.BlackLists[sListName] != null;
@@ -159,7 +159,7 @@ namespace welnoRen.UI.Web
                 // new record condition, coming from the data source wizard page
                 if (this.CurrentContainer != null && this.CurrentContainer.IsFinished)
                 {
-                    this.Condition.Type = RecordActionListType.DataSource;
+                    this.Condition.Type = RecordActionListType.Ado;
                     this.Condition.ConnectionString = this.CurrentContainer.ConnectionString;
                     this.Condition.Password = this.CurrentContainer.Password;
                     this.Condition.SqlQuery = this.CurrentContainer.SqlQuery;

@@ -137,7 +137,7 @@ namespace welnoRen.UI.Web
 				// SetCurrentNotifications reads _mailer directly and needs it set.
 				SetCurrentNotifications();
 
-				CurrentMailer.ReturnedMessage = _rbHeader.Checked ? ReturnedMessage.Headers : ReturnedMessage.FullMessage;
+				CurrentMailer.ReturnedMessage = _rbHeader.Checked ? ReturnedMessage.HeaderOnly : ReturnedMessage.EntireMessage;
 
 				CurrentMailer.CreateDsnForAbortedMessages = _chkCreateDsn.Checked;
 

@@ -113,7 +113,7 @@ namespace welnoRen.UI.Web
 						// the first time.
 						_sortColumn = si.Column;
 						_sortDesc = si.Desc;
-						if(si.Column != Model.FolderColumn.Undefined)
+						if(si.Column != Model.FolderColumn.None)
 						{
 							_parameters.Add("sort", new Parameter("sort", si.Column.ToString(), false));
 							_parameters.Add("order", new Parameter("order", si.Desc ? "desc" : "asc", false));
@@ -133,7 +133,7 @@ namespace welnoRen.UI.Web
 		public Model.FolderColumn SortColumn{ get{return _sortColumn;}}
 		public bool IsWellKnownFolder()
 		{
-			return _folder.Type != Model.FolderType.Custom;
+			return _folder.Type != Model.FolderType.Folder;
 		}
 
 		public bool SortDesc{ get{return _sortDesc;}}
@@ -143,7 +143,7 @@ namespace welnoRen.UI.Web
 		/// </summary>
 		public void RemoveSort()
 		{
-			_sortColumn = Model.FolderColumn.Undefined;
+			_sortColumn = Model.FolderColumn.None;
 			_sortDesc = false;
 			Session.Remove(this.GetSessionID());
 			this.Parameters.Remove("sort");
@@ -190,7 +190,7 @@ namespace welnoRen.UI.Web
 			public bool IsEmpty{
 				get
 				{
-					return this.page < 1 && this.column == Model.FolderColumn.Undefined;
+					return this.page < 1 && this.column == Model.FolderColumn.None;
 				}
 			}
 		}
@@ -220,7 +220,7 @@ namespace welnoRen.UI.Web
 					}
 					catch (ArgumentException)
 					{
-						si.Column = Model.FolderColumn.Undefined;
+						si.Column = Model.FolderColumn.None;
 					}
 				}
 				int p;

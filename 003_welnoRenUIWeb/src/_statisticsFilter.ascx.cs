@@ -185,7 +185,7 @@ namespace welnoRen.UI.Web
 
 		protected void btnApply_Click( object sender, EventArgs e )
 		{
-			Matches.Operator = rbAllCond.Checked ? OperatorValue.AND : OperatorValue.OR;
+			Matches.Operator = rbAllCond.Checked ? OperatorValue.And : OperatorValue.Or;
 			// The calendars are cast to the base Calendar to read SelectedDate from the
 			// WebControls type.
 			this.Filter.Sent.BeginDate = ( (System.Web.UI.WebControls.Calendar)this.calBegin ).SelectedDate;

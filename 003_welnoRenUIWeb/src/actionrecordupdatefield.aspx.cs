@@ -74,7 +74,7 @@ namespace welnoRen.UI.Web
                 }
                 else
                 {
-                    builder.AppendFormat("'{0}'", StringUtility.Escape(DynamicValueType.Dynamic.ToString(), "'"));
+                    builder.AppendFormat("'{0}'", StringUtility.Escape(DynamicValueType.Unknown.ToString(), "'"));
                 }
             }
             return builder.ToString();
@@ -358,7 +358,7 @@ namespace welnoRen.UI.Web
             }
             else
             {
-                type = DynamicValueType.Dynamic;
+                type = DynamicValueType.Unknown;
             }
             return type.ToString();
         }

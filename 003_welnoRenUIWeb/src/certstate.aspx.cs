@@ -118,7 +118,7 @@ namespace welnoRen.UI.Web {
 						_plh.Controls.Add(frm);
 						break;
 					}
-					case FileFormat.PersonalizedContent:
+					case FileFormat.Personalized:
 					{
                         bool singleFile = false;
                         bool html = false;

@@ -74,7 +74,7 @@ namespace welnoRen.UI.Web
 			{
 				if (ret.Length > 0) ret.Append(',');
 				ret.AppendFormat("'{0}',{1}", AP2.StringUtility.Escape(relation.Type.ToString(), "'"),
-					(relation.Type == RelationType.Between ? "1" : "0"));
+					(relation.Type == RelationType.IsBetween ? "1" : "0"));
 			}
 			return ret.ToString();
 		}

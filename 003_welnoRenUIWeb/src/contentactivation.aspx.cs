@@ -114,7 +114,7 @@ namespace welnoRen.UI.Web
 
 			try
 			{
-				if (CurrentContent.Enabled == YesNoCondition.OnlyIf &&  CurrentContent.Conditions.Count == 0)
+				if (CurrentContent.Enabled == YesNoCondition.Condition &&  CurrentContent.Conditions.Count == 0)
 				{
 					throw new welnoRen.Model.Exceptions.ContentActivationConditionsException();
 				}
@@ -254,7 +254,7 @@ namespace welnoRen.UI.Web
 			if (IsPostBack)
 			{
 				CurrentContent.Enabled = GetPostContentEnabled();
-				if (CurrentContent.Enabled == YesNoCondition.OnlyIf)
+				if (CurrentContent.Enabled == YesNoCondition.Condition)
 				{
 					CurrentConditions.Operator = _rbConditionsAnd.Checked?OperatorValue.And:OperatorValue.Or;
 				}
@@ -314,15 +314,15 @@ namespace welnoRen.UI.Web
             YesNoCondition oReturns;
 			if (_rbContentDisabled.Checked)
 			{
-				oReturns = YesNoCondition.Never;
+				oReturns = YesNoCondition.No;
 			}
 			else if (_rbContentCondition.Checked)
 			{
-				oReturns = YesNoCondition.OnlyIf;
+				oReturns = YesNoCondition.Condition;
 			}
 			else
 			{
-				oReturns = YesNoCondition.Always;
+				oReturns = YesNoCondition.Yes;
 			}
 			return oReturns;
 		}

@@ -210,7 +210,7 @@ namespace welnoRen.UI.Web
                 }
 
                 // Body-capable items go inline in the e-mail; all others are sent as attachments.
-                newItem.Disposition = newItem.IsMessageBodyCapable == true ? ContentDisposition.Email : ContentDisposition.Attachment;
+                newItem.Disposition = newItem.IsMessageBodyCapable == true ? ContentDisposition.Inline : ContentDisposition.Attachment;
 
                 if (newItem.IsScriptContainable == true)
                 {

@@ -174,8 +174,8 @@ namespace welnoRen.UI.Web
             {
                 ListItemCollection list = new ListItemCollection();
 
-                list.Add(new ListItem("application/x-www-form-urlencoded", HttpEncoding.UrlEncoded.ToString()));
-                list.Add(new ListItem("multipart/form-data", HttpEncoding.Multipart.ToString()));
+                list.Add(new ListItem("application/x-www-form-urlencoded", HttpEncoding.FormUrlEncoded.ToString()));
+                list.Add(new ListItem("multipart/form-data", HttpEncoding.MultiPartFormData.ToString()));
                 return list;
             }
         }

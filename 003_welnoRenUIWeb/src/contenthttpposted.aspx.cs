@@ -124,7 +124,7 @@ namespace welnoRen.UI.Web
 
 					// A single field needs a name; the same text is stored as NamePrefix.
 					if(_txtName.Text == string.Empty)
-						throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.MissingName);
+						throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.EmptyName);
 
 					switch((HttpSingleFieldType)Enum.Parse(typeof(HttpSingleFieldType),_lstSingleFieldValues.SelectedValue))
 					{
@@ -132,14 +132,14 @@ namespace welnoRen.UI.Web
 							// The record name is only required when the custom record option is
 							// chosen; otherwise the drop-down value is taken, even if empty.
 							if(_rbCustomRecord.Checked && _txtRecord.Text == string.Empty)
-								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.MissingRecord);
+								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.EmptyRecord);
 
 							oValue = new RecordFieldValue();
 							((RecordFieldValue)oValue).Field = _rbCustomRecord.Checked ? _txtRecord.Text : _ddlRecord.SelectedValue;
 							break;
 						case HttpSingleFieldType.SessionItem:
 							if(_txtSession.Text == string.Empty)
-								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.MissingSession);
+								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.EmptySessionItem);
 
 							oValue = new SessionItemValue();
 							((SessionItemValue)oValue).Value = _txtSession.Text;
@@ -150,13 +150,13 @@ namespace welnoRen.UI.Web
 							// The value object is created before the check, so an empty selection
 							// throws and leaves nothing half built.
 							if(_lstServerVariable.SelectedValue == string.Empty)
-								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.MissingServerVariable);
+								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.EmptyServerVariable);
 
 							((ServerVariableValue)oValue).Variable = _lstServerVariable.SelectedValue;
 							break;
 						case HttpSingleFieldType.Constant:
 							if(_txtConstant.Text == string.Empty)
-								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.MissingConstant);
+								throw new HttpPostedFieldException(HttpPostedFieldExceptionReason.EmptyConstantValue);
 
 							oValue = new SingleConstantValue();
 							((SingleConstantValue)oValue).Value = _txtConstant.Text; 
@@ -349,7 +349,7 @@ namespace welnoRen.UI.Web
 				if(_oMethods == null)
 				{
 					_oMethods = new System.Web.UI.WebControls.ListItemCollection();
-					_oMethods.Add(new System.Web.UI.WebControls.ListItem(Resource.GetString("HttpMethodUrl"), HttpDataMethod.Get.ToString()));
+					_oMethods.Add(new System.Web.UI.WebControls.ListItem(Resource.GetString("HttpMethodUrl"), HttpDataMethod.Url.ToString()));
 					_oMethods.Add(new System.Web.UI.WebControls.ListItem(Resource.GetString("HttpMethodPost"),HttpDataMethod.Post.ToString()));
 				}
 				return _oMethods;
@@ -395,7 +395,7 @@ namespace welnoRen.UI.Web
 					if(oList != null)
 					{
 						// Copy MIL record fields
-						MilFieldCollection oFields = Mailing.ListManager.GetMilList(oList).Fields;
+						FieldCollection oFields = Mailing.ListManager.GetMilList(oList).Fields;
 						foreach(Field oField in oFields)
 						{
 							_oRecordFields.Add(oField);

@@ -67,7 +67,7 @@ namespace welnoRen.UI.Web {
 				this.CurrentContainer.Query = this.Mailing.DatabaseManager.GetQueryInfo( sDbConnString, sDbSql );
 				this.CurrentContainer.EmailColumn = new Column(Resource.GetString("EmailField"));
 				// Only recipient lists get first and last name columns.
-				if(listype == ListType.RECIPIENTS) {
+				if(listype == ListType.Receivers) {
 					this.CurrentContainer.FirstNameColumn = new Column(Resource.GetString("FirstNameField"));
 					this.CurrentContainer.LastNameColumn = new Column(Resource.GetString("LastNameField"));
 				}

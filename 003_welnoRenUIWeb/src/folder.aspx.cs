@@ -167,8 +167,8 @@ namespace welnoRen.UI.Web
 					                       Image.ResendMessageIcon,
 					                       Image.ResendMessageDisabledIcon,
 					                       modifyQueues && Folder.MessageCount > 0 &&
-					                       (type == FolderType.Queue ||
-					                        type == FolderType.Delivery ||
+					                       (type == FolderType.Outbox ||
+					                        type == FolderType.Sent ||
 					                        type == FolderType.Aborted));
 
 					items.Add(item);
@@ -206,7 +206,7 @@ namespace welnoRen.UI.Web
 					                          Resource.GetString("RemoveMessageSortTitle"),
 					                          Image.RemoveSortIcon,
 					                          Image.RemoveSortDisabledIcon,
-					                          ProjectFolder.SortColumn != MessageSortType.Sequential));
+					                          ProjectFolder.SortColumn != FolderColumn.None));
 				}
 				catch (System.Threading.ThreadAbortException) {}
 				return items;

@@ -131,19 +131,18 @@ namespace welnoRen.UI.Web
 		}
 
 		/// <summary>
-		/// Ordered from lowest to highest. The labels are shifted against the enum names: "Lowest"
-		/// is Low, "Low" is Below, "High" is Above and "Highest" is High.
+		/// Ordered from lowest to highest, each label with the priority of the same name.
 		/// </summary>
 		protected static ListItemCollection Priorities
 		{
 			get
 			{
 				return new ListItemCollection() {
-				 new ListItem(Resource.GetString("PriorityLowest"), ((int)MessagePriority.Low).ToString()),
-				 new ListItem(Resource.GetString("PriorityLow"), ((int)MessagePriority.Below).ToString()),
+				 new ListItem(Resource.GetString("PriorityLowest"), ((int)MessagePriority.Lowest).ToString()),
+				 new ListItem(Resource.GetString("PriorityLow"), ((int)MessagePriority.Low).ToString()),
 				 new ListItem(Resource.GetString("PriorityNormal"), ((int)MessagePriority.Normal).ToString()),
-				 new ListItem(Resource.GetString("PriorityHigh"), ((int)MessagePriority.Above).ToString()),
-				 new ListItem(Resource.GetString("PriorityHighest"), ((int)MessagePriority.High).ToString())
+				 new ListItem(Resource.GetString("PriorityHigh"), ((int)MessagePriority.High).ToString()),
+				 new ListItem(Resource.GetString("PriorityHighest"), ((int)MessagePriority.Highest).ToString())
 				};
 			}
 		}

@@ -350,7 +350,7 @@ namespace welnoRen.UI.Web
 			}
 			else if (_rbConditions.Checked)
 			{
-				CurrentIncomingConditions.Action = IncomingAvailableAction.ExternalRule;
+				CurrentIncomingConditions.Action = IncomingAvailableAction.Conditions;
 			}
 			else
 			{

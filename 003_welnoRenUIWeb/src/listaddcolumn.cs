@@ -74,7 +74,7 @@ namespace welnoRen.UI.Web
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeMemo"), 
 					welnoRen.Model.ColumnDataType.Memo.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeDateTime"), 
-					welnoRen.Model.ColumnDataType.Date.ToString()));
+					welnoRen.Model.ColumnDataType.DateTime.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeByte"), 
 					welnoRen.Model.ColumnDataType.Byte.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeSmallInteger"), 
@@ -87,13 +87,13 @@ namespace welnoRen.UI.Web
 				if(!bIsAccess)
 				{
 					items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeLong"), 
-						welnoRen.Model.ColumnDataType.Long.ToString()));
+						welnoRen.Model.ColumnDataType.LongInteger.ToString()));
 				}
 
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeDouble"), 
 					welnoRen.Model.ColumnDataType.Double.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeReplicationID"), 
-					welnoRen.Model.ColumnDataType.ReplicationId.ToString()));
+					welnoRen.Model.ColumnDataType.Guid.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("DataTypeCurrency"), 
 					welnoRen.Model.ColumnDataType.Currency.ToString()));
 
@@ -116,11 +116,11 @@ namespace welnoRen.UI.Web
 			{
 				ListItemCollection items = new ListItemCollection();
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("No"), 
-					welnoRen.Model.ColumnIndexation.False.ToString()));
+					welnoRen.Model.ColumnIndexation.No.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("IndexWithDuplicates"), 
 					welnoRen.Model.ColumnIndexation.Duplicates.ToString()));
 				items.Add(new ListItem(welnoRen.Resources.Resource.GetString("IndexWithoutDuplicates"), 
-					welnoRen.Model.ColumnIndexation.NoDuplicates.ToString()));
+					welnoRen.Model.ColumnIndexation.WithoutDuplicates.ToString()));
 
 				return items;
 			}
@@ -133,7 +133,7 @@ namespace welnoRen.UI.Web
 			base.DataBind ();
 
 			_lstDataType.SelectedValue = welnoRen.Model.ColumnDataType.Text.ToString();
-			_lstIndexed.SelectedValue = welnoRen.Model.ColumnIndexation.False.ToString();
+			_lstIndexed.SelectedValue = welnoRen.Model.ColumnIndexation.No.ToString();
 		}
 
 		protected override void OnPreRender(System.EventArgs e)
@@ -220,7 +220,7 @@ namespace welnoRen.UI.Web
 			System.Threading.Monitor.Enter(oListManager);
 			try
 			{
-				welnoRen.Model.ColumnIndexation colInd = welnoRen.Model.ColumnIndexation.False;
+				welnoRen.Model.ColumnIndexation colInd = welnoRen.Model.ColumnIndexation.No;
 				// An empty selection means the column is not indexed.
 				if (this._lstIndexed.SelectedValue.Length > 0)
 				{

@@ -251,19 +251,19 @@ namespace welnoRen.UI.Web
 				// Looks up the field by the selected name. Types not listed below yield null.
 				EditDataType type = this.WritableFields[this._ddlUpdFields.SelectedValue].Type.DataType;
 
-				if(type == EditDataType.Text || type == EditDataType.Memo)
+				if(type == EditDataType.String || type == EditDataType.Memo)
 				{
 					return this._txtString.Text;
 				}
-				else if(type == EditDataType.DateTime || type == EditDataType.Time)
+				else if(type == EditDataType.Date || type == EditDataType.Time)
 				{
 					return this._cltDate.SelectedDateTime;
 				}
-				else if(type == EditDataType.Float)
+				else if(type == EditDataType.Numeric)
 				{
 					return double.Parse(this._txtNumeric.Text);
 				}
-				else if(type == EditDataType.Bool)
+				else if(type == EditDataType.Boolean)
 				{
 					return bool.Parse(this._lstBool.SelectedValue);
 				}

@@ -67,7 +67,7 @@ namespace welnoRen.UI.Web
         {
             // Each radio button still checked marks the record to keep, so its position is taken
             // out of Positions and everything left over is deleted.
-            if (VerifyAction.DeleteDuplicates == this._verifyAction)
+            if (VerifyAction.Delete == this._verifyAction)
             {
                 foreach (KeyValuePair<string, Table> kvp in _oTables)
                 {
@@ -204,7 +204,7 @@ namespace welnoRen.UI.Web
         {
             return string.Format(
                 welnoRen.Resources.Resource.GetString(
-                    (  VerifyAction.DeleteDuplicates == this._verifyAction )
+                    (  VerifyAction.Delete == this._verifyAction )
                     ?
                         "LstCheckDuplConfirmDeletionHdrFmt"
                     :
@@ -249,7 +249,7 @@ namespace welnoRen.UI.Web
             {
                 // In delete mode an empty header cell sits above the extra radio column that
                 // GetTable inserts before the first field.
-                if (nHeaderMemberIndex == 0 && VerifyAction.DeleteDuplicates == this._verifyAction)
+                if (nHeaderMemberIndex == 0 && VerifyAction.Delete == this._verifyAction)
                 {
                     headerRow.Cells.Add(
                         new TableHeaderCell()
@@ -278,7 +278,7 @@ namespace welnoRen.UI.Web
                     // 
                     for (int nRowMemberIndex = 0; nRowMemberIndex < dt.Columns.Count; nRowMemberIndex++)
                     {
-                        if (nRowMemberIndex == 0 && VerifyAction.DeleteDuplicates == this._verifyAction)
+                        if (nRowMemberIndex == 0 && VerifyAction.Delete == this._verifyAction)
                         {
                             TableCell tdValue = new TableCell();
                             RadioButton rb = new RadioButton();

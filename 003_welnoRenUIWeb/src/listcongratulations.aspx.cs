@@ -51,10 +51,10 @@ namespace welnoRen.UI.Web
             try
             {
                 this.CurrentContainer.IsFinished = true;
-                if (DataSourceWizardEntry.MailingList == this.CurrentContainer.EntryPoint)
+                if (DataSourceWizardEntry.ReceiversList == this.CurrentContainer.EntryPoint)
                 {
                     ReceiversList oReceiversList =
-                        (ReceiversList) this.CurrentContainer.GetList(ListType.ReceiversList);
+                        (ReceiversList) this.CurrentContainer.GetList(ListType.Receivers);
                     if (this.CurrentContainer.Updating)
                     {
                         Mailing.Receivers[oReceiversList.Name] = oReceiversList;
@@ -66,7 +66,7 @@ namespace welnoRen.UI.Web
                 }
                 else if (DataSourceWizardEntry.BlackList == this.CurrentContainer.EntryPoint)
                 {
-                    BlackList oBlackList = (BlackList)this.CurrentContainer.GetList(ListType.BlackList);
+                    BlackList oBlackList = (BlackList)this.CurrentContainer.GetList(ListType.Blacklists);
                     if (this.CurrentContainer.Updating)
                     {
                         Mailing.BlackLists[oBlackList.Name] = oBlackList;
@@ -78,7 +78,7 @@ namespace welnoRen.UI.Web
                 }
                 // Saving and clearing the stored list properties happen only for the two list
                 // entry points; any other entry point goes straight to the summary.
-                if (DataSourceWizardEntry.MailingList == this.CurrentContainer.EntryPoint
+                if (DataSourceWizardEntry.ReceiversList == this.CurrentContainer.EntryPoint
                     || DataSourceWizardEntry.BlackList == this.CurrentContainer.EntryPoint)
                 {
                     this.Mailing.Save();
@@ -104,7 +104,7 @@ namespace welnoRen.UI.Web
 		{
 			// The wording comes from the project list's type, while the branches in _btNext_Click
 			// use the wizard's entry point.
-			string s1 = welnoRen.Resources.Resource.GetString(this.ProjectLists.ListType == ListType.ReceiversList ? "MailingListReceiversList" : "MailingListBlackList");
+			string s1 = welnoRen.Resources.Resource.GetString(this.ProjectLists.ListType == ListType.Receivers ? "MailingListReceiversList" : "MailingListBlackList");
 			string s2 = welnoRen.Resources.Resource.GetString(this.CurrentContainer.Updating ? "Updated" : "Added");
 			return string.Format( welnoRen.Resources.Resource.GetString("MailingListCongrats"), s1, s2);
 		}

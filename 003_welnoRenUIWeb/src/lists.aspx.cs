@@ -74,7 +74,7 @@ namespace welnoRen.UI.Web
         {
             try
             {
-                if (ProjectLists.ListType == ListType.Receiver)
+                if (ProjectLists.ListType == ListType.Receivers)
                     CurrentReceiversLists.MoveUp(Int32.Parse(e.Param));
                 else
                     CurrentBlackLists.MoveUp(Int32.Parse(e.Param));
@@ -97,7 +97,7 @@ namespace welnoRen.UI.Web
         {
             try
             {
-                if (ProjectLists.ListType == ListType.Receiver)
+                if (ProjectLists.ListType == ListType.Receivers)
                     CurrentReceiversLists.MoveDown(Int32.Parse(e.Param));
                 else
                     CurrentBlackLists.MoveDown(Int32.Parse(e.Param));
@@ -128,7 +128,7 @@ namespace welnoRen.UI.Web
                         string redir = ProjectLists.Selected.BuildUrl("listname.aspx", true);
 
                         wb.CurrentContainer = new DataSourceWizardContainer(
-                            (TypeList == ListType.Receiver ? DataSourceWizardEntry.Aggregator : DataSourceWizardEntry.FlatFile),                            
+                            (TypeList == ListType.Receivers ? DataSourceWizardEntry.ReceiversList : DataSourceWizardEntry.BlackList),                            
                             Request.RawUrl,
                             redir,
                             DataSourceWizardBase.GetListCongratulationsUrl());
@@ -144,7 +144,7 @@ namespace welnoRen.UI.Web
                             SetDirtyFlag();
 
                             // Save rule name
-                            List l = (ProjectLists.ListType == ListType.Receiver
+                            List l = (ProjectLists.ListType == ListType.Receivers
                                           ? CurrentReceiversLists[s] as List
                                           : CurrentBlackLists[s]);
 
@@ -154,7 +154,7 @@ namespace welnoRen.UI.Web
                                     ListsWithRules.Add(l.Name);
                             }
 
-                            if (ProjectLists.ListType == ListType.Receiver)
+                            if (ProjectLists.ListType == ListType.Receivers)
                                 CurrentReceiversLists.Remove((ReceiversList)l);
                             else
                                 CurrentBlackLists.Remove((BlackList)l);
@@ -170,7 +170,7 @@ namespace welnoRen.UI.Web
                         {                         
                             SetDirtyFlag();
                             
-                            if (ProjectLists.ListType == ListType.Receiver)
+                            if (ProjectLists.ListType == ListType.Receivers)
                             {
                                 ReceiversList l = CurrentReceiversLists[s].Clone() as ReceiversList;
                                 l.Name = welnoRen.Model.Common.GetClonedName(l.Name, CurrentReceiversLists);
@@ -188,7 +188,7 @@ namespace welnoRen.UI.Web
 
                     case Enable:
 
-                        if (ProjectLists.ListType == ListType.Receiver)
+                        if (ProjectLists.ListType == ListType.Receivers)
                         {
                             foreach (string s in _chkAll.SelectedValues)
                             {
@@ -216,7 +216,7 @@ namespace welnoRen.UI.Web
 
                     case Disable:
 
-                        if (ProjectLists.ListType == ListType.Receiver)
+                        if (ProjectLists.ListType == ListType.Receivers)
                         {
                             foreach (string s in _chkAll.SelectedValues)
                             {
@@ -258,7 +258,7 @@ namespace welnoRen.UI.Web
         {
             try
             {
-                if (TypeList == ListType.Receiver)
+                if (TypeList == ListType.Receivers)
                 {
                     DeleteRules<ReceiversList>(ProjectLists.ReceiversLists, ListsWithRules);
                     
@@ -309,7 +309,7 @@ namespace welnoRen.UI.Web
         {
             get
             {
-                return ProjectLists.ListType == ListType.Receiver
+                return ProjectLists.ListType == ListType.Receivers
                     ? CurrentReceiversLists.ToArray()
                     : (IList<List>)CurrentBlackLists.ToArray();
             }
@@ -342,7 +342,7 @@ namespace welnoRen.UI.Web
                 WebPartItemCollection items = new WebPartItemCollection();
                 bool modifiable = Security.ModifyMailings;                
 
-                if (_listType == ListType.Receiver)
+                if (_listType == ListType.Receivers)
                 {
                     items.Add(new WebPartRedirectItem(
                         Add,
@@ -364,7 +364,7 @@ namespace welnoRen.UI.Web
                 }
 
                 bool enable;
-                if (ProjectLists.ListType == ListType.Receiver)
+                if (ProjectLists.ListType == ListType.Receivers)
                     enable = CurrentReceiversLists.Count > 0;
                 else
                     enable = CurrentBlackLists.Count > 0;
@@ -424,8 +424,8 @@ namespace welnoRen.UI.Web
                 ProjectItemManager.SelectedType,
                 "blacklists",
                 true) == 0
-                    ? ListType.Black
-                    : ListType.Receiver);
+                    ? ListType.Blacklists
+                    : ListType.Receivers);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -442,7 +442,7 @@ namespace welnoRen.UI.Web
             if (MailingListsDirty && CurrentContainer != null && CurrentContainer.IsFinished)
             {
                 // Add new list
-                if (ProjectLists.ListType == ListType.Receiver)
+                if (ProjectLists.ListType == ListType.Receivers)
                     CurrentReceiversLists.Add(CurrentContainer.GetList(TypeList) as ReceiversList);
                 else
                     CurrentBlackLists.Add(CurrentContainer.GetList(TypeList) as BlackList);
@@ -533,7 +533,7 @@ namespace welnoRen.UI.Web
             if (l == null)
                 return true;
 
-            if (ProjectLists.ListType == ListType.Receiver)
+            if (ProjectLists.ListType == ListType.Receivers)
                 return ProjectLists.ReceiversLists[l.Name] != null;
             else
                 return ProjectLists.BlackLists[l.Name] != null;

@@ -184,8 +184,8 @@ namespace welnoRen.UI.Web
             {
                 ListItemCollection modes = new ListItemCollection();
                 modes.Add(new ListItem(Resource.GetString("TrackingModeOpenClick"), TrackingMode.OpenClick.ToString()));
-                modes.Add(new ListItem(Resource.GetString("TrackingModeOpen"), TrackingMode.Open.ToString()));
-                modes.Add(new ListItem(Resource.GetString("TrackingModeClick"), TrackingMode.Click.ToString()));
+                modes.Add(new ListItem(Resource.GetString("TrackingModeOpen"), TrackingMode.Opens.ToString()));
+                modes.Add(new ListItem(Resource.GetString("TrackingModeClick"), TrackingMode.Clicks.ToString()));
                 modes.Add(new ListItem(Resource.GetString("TrackingModeDisabled"), TrackingMode.Disabled.ToString()));
                 return modes;
             }

@@ -580,21 +580,21 @@ namespace welnoRen.UI.Web
 		{
 			BodyCondition		conBody		= new BodyCondition();
 			conBody.Name					= "welnoRenProjectId";
-			conBody.Relation				= new Relation( RelationType.Equal );
+			conBody.Relation				= new Relation( RelationType.Is );
 			conBody.Value					= new CommaSeparatedValues( Mailing.Project.ID );
 
 			RecordMissingCondition	conRecord	= new RecordMissingCondition();
-			conRecord.Type						= RecordActionListType.ProjectList;
+			conRecord.Type						= RecordActionListType.Receivers;
 			conRecord.ListName					= this.ProjectList.Name;
 
 			ColumnCondition			column		= ColumnCondition.GetColumnCondition( new FieldType( typeof( string ) ) );
 			column.FieldName					= _sEmailField;
-			column.Relation						= new Relation( RelationType.Equal );
+			column.Relation						= new Relation( RelationType.Is );
 			column.Value						= new BodyFieldValue( _sEmailField );
 			conRecord.WhereConditions.Add( column );
 
 			SubjectCondition	conSubject	= new SubjectCondition();
-			conSubject.Relation				= new Relation( RelationType.NotEqual );
+			conSubject.Relation				= new Relation( RelationType.IsNot );
 			conSubject.Value				= new CommaSeparatedValues( "Subscribe" );
 
 			rule.Conditions.Add( conBody );
@@ -609,7 +609,7 @@ namespace welnoRen.UI.Web
 		private void CreateSubscriptionActions( IncomingRule rule )
 		{
 			AddRecordAction		action		= new AddRecordAction();
-			action.Type						= RecordActionListType.ProjectList;
+			action.Type						= RecordActionListType.Receivers;
 			action.ListName						= this.ProjectList.Name;
 
 			IncomingRecordConditionCollection	inrColl		= new IncomingRecordConditionCollection();
@@ -619,7 +619,7 @@ namespace welnoRen.UI.Web
 				ColumnCondition	cond	= ColumnCondition.GetColumnCondition( new FieldType( typeof( string ) ).WelnorenType );
 				cond.FieldName		= field;
 				cond.Type			= new FieldType( cond.Type.ClrType );
-				cond.Relation		= new Relation( RelationType.Equal );
+				cond.Relation		= new Relation( RelationType.Is );
 				cond.Value			= new BodyFieldValue( field );
 
 				inrColl.Add( cond );
@@ -630,7 +630,7 @@ namespace welnoRen.UI.Web
 				ColumnCondition	cond	= ColumnCondition.GetColumnCondition( new FieldType( typeof( string ) ).WelnorenType );
 				cond.FieldName		= field;
 				cond.Type			= new FieldType( cond.Type.ClrType );
-				cond.Relation		= new Relation( RelationType.Equal );
+				cond.Relation		= new Relation( RelationType.Is );
 				cond.Value			= new BodyFieldValue( field );
 
 				inrColl.Add( cond );
@@ -652,11 +652,11 @@ namespace welnoRen.UI.Web
 		private void CreateUnsubscriptionConditions( IncomingRule rule )
 		{
 			SubjectCondition	conSubject		= new SubjectCondition();
-			conSubject.Relation					= new Relation( RelationType.NotEqual );
+			conSubject.Relation					= new Relation( RelationType.IsNot );
 			conSubject.Value					= new CommaSeparatedValues( "Unsubscribe,Remove" );
 
 			SubjectCondition	conMom			= new SubjectCondition();
-			conMom.Relation						= new Relation( RelationType.LikeRegEx );
+			conMom.Relation						= new Relation( RelationType.Matches );
 			conMom.Value						= new CommaSeparatedValues( "*?@?*.??*" );
 
 			rule.Conditions.Add( conSubject );
@@ -676,7 +676,7 @@ namespace welnoRen.UI.Web
 			cond.FieldName		= _sEmailField;
 			cond.Type			= new FieldType( typeof( string ) );
 			cond.Value			= new DynamicValue( DynamicValueType.FirstBodyLike );
-			cond.Relation		= new Relation( RelationType.Equal );
+			cond.Relation		= new Relation( RelationType.Is );
 
 			deleteAction.WhereFields.Add( cond );
 			deleteAction.ListName			= this.ProjectList.Name;

@@ -112,7 +112,7 @@ namespace welnoRen.UI.Web
 			try
 			{
 				// Any mode other than "add", compared case-insensitively, means edit.
-				this._mode = (String.Compare(Request.QueryString[ModeParameter], ModeAddParameterValue, true) == 0) ? RecordMode.AddNew : RecordMode.Edit;
+				this._mode = (String.Compare(Request.QueryString[ModeParameter], ModeAddParameterValue, true) == 0) ? RecordMode.Add : RecordMode.Edit;
 				this._oFields = this.Recordset.WritableFields;
 
 				// A list with no writable fields cannot be edited, so the page goes to the error
@@ -138,7 +138,7 @@ namespace welnoRen.UI.Web
 		{
 			try
 			{
-				Boolean bNew = (this.Mode == RecordMode.AddNew);
+				Boolean bNew = (this.Mode == RecordMode.Add);
 				Boolean bUpdate = false;
 				ArrayList fieldList = this.GetValuePairs();
 

@@ -51,14 +51,14 @@ namespace welnoRen.UI.Web
 				TriggerType eTriggerType;
 
 				if (this._rbOnce.Checked)
-					eTriggerType= TriggerType.Date;
+					eTriggerType= TriggerType.Once;
 				else
-					eTriggerType= this._rbDaily.Checked ? TriggerType.Daily : this._rbWeekly.Checked ? TriggerType.Weekly : TriggerType.Date;
+					eTriggerType= this._rbDaily.Checked ? TriggerType.Daily : this._rbWeekly.Checked ? TriggerType.Weekly : TriggerType.Once;
 
 				Trigger oNewTrigger= Schedule.CreateTrigger(eTriggerType);
 				oNewTrigger.StartTime= this._tpStartTime.SelectedTime;
 
-				if (eTriggerType== TriggerType.Date)
+				if (eTriggerType== TriggerType.Once)
 					oNewTrigger.BeginDate= this._clpOnce.SelectedDate;
 				else
 				{
@@ -325,7 +325,7 @@ namespace welnoRen.UI.Web
 
 		private static Trigger CreateDefaultTrigger()
 		{
-			return Schedule.CreateTrigger(TriggerType.Date);
+			return Schedule.CreateTrigger(TriggerType.Once);
 		}
 
 		private void RedirectToCaller()

@@ -76,7 +76,7 @@ namespace welnoRen.UI.Web
 
                 // Space is the fallback whenever the line-break option is not checked.
                 if (_rbSepLineBreak.Checked)
-                    oSms.Separator = SmsSeparator.LineBreak;
+                    oSms.Separator = SmsSeparator.CarriageReturn;
                 else
                     oSms.Separator = SmsSeparator.Space;
 

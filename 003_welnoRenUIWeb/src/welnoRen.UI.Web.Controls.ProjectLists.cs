@@ -60,15 +60,15 @@ namespace welnoRen.UI.Web
 
                 if (project is ProjectReceiversLists)
                 {
-                    return welnoRen.Model.ListType.ReceiversList;
+                    return welnoRen.Model.ListType.Receivers;
                 }
 
                 if (project is ProjectBlackLists)
                 {
-                    return welnoRen.Model.ListType.BlackList;
+                    return welnoRen.Model.ListType.Blacklists;
                 }
 
-                return welnoRen.Model.ListType.ReceiversList;
+                return welnoRen.Model.ListType.Receivers;
             }
         }
 

@@ -24,7 +24,7 @@ namespace welnoRen.UI.Web
             : base(parent)
         {
             this._statisticsActivated = this.Infos.RecordMessagesStatistics;
-            this._trackingActivated = this._statisticsActivated && (this.Infos.TrackingMode != welnoRen.Model.TrackingMode.None);
+            this._trackingActivated = this._statisticsActivated && (this.Infos.TrackingMode != welnoRen.Model.TrackingMode.Unknown);
             this._filterBagSessionKey = "filterBag" + Common.GetCurrentMailing().ID;
             if (_trackingActivated)
             {

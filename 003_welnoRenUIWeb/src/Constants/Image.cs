@@ -568,9 +568,9 @@ namespace welnoRen.UI.Web.Constants
             switch (type)
             {
 
-                case ChannelType.Mail:
+                case ChannelType.Email:
                     return Image.MessageIcon;
-                case ChannelType.Mobile:
+                case ChannelType.Sms:
                     return Image.SmsIcon;
                 default:
                     // Unlike the other lookups, an unknown channel returns null, not an empty

@@ -27,9 +27,9 @@ namespace welnoRen.UI.Web.Controls
             if (_oMess == null)
             {
                _oMess = new ListItemCollection();
-               _oMess.Add(new ListItem(Resource.GetString("No"), MailingBackupStatus.NoBackup.ToString()));	//"No"
-               _oMess.Add(new ListItem(Resource.GetString("OptHeaderOnly"), MailingBackupStatus.HeaderOnly.ToString()));  //"Header only"
-               _oMess.Add(new ListItem(Resource.GetString("Yes"), MailingBackupStatus.Full.ToString()));  //"Yes"
+               _oMess.Add(new ListItem(Resource.GetString("No"), MailingBackupStatus.No.ToString()));	//"No"
+               _oMess.Add(new ListItem(Resource.GetString("OptHeaderOnly"), MailingBackupStatus.Header.ToString()));  //"Header only"
+               _oMess.Add(new ListItem(Resource.GetString("Yes"), MailingBackupStatus.Yes.ToString()));  //"Yes"
             }
             return _oMess;
          }

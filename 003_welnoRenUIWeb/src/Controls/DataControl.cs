@@ -319,7 +319,7 @@ namespace welnoRen.UI.Web.Controls
 			// String, Hyperlink and Long values are all edited as text.
 			if (Type == EditDataType.String
 			    || Type == EditDataType.Hyperlink
-             || Type == EditDataType.Long)
+             || Type == EditDataType.Numeric)
 			{
             string sFldValue = GetStringValue(fieldValue);
             if (!ReadOnly)
@@ -466,7 +466,7 @@ namespace welnoRen.UI.Web.Controls
 					ctrl = new HtmlEncoder(fld, true);
 				}
 			}
-			else if (Type == EditDataType.Unknown)
+			else if (Type == EditDataType.Invalid)
 			{
 				ctrl = new HtmlEncoder("DataControlLblObject");
 			}

@@ -621,7 +621,7 @@ namespace welnoRen.UI.Web.Controls
 		void KeepRuleCondition()
 		{
 			Session[RuleConditionKey] = CurrentRuleCondition;
-			if (CurrentRuleCondition is RecordCondition && ((RecordCondition) CurrentRuleCondition).Type == RecordActionListType.User && CurrentContainer != null)
+			if (CurrentRuleCondition is RecordCondition && ((RecordCondition) CurrentRuleCondition).Type == RecordActionListType.Ado && CurrentContainer != null)
 			{
 				KeepDsWzd();
 			}
@@ -637,7 +637,7 @@ namespace welnoRen.UI.Web.Controls
 		void KeepRuleAction()
 		{
 			Session[RuleActionKey] = CurrentRuleAction;
-			if (CurrentRuleAction is RecordAction && ((RecordAction) CurrentRuleAction).Type == RecordActionListType.User && CurrentContainer != null)
+			if (CurrentRuleAction is RecordAction && ((RecordAction) CurrentRuleAction).Type == RecordActionListType.Ado && CurrentContainer != null)
 			{
 				KeepDsWzd();
 			}

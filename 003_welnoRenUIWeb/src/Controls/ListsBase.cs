@@ -95,7 +95,7 @@ namespace welnoRen.UI.Web.Controls
 		{
 			get
 			{
-				if(_oBlackLists == null && ProjectLists.ListType == DataModel.ListType.BlackList)
+				if(_oBlackLists == null && ProjectLists.ListType == DataModel.ListType.Blacklists)
 					_oBlackLists = (DataModel.BlackListCollection)Mailing.BlackLists.Clone();
 				return _oBlackLists;
 			}

@@ -13,8 +13,8 @@ namespace welnoRen.UI.Web.Controls
 		public MailerRenderDropDown() : base ()
 		{
          // Values are MessageDateSet enum names, and the render date is listed first.
-         Items.Add(new ListItem(Resource.GetString("OptRenderDate"), MessageDateSet.ToRender.ToString()));
-         Items.Add(new ListItem(Resource.GetString("OptSendDate"), MessageDateSet.ToSend.ToString()));
+         Items.Add(new ListItem(Resource.GetString("OptRenderDate"), MessageDateSet.RenderTime.ToString()));
+         Items.Add(new ListItem(Resource.GetString("OptSendDate"), MessageDateSet.SendingTime.ToString()));
 		}
 	}
 }

@@ -110,11 +110,11 @@ namespace welnoRen.UI.Web.Controls
 					if (action == null)
 						return false;					
 
-					if (action.Type == RecordActionListType.Rule)
+					if (action.Type == RecordActionListType.Ado)
 						return true;
 
 					string sName = action.ListName;
-					if (action.Type == RecordActionListType.ReceiversList)
+					if (action.Type == RecordActionListType.Receivers)
 						return Mailing.Receivers[sName] != null;
 					else
 						return Mailing.BlackLists[sName] != null;
