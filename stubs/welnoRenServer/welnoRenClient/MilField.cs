@@ -1,4 +1,5 @@
-// Stand-in for the welnoRen mail engine: one field of the current record of its list cursor.
+// Stand-in for the welnoRen mail engine: one field of the current record of its list cursor, read
+// late-bound by the client. Type is the ADO type's name without "ad" (e.g. "VarWChar").
 using ADODB;
 
 namespace welnoRenClient
@@ -18,12 +19,22 @@ namespace welnoRenClient
 
         public string Name => Field.Name;
 
-        public DataTypeEnum Type => Field.Type;
+        public string Type => Field.Type.ToString().Substring(2);
 
         public object Value
         {
             get { return Field.Value; }
             set { Field.Value = value; }
         }
+
+        /// <summary>
+        /// The data source tells neither which fields it fills itself nor their defaults: every
+        /// field of an updatable list is written, may be empty and has no default.
+        /// </summary>
+        public bool ReadOnly => !_list.CanUpdate;
+
+        public bool Nullable => true;
+
+        public object DefaultValue => null;
     }
 }

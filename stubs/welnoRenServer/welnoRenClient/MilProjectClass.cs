@@ -112,8 +112,7 @@ namespace welnoRenClient
             MilList list = new MilList(connectString, sql);
             List<XElement> columns = new List<XElement>();
             foreach (Field field in list.Records.Fields)
-                columns.Add(new XElement("column", new XAttribute("name", field.Name), new XAttribute("type", field.Type.ToString().Substring(2)),
-                    new XAttribute("length", field.DefinedSize)));
+                columns.Add(new XElement("column", new XAttribute("name", field.Name), new XAttribute("type", field.Type.ToString().Substring(2))));
             list.Close();
             return columns;
         }
