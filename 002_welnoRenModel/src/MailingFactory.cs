@@ -7,7 +7,6 @@ using System.Threading;
 using System.Xml;
 
 using welnoRen.Model.Exceptions;
-using welnoRen.Model.Security;
 using welnoRen.Model.Contents;
 using welnoRen.Resources;
 
@@ -391,7 +390,7 @@ namespace welnoRen.Model
 					{
 						foreach (String mailingName in _pendingMailings)
 						{
-							Security.Security security = _account.Security;
+							Security security = _account.Security;
 							// When the user may view neither mailings nor queues, only mailings
 							// that record message statistics are listed, and only if tracking may
 							// be viewed.
@@ -434,7 +433,7 @@ namespace welnoRen.Model
 		/// </summary>
 		private MailingDictionary LoadMailings()
 		{
-			Security.Security security = _account.Security;
+			Security security = _account.Security;
 			Boolean checkViewMails = !security.ViewMailings && !security.ViewQueues;
 
 			MailingDictionary mailings = new MailingDictionary();

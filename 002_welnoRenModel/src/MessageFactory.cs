@@ -10,8 +10,6 @@ using ActivePlus.Text;
 
 using welnoRen.Model.Collections;
 using welnoRen.Model.Exceptions;
-using welnoRen.Model.Security;
-using welnoRen.Model.Threading;
 using System.Globalization;
 
 namespace welnoRen.Model
