@@ -9,7 +9,7 @@ namespace welnoRen.Tests
     /// (with bin\Milset.vbs), the publishing folder with the account "acme", and the registry
     /// values pointing at them. MONO_REGISTRY_PATH is set before the process reads the registry.
     /// </summary>
-    public sealed class ServerFixture
+    public sealed class ServerFixture : IDisposable
     {
         public ServerFixture()
         {
@@ -29,6 +29,11 @@ namespace welnoRen.Tests
         public string Root { get; }
 
         public string PubDir { get; }
+
+        public void Dispose()
+        {
+            Directory.Delete(Root, true);
+        }
     }
 
     [CollectionDefinition("Server")]
