@@ -8,15 +8,37 @@ namespace welnoRenClient
 {
     internal sealed class MilList : IMilList
     {
-        private readonly Connection _connection = new ConnectionClass();
-        private readonly Recordset _records = new RecordsetClass();
+        private readonly string _connectString;
+        private readonly string _sqlQuery;
+        private Connection _connection;
+        private Recordset _records;
         private int _position = 1;
         private bool _adding;
 
         internal MilList(string connectString, string sqlQuery)
         {
-            _connection.Open(connectString, null, null, 0);
-            _records.Open(sqlQuery, _connection, CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 0);
+            _connectString = connectString;
+            _sqlQuery = sqlQuery;
+        }
+
+        /// <summary>
+        /// The recordset, running the query again when the cursor was closed.
+        /// </summary>
+        private Recordset Opened
+        {
+            get
+            {
+                if (_records == null)
+                {
+                    _connection = new ConnectionClass();
+                    _connection.Open(_connectString, null, null, 0);
+                    _records = new RecordsetClass();
+                    _records.Open(_sqlQuery, _connection, CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 0);
+                    _position = 1;
+                    _adding = false;
+                }
+                return _records;
+            }
         }
 
         /// <summary>
@@ -26,9 +48,9 @@ namespace welnoRenClient
         {
             get
             {
-                if (!_adding && !BOF && !EOF && _records.AbsolutePosition != _position)
+                if (!_adding && !BOF && !EOF && Opened.AbsolutePosition != _position)
                     _records.AbsolutePosition = _position;
-                return _records;
+                return Opened;
             }
         }
 
@@ -46,12 +68,12 @@ namespace welnoRenClient
             }
         }
 
-        public bool CanAddNew => _records.Supports(CursorOptionEnum.adAddNew);
-        public bool CanUpdate => _records.Supports(CursorOptionEnum.adUpdate);
-        public bool CanDelete => _records.Supports(CursorOptionEnum.adDelete);
+        public bool CanAddNew => Opened.Supports(CursorOptionEnum.adAddNew);
+        public bool CanUpdate => Opened.Supports(CursorOptionEnum.adUpdate);
+        public bool CanDelete => Opened.Supports(CursorOptionEnum.adDelete);
         public bool BOF => Count == 0 || _position < 1;
         public bool EOF => Count == 0 || _position > Count;
-        public int Count => _records.RecordCount;
+        public int Count => Opened.RecordCount;
 
         public int position
         {
@@ -68,13 +90,13 @@ namespace welnoRenClient
 
         public void AddNew()
         {
-            _records.AddNew(Type.Missing, Type.Missing);
+            Opened.AddNew(Type.Missing, Type.Missing);
             _adding = true;
         }
 
         public void Update()
         {
-            _records.Update(Type.Missing, Type.Missing);
+            Opened.Update(Type.Missing, Type.Missing);
             if (_adding)
                 _position = Count;
             _adding = false;
@@ -82,7 +104,7 @@ namespace welnoRenClient
 
         public void CancelUpdate()
         {
-            _records.CancelUpdate();
+            Opened.CancelUpdate();
             _adding = false;
         }
 
@@ -93,20 +115,23 @@ namespace welnoRenClient
 
         public void DeleteAll()
         {
-            for (_records.MoveFirst(); !_records.EOF; _records.MoveNext())
+            for (Opened.MoveFirst(); !_records.EOF; _records.MoveNext())
                 _records.Delete();
         }
 
         public void Sort(string column, bool ascending)
         {
-            _records.Sort = "[" + column + "]" + (ascending ? " ASC" : " DESC");
+            Opened.Sort = "[" + column + "]" + (ascending ? " ASC" : " DESC");
             _position = 1;
         }
 
         public void Close()
         {
+            if (_records == null)
+                return;
             _records.Close();
             _connection.Close();
+            _records = null;
         }
 
         /// <summary>
@@ -119,7 +144,7 @@ namespace welnoRenClient
             try
             {
                 List<string> columns = new List<string>();
-                foreach (Field field in _records.Fields)
+                foreach (Field field in Opened.Fields)
                     columns.Add("[" + field.Name + "] " + SqlType(field.Type));
                 object affected;
                 connection.Execute(string.Format("CREATE TABLE [{0}] ({1})", tableName, string.Join(", ", columns)), out affected, 0);

@@ -26,6 +26,12 @@ namespace welnoRenClient
 
         private string _id;
 
+        /// <summary>
+        /// The cursors handed out, by connection string and query: asked for again, the same cursor
+        /// comes back (run again when a refresh is asked), so the fields read from it stay good.
+        /// </summary>
+        private readonly Dictionary<string, MilList> _lists = new Dictionary<string, MilList>();
+
         public bool IsOpen => _id != null;
 
         public void Open(string mailingId)
@@ -37,6 +43,9 @@ namespace welnoRenClient
 
         public void Close()
         {
+            foreach (MilList list in _lists.Values)
+                list.Close();
+            _lists.Clear();
             _id = null;
         }
 
@@ -117,7 +126,7 @@ namespace welnoRenClient
             return columns;
         }
 
-        internal XElement ListSource(XElement mil, MIL_LIST_TYPE type, string listName)
+        internal static XElement ListSource(XElement mil, MIL_LIST_TYPE type, string listName)
         {
             XElement lists = mil.Element(type == MIL_LIST_TYPE.MIL_LIST_TYPE_TO ? "Receivers" : "Blacklists");
             XElement source = lists == null ? null : lists.Elements("DataSource").FirstOrDefault(d => string.Equals((string) d.Attribute("name"), listName, StringComparison.OrdinalIgnoreCase));
@@ -127,22 +136,34 @@ namespace welnoRenClient
         }
 
         /// <summary>
-        /// The records of a list of the project (a DataSource element of its project file).
+        /// A cursor of its own over the records of a list of the project (a DataSource element of
+        /// its project file).
         /// </summary>
         internal MilList List(XElement source)
         {
-            MilConnectString connectString = new MilConnectString { connectString = (string) source.Element("Connection"), Password = (string) source.Element("Password") };
-            return new MilList(Full(connectString.GetFullConnectString()), (string) source.Element("ReceiversQuery"));
+            return new MilList(Full(ConnectString(source)), (string) source.Element("ReceiversQuery"));
+        }
+
+        private static string ConnectString(XElement source)
+        {
+            return new MilConnectString { connectString = (string) source.Element("Connection"), Password = (string) source.Element("Password") }.GetFullConnectString();
         }
 
         public IMilList GetListEx(MIL_LIST_TYPE type, string listName, bool forceRefresh)
         {
-            return List(ListSource(Engine.LoadMil(_id), type, listName));
+            XElement source = ListSource(Engine.LoadMil(_id), type, listName);
+            return CreateAdoListEx(ConnectString(source), (string) source.Element("ReceiversQuery"), forceRefresh);
         }
 
         public IMilList CreateAdoListEx(string connectString, string sqlQuery, bool forceRefresh)
         {
-            return new MilList(Full(connectString), sqlQuery);
+            string full = Full(connectString);
+            MilList list;
+            if (!_lists.TryGetValue(full + "\n" + sqlQuery, out list))
+                _lists.Add(full + "\n" + sqlQuery, list = new MilList(full, sqlQuery));
+            else if (forceRefresh)
+                list.Close();
+            return list;
         }
 
         /// <summary>
