@@ -155,6 +155,9 @@ namespace welnoRen.Tests
             if (Regex.IsMatch(expr, @"^[\w.]+$")) return Resolve(expr, file);
             var prefix = Regex.Match(expr, @"^""(\w+)""\s*\+");
             if (prefix.Success) return Suffixes(prefix.Groups[1].Value).Select(v => prefix.Groups[1].Value + v);
+            // ColumnDictionary reads a binding's default column name as type + "Field".
+            var suffix = Regex.Match(expr, @"^\w+\s*\+\s*""Field""$");
+            if (suffix.Success) return EnumMembers("BindingType").Select(v => v + "Field");
             return Key.Matches(expr).Cast<Match>().Select(m => m.Groups[1].Value);
         }
 
@@ -192,6 +195,9 @@ namespace welnoRen.Tests
             {
                 case "Relation": return EnumMembers("RelationType");
                 case "MessageStatus": return EnumMembers("MessageStatus");
+                case "DynamicValue": return EnumMembers("DynamicValueType");
+                case "Priority": return EnumMembers("PriorityType");
+                case "ErrHttpPostedField": return EnumMembers("HttpPostedFieldExceptionReason");
                 // The data source wizard names the groups and parameters of ConnectionStringBuilderFile.
                 case "DatasourceWzdGroup": return ConnectionStrings().SelectNodes("//group/@name").Cast<XmlNode>().Select(n => n.Value);
                 case "DatasourceWzdParam": return ConnectionStrings().SelectNodes("//parameter/@name").Cast<XmlNode>().Select(n => n.Value);
