@@ -48,7 +48,7 @@ namespace ActivePlus.Web
         }
 
         public bool AllowDisplayName { get; private set; }
-        public string DisplayName { get; private set; }
+        internal string DisplayName { get; private set; }
         public string Email { get; private set; }
         public string Domain { get; private set; }
         public DomainClass DomainClass { get; private set; }

@@ -4,6 +4,7 @@
 // RootFolder with '/') or, with MultiSelection, with check boxes (CheckAll.SelectedValues, names in CurrentFolder).
 // CurrentFolder and the file names in the events are full paths.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
@@ -96,7 +97,7 @@ namespace ActivePlus.Web.Controls
         public string RootFolder
         {
             get { return (string)ViewState["RootFolder"]; }
-            set { ViewState["RootFolder"] = value; ChildControlsCreated = false; }
+            set { SetState("RootFolder", value); }
         }
 
         // The folder shown, RootFolder when unset or when the value lies outside RootFolder.
@@ -110,12 +111,7 @@ namespace ActivePlus.Web.Controls
                 folder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
                 return IsBelowRoot(folder) || folder.Equals(FullRoot, StringComparison.OrdinalIgnoreCase) ? folder : FullRoot;
             }
-            set
-            {
-                if (value == (string)ViewState["CurrentFolder"]) return;
-                ViewState["CurrentFolder"] = value;
-                ChildControlsCreated = false;
-            }
+            set { SetState("CurrentFolder", value); }
         }
 
         public DirectoryInfo CurrentDir
@@ -126,21 +122,21 @@ namespace ActivePlus.Web.Controls
         public bool MultiSelection
         {
             get { return (bool?)ViewState["MultiSelection"] ?? false; }
-            set { ViewState["MultiSelection"] = value; ChildControlsCreated = false; }
+            set { SetState("MultiSelection", value); }
         }
 
         // Without upload.
         public bool ReadOnly
         {
             get { return (bool?)ViewState["ReadOnly"] ?? false; }
-            set { ViewState["ReadOnly"] = value; ChildControlsCreated = false; }
+            set { SetState("ReadOnly", value); }
         }
 
         // A regular expression; only files whose names match it (ignoring case) are listed.
         public string Filter
         {
             get { return (string)ViewState["Filter"] ?? string.Empty; }
-            set { ViewState["Filter"] = value; ChildControlsCreated = false; }
+            set { SetState("Filter", value); }
         }
 
         // Null when nothing is chosen. A full path below RootFolder is stored relative to it.
@@ -182,6 +178,14 @@ namespace ActivePlus.Web.Controls
             ChildControlsCreated = false;
         }
 
+        // A changed setting makes the listing be built again.
+        void SetState(string key, object value)
+        {
+            if (Equals(ViewState[key], value)) return;
+            ViewState[key] = value;
+            ChildControlsCreated = false;
+        }
+
         string UploadFieldName
         {
             get { return UniqueID + IdSeparator + "upload"; }
@@ -203,8 +207,10 @@ namespace ActivePlus.Web.Controls
             return path.Substring(FullRoot.Length + 1).Replace(Path.DirectorySeparatorChar, '/');
         }
 
+        // Ticked names stay ticked when the listing is built again.
         protected override void CreateChildControls()
         {
+            ArrayList ticked = _checkAll == null ? new ArrayList() : _checkAll.SelectedValues;
             Controls.Clear();
             _checkAll = new SelectAllCheckBox();
             _checkAll.ID = "all";
@@ -226,18 +232,18 @@ namespace ActivePlus.Web.Controls
             AddCell(header, Strings.HeaderDateString);
 
             if (IsBelowRoot(CurrentFolder))
-                AddItemRow(table, null, "..", "u", Images.SmallParentFolderUrl, Strings.FolderParentBrowseToolTip, null, null);
+                AddItemRow(table, ticked, null, "..", "u", Images.SmallParentFolderUrl, Strings.FolderParentBrowseToolTip, null, null);
 
             List<string> fileNames = new List<string>();
             int items = 0;
             foreach (DirectoryInfo d in dir.GetDirectories())
-                AddItemRow(table, MultiSelection ? d.Name : null, d.Name, "d:" + d.Name, Images.SmallFolderUrl, Strings.FolderBrowseToolTip, null, d.LastWriteTime.ToString("g"), items++);
+                AddItemRow(table, ticked, MultiSelection ? d.Name : null, d.Name, "d:" + d.Name, Images.SmallFolderUrl, Strings.FolderBrowseToolTip, null, d.LastWriteTime.ToString("g"), items++);
             foreach (FileInfo f in dir.GetFiles())
             {
                 fileNames.Add(f.Name.ToLowerInvariant());
                 if (Filter.Length > 0 && !System.Text.RegularExpressions.Regex.IsMatch(f.Name, Filter, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) continue;
                 string icon = ExtensionsUrlsAssociations == null ? null : ExtensionsUrlsAssociations[f.Extension];
-                TableRow row = AddItemRow(table, f.Name, f.Name, "f:" + f.Name, icon ?? Images.SmallDefaultFileUrl, Strings.FileDownloadToolTip,
+                TableRow row = AddItemRow(table, ticked, f.Name, f.Name, "f:" + f.Name, icon ?? Images.SmallDefaultFileUrl, Strings.FileDownloadToolTip,
                     ByteUnit.ToString(f.Length), f.LastWriteTime.ToString("g"), items++);
                 if (!MultiSelection && ToVirtual(f.FullName) == SelectedValue) row.CssClass = Css.SelectItemCssClass;
             }
@@ -265,7 +271,7 @@ namespace ActivePlus.Web.Controls
 
         // One listed item: a choice box (check box for a name, or radio button for a file in single selection), then
         // the icon and name as a link raising the postback argument, then size and date.
-        TableRow AddItemRow(Table table, string selectName, string name, string argument, string icon, string toolTip, string size, string date, int index = -1)
+        TableRow AddItemRow(Table table, ArrayList ticked, string selectName, string name, string argument, string icon, string toolTip, string size, string date, int index = -1)
         {
             TableRow row = AddRow(table, Css.ItemCssClass);
             if (selectName != null && MultiSelection)
@@ -273,6 +279,7 @@ namespace ActivePlus.Web.Controls
                 SelectCheckBox check = new SelectCheckBox();
                 check.ID = "s" + index;
                 check.Value = selectName;
+                check.Checked = ticked.Contains(selectName);
                 check.SelectAllCheckBox = _checkAll;
                 row.Cells[0].Controls.Add(check);
             }

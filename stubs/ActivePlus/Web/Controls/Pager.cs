@@ -30,13 +30,13 @@ namespace ActivePlus.Web.Controls
         public virtual int RecordCount
         {
             get { return (int?)ViewState["RecordCount"] ?? 0; }
-            set { ViewState["RecordCount"] = value; ChildControlsCreated = false; }
+            set { SetState("RecordCount", value); }
         }
 
         public int PageSize
         {
             get { return (int?)ViewState["PageSize"] ?? 40; }
-            set { ViewState["PageSize"] = Math.Max(1, value); ChildControlsCreated = false; }
+            set { SetState("PageSize", Math.Max(1, value)); }
         }
 
         public int PageCount
@@ -55,7 +55,7 @@ namespace ActivePlus.Web.Controls
                 else if (Context == null || !int.TryParse(Context.Request.QueryString[PageParameter], out page)) page = 1;
                 return Math.Max(1, Math.Min(page, PageCount));
             }
-            set { ViewState["CurrentPage"] = value; ChildControlsCreated = false; }
+            set { SetState("CurrentPage", value); }
         }
 
         // One-based positions of the first and last records of the current page.
@@ -67,6 +67,13 @@ namespace ActivePlus.Web.Controls
         public int LastRecord
         {
             get { return Math.Min(CurrentPage * PageSize, RecordCount); }
+        }
+
+        void SetState(string key, object value)
+        {
+            if (Equals(ViewState[key], value)) return;
+            ViewState[key] = value;
+            ChildControlsCreated = false;
         }
 
         protected override void CreateChildControls()
