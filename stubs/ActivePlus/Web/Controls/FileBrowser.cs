@@ -214,8 +214,8 @@ namespace ActivePlus.Web.Controls
             Controls.Clear();
             _checkAll = new SelectAllCheckBox();
             _checkAll.ID = "all";
+            if (Page == null || RootFolder == null || !CurrentDir.Exists) return;
             DirectoryInfo dir = CurrentDir;
-            if (Page == null || RootFolder == null || !dir.Exists) return;
 
             HtmlGenericControl folderName = new HtmlGenericControl("div");
             folderName.Attributes["class"] = Css.FolderNameCssClass;
