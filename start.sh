@@ -20,6 +20,13 @@ cat > "$reg/values.xml" <<XML
 <value name="PubDir" type="string">$data/pub</value>
 </values>
 XML
+# The sign-in stand-in accepts the users listed here (name = password).
+mkdir -p "$reg/users"
+cat > "$reg/users/values.xml" <<XML
+<values>
+<value name="welnoren" type="string">welnoren</value>
+</values>
+XML
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
