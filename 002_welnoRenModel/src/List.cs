@@ -7,9 +7,11 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using welnoRen.Model.Collections;
 using welnoRen.Model.Data;
+using welnoRen.Extensions;
 using welnoRen.Model.Exceptions;
 using welnoRen.Resources;
 using welnoRenClient;
+using welnoRen.Model.Extensions;
 
 namespace welnoRen.Model
 {

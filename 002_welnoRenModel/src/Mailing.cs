@@ -9,12 +9,14 @@ using System.Runtime.InteropServices;
 using ADODB;
 using ActivePlus.Xml;
 
+using welnoRen.ConfigurationManager;
 using welnoRen.Model.Data;
 using welnoRen.Model.Exceptions;
 using welnoRen.Model.Schedules;
 using welnoRenClient;
 using welnoRenSrv;
 
+using welnoRenDatabase = welnoRen.Model.Data.Database;
 using RES = welnoRen.Resources.Resource;
 using Schedule=welnoRen.Model.Schedules.Schedule;
 

@@ -10,6 +10,7 @@ using ActivePlus.Text;
 
 using welnoRen.Model.Collections;
 using welnoRen.Model.Exceptions;
+using welnoRen.Model.Threading;
 using System.Globalization;
 
 namespace welnoRen.Model
