@@ -3,7 +3,7 @@ namespace welnoRen.UI.Web {
 	using System.Web;
 	using System.Web.Caching;
 	using System.Text;
-	using ComponentArt.Web.Visualization.Charting;
+	using global::ComponentArt.Web.Visualization.Charting;
 	using System.Web.Services;
 	using Resources = welnoRen.Resources.Resource;
 

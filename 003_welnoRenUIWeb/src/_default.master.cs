@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 namespace welnoRen.UI.Web {
-    public partial class _default : System.Web.UI.MasterPage {
+    public partial class _default_master : System.Web.UI.MasterPage {
         protected System.Web.UI.WebControls.ContentPlaceHolder _plhCenter;
 
         protected void Page_Load(object sender, System.EventArgs e) {

@@ -3,7 +3,7 @@ namespace welnoRen.UI.Web.Constants
 	/// <summary>
 	/// General system constants for string
 	/// </summary>
-	public class String
+	public class Strings
 	{
 		#region Fields
 
