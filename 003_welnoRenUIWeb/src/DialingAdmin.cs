@@ -7,6 +7,9 @@ using welnoRen.Model;
 using welnoRen.UI.Web.Constants;
 using welnoRen.UI.Web.Controls;
 using System.Web.UI.WebControls;
+using RollOverButton = welnoRen.UI.Web.Controls.RollOverButton;
+using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -14,6 +14,7 @@ using System.Web.UI.WebControls.WebParts;
 using ActivePlus.Web.Controls;
 using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
+using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
 
 namespace welnoRen.UI.Web
 {

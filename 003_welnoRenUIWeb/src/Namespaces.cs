@@ -5,13 +5,10 @@ namespace welnoRen.Common.DateTimeExtentions { }
 namespace welnoRen.Common.IO { }
 namespace welnoRen.Configuration { }
 namespace welnoRen.Constants { }
-namespace welnoRen.Contents { }
 namespace welnoRen.DAL { }
-namespace welnoRen.Data.Utils { }
 namespace welnoRen.DataObjects { }
 namespace welnoRen.IO { }
 namespace welnoRen.Language { }
-namespace welnoRen.Mailing { }
 namespace welnoRen.Model.Actions { }
 namespace welnoRen.Model.Messaging.Messages { }
 namespace welnoRen.Model.Personalization { }

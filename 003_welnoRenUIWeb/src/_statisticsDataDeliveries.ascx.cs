@@ -22,6 +22,7 @@ using welnoRen.Resources;
 using welnoRen.UI.Web.Constants;
 using welnoRen.UI.Web.Controls;
 using welnoRen.UI.Web.Util;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
 
 #endregion Using directives
 

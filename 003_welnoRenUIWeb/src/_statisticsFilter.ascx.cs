@@ -9,6 +9,7 @@ using welnoRen.UI.Web.Controls;
 
 using ActivePlus.Web;
 using AjaxControlToolkit;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -13,6 +13,8 @@ using ActivePlus.Text;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
+using UriTextBox = welnoRen.UI.Web.Controls.UriTextBox;
 
 namespace welnoRen.UI.Web {
     public partial class actioncallurl : ActionBase {

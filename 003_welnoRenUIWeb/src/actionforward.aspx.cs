@@ -12,6 +12,7 @@ using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
 using System.Collections;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
     public partial class actionforward : ActionBase {

@@ -9,6 +9,7 @@ using ActivePlus.Web;
 using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
 using welnoRen.Resources;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
     public partial class actionlog : ActionBase {

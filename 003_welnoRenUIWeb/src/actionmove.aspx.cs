@@ -10,6 +10,7 @@ using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
 using welnoRen.Resources;
 using ActivePlus.Web;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
     public partial class actionmove : ActionBase {

@@ -15,6 +15,7 @@ namespace welnoRen.UI.Web
     using System.Text;
     using System.Web.UI.WebControls;
     using Image = welnoRen.UI.Web.Constants.Image;
+    using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
 
     /// <summary>
     /// Page that edits an update-records action: match conditions (where fields) plus field changes

@@ -13,6 +13,7 @@ namespace welnoRen.UI.Web
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
+    using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
     /// <summary>
     /// Page that edits one field change: set a new value, increase or decrease a number, or clear

@@ -11,6 +11,7 @@ using AP2 = ActivePlus.Text;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

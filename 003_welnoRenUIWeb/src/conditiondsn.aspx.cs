@@ -12,6 +12,7 @@ using ActivePlus.Web;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

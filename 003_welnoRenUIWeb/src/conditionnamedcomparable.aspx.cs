@@ -11,6 +11,7 @@ using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
 using System.Text;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -9,6 +9,7 @@ using welnoRen.Resources;
 using WebControls = ActivePlus.Web.Controls;
 using HtmlControls = System.Web.UI.HtmlControls;
 using ActivePlus.Web;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

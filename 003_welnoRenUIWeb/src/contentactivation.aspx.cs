@@ -8,6 +8,7 @@ using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.Model.Exceptions;
 using welnoRen.UI.Web.Controls;
+using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
 
 namespace welnoRen.UI.Web
 {

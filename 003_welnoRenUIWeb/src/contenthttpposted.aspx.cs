@@ -15,7 +15,6 @@ using welnoRen.UI.Web.Modals;
 using welnoRen.UI.Web.Constants;
 using welnoRen.Model.Security;
 using welnoRen.Model.Personalization;
-using welnoRen.Mailing;
 using ActivePlus.Web;
 using welnoRen.Model.Contents;
 using welnoRen.Model.Exceptions;

@@ -11,6 +11,8 @@ using welnoRen.Model;
 using welnoRen.Model.Contents;
 using welnoRen.UI.Web;
 using welnoRen.UI.Web.Controls;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
+using UriTextBox = welnoRen.UI.Web.Controls.UriTextBox;
 
 
 namespace welnoRen.UI.Web 

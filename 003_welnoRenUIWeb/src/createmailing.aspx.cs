@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using welnoRen.UI.Web.Controls;
 using System.Net.Mail;
+using EmailTextBox = welnoRen.UI.Web.Controls.EmailTextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -18,9 +18,9 @@ using ActivePlus.Web.Controls;
 using welnoRen.Model;
 using welnoRen.Model.Data;
 using welnoRen.IO;
-using welnoRen.Mailing;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
 	/// <summary>

@@ -12,7 +12,6 @@ using ActivePlus.Text;
 using ActivePlus.Web;
 using ActivePlus.Web.Controls;
 using ActivePlus.Web.UI;
-using welnoRen.Mailing;
 using welnoRen.Model.Data;
 using welnoRen.Model;
 using welnoRen.Resources;

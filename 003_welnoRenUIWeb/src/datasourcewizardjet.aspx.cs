@@ -8,6 +8,7 @@ using System.Data;
 using welnoRen.UI.Web.Controls;
 using System.Web.UI.WebControls;
 using welnoRen.Resources;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
 

@@ -12,6 +12,7 @@ using welnoRen.Resources;
 using welnoRen.Model;
 using welnoRen.Model.Data;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

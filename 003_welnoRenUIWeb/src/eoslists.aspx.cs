@@ -12,7 +12,6 @@ using ActivePlus.Web;
 using ActivePlus.Web.Controls;
 using ActivePlus.Web.UI;
 using welnoRen.Configuration;
-using welnoRen.Mailing;
 using welnoRen.Model.Data;
 using welnoRen.Model.welnoRenOptInService;
 using welnoRen.Model;

@@ -17,6 +17,9 @@ using welnoRen.Model.welnoRenOptInService;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
+using EmailTextBox = welnoRen.UI.Web.Controls.EmailTextBox;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web {
 	/// <summary>

@@ -10,6 +10,7 @@ using WebControls = ActivePlus.Web.Controls;
 using HtmlControls = System.Web.UI.HtmlControls;
 using ActivePlus.Web;
 using welnoRen.UI.Web.Filters;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -21,7 +21,7 @@ namespace welnoRen.UI.Web
 	/// Serves files and generated images for the console by the "type" query value; an unknown or
 	/// missing type writes nothing.
 	/// </summary>
-	public class file : ProjectPageBase 
+	public class @file : ProjectPageBase 
 	{
 		protected void Page_PreInit(object sender, EventArgs e)
  		{

@@ -4,6 +4,7 @@ using welnoRen.UI.Web;
 using welnoRen.UI.Web.Controls;
 using welnoRen.Resources;
 using System.Web.UI.WebControls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

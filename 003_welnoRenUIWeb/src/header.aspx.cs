@@ -5,6 +5,7 @@ using welnoRen.UI.Web.Controls;
 using welnoRen.Resources;
 using System.Web.UI.WebControls;
 using welnoRen.Model;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

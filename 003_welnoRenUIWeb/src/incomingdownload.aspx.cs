@@ -9,6 +9,7 @@ using welnoRen.Model;
 using welnoRen.Resources;
 using System.Text;
 using System.Collections.Specialized;
+using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
 
 namespace welnoRen.UI.Web
 {

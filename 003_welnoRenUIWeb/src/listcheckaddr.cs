@@ -11,6 +11,8 @@ using ActivePlus.Web;
 using ActivePlus.Web.Controls;
 using welnoRen.Model;
 using welnoRen.Resources;
+using RadioButton = System.Web.UI.WebControls.RadioButton;
+using TextBox = System.Web.UI.WebControls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -13,6 +13,7 @@ using welnoRen.UI.Web.Controls;
 using welnoRen.UI.Web.Constants;
 using Resource = welnoRen.Resources.Resource;
 using Image = welnoRen.UI.Web.Constants.Image;
+using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
 
 namespace welnoRen.UI.Web
 {

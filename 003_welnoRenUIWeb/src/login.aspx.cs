@@ -9,6 +9,8 @@ using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
 using welnoRen.UI.Web.Constants;
 using Resource = welnoRen.Resources.Resource;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -11,6 +11,7 @@ namespace welnoRen.UI.Web
 	using welnoRen.Resources;
 	using welnoRen.Model;
 	using welnoRen.UI.Web.Controls;
+	using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 
 	/// <summary>

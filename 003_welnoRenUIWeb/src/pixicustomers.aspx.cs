@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using welnoRen.Contents;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using welnoRen.Contents;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Controls;
 

@@ -7,6 +7,7 @@ using ActivePlus.Web.Controls;
 
 using welnoRen.Model.Contents;
 using welnoRen.UI.Web.Controls;
+using UriTextBox = welnoRen.UI.Web.Controls.UriTextBox;
 
 namespace welnoRen.UI.Web
 {

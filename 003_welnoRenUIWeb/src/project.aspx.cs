@@ -11,6 +11,8 @@ using welnoRen.UI.Web.Controls;
 using welnoRen.UI.Web;
 using welnoRen.Model;
 using ActivePlus.Web.Controls;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 #endregion
 
 namespace welnoRen.UI.Web

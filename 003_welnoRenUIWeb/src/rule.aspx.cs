@@ -11,6 +11,7 @@ using welnoRen.UI.Web.Controls;
 using Link = ActivePlus.Web.Controls.Link;
 using Image = welnoRen.UI.Web.Constants.Image;
 using SelectAllCheckBox = welnoRen.UI.Web.Controls.SelectAllCheckBox;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

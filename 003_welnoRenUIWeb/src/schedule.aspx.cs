@@ -9,6 +9,7 @@ using welnoRen.Model;
 using welnoRen.Model.Schedules;
 using welnoRen.Model.Exceptions;
 using ActivePlus.Web;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

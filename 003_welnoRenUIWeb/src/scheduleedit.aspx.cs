@@ -8,6 +8,7 @@ using welnoRen.UI.Web.Controls;
 using welnoRen.Model;
 using welnoRen.Model.Schedules;
 using ActivePlus.Web;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web
 {

@@ -5,16 +5,14 @@ using Data = System.Data;
 using System.Collections.Generic;
 using Web = System.Web;
 using ActivePlus;
-using Mailing = welnoRen.Mailing;
+using Mailing = welnoRen.Model.Mailing;
 using Rules = welnoRen.Rules;
 using RulesLib = welnoRen.Rules.lib;
 using DataModel = welnoRen.Model;
-using DataUtils = welnoRen.Data.Utils;
 using DataObjects = welnoRen.DataObjects;
 using Resources = welnoRen.Resources;
 using WebUI = welnoRen.UI.Web;
 using eWorld.UI;
-using welnoRen.Data.Utils;
 
 namespace welnoRen.UI.Web.Controls
 {

@@ -9,7 +9,7 @@ using ActivePlus;
 
 using DataModel = welnoRen.Model;
 using DataObjects = welnoRen.DataObjects;
-using Mailing = welnoRen.Mailing;
+using Mailing = welnoRen.Model.Mailing;
 using Resources = welnoRen.Resources;
 using WebUI = welnoRen.UI.Web;
 using eWorld.UI;

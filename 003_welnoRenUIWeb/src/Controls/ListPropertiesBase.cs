@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 
 using DataModel = welnoRen.Model;
-using Mailing = welnoRen.Mailing;
+using Mailing = welnoRen.Model.Mailing;
 using WebUI = welnoRen.UI.Web;
 
 namespace welnoRen.UI.Web.Controls

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 
 using DataModel = welnoRen.Model;
-using Mailing = welnoRen.Mailing;
+using Mailing = welnoRen.Model.Mailing;
 
 namespace welnoRen.UI.Web.Controls
 {

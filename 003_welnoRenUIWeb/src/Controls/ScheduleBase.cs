@@ -3,7 +3,7 @@ using System.Collections;
 
 using DataModel = welnoRen.Model;
 using DataObjects = welnoRen.DataObjects;
-using Mailing = welnoRen.Mailing;
+using Mailing = welnoRen.Model.Mailing;
 using WebUI = welnoRen.UI.Web;
 
 namespace welnoRen.UI.Web.Controls

@@ -11,6 +11,7 @@ using welnoRen.Model;
 using welnoRen.Model.Tracking;
 using welnoRen.Model.Tracking.Filtering;
 using welnoRen.Resources;
+using Tracking = welnoRen.Model.Tracking.Tracking;
 
 /// <summary>
 /// Page base for the tracking statistics views. Tracking, reports, data and the three reports are

@@ -8,6 +8,7 @@ using welnoRen.Resources;
 using welnoRen.UI.Web;
 using welnoRen.UI.Web.Constants;
 using welnoRen.UI.Web.Controls;
+using TextBox = welnoRen.UI.Web.Controls.TextBox;
 
 namespace welnoRen.UI.Web.FreeTextBox {
 	/// <summary>
