@@ -274,10 +274,9 @@ namespace welnoRenSrv
                     Listing(query, result);
                     break;
                 case "StatisticsSentCount":
-                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Tracked(query).Count() } });
-                    break;
                 case "StatisticsAbortedCount":
-                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Messages.Count(m => (string) m.Attribute("Status") == "aborted") } });
+                    string status = type == "StatisticsSentCount" ? "sent" : "aborted";
+                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Tracked(query).Count(m => (string) m.Attribute("Status") == status) } });
                     break;
                 case "StatisticsOpenCount":
                 case "StatisticsClickCount":
@@ -321,8 +320,9 @@ namespace welnoRenSrv
         /// <summary>
         /// The rows of a listing query: "Messages" (a folder's messages, in the asked order and
         /// 0-based positions "a..b", or the messages of &lt;ids&gt;), or the tracking lists
-        /// "StatisticsMessages" (the sent messages) and "StatisticsClicks". Nothing is sent for
-        /// real, so no message is ever opened or clicked.
+        /// "StatisticsMessages" (the sent and aborted messages, or those of the &lt;state&gt; asked)
+        /// and "StatisticsClicks". Nothing is sent for real, so no message is ever opened or
+        /// clicked.
         /// </summary>
         private IEnumerable<XElement> Listing(XElement query, out string[] fields)
         {
@@ -339,10 +339,10 @@ namespace welnoRenSrv
                 return new XElement[0];
             }
             fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "To", "X-Receiver", "MessageDate", "SendDate", "OpenDate" };
-            if (query.Element("state") != null)
-                return new XElement[0];
+            string state = (string) query.Element("state");
+            IEnumerable<XElement> messages = Tracked(query).Where(m => state == null || (string) m.Attribute("Status") == state);
             XElement limit = query.Element("limit");
-            return limit == null ? Tracked(query) : Tracked(query).Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
+            return limit == null ? messages : messages.Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
         }
 
         private void Listing(XElement query, XElement parent)
@@ -353,15 +353,20 @@ namespace welnoRenSrv
         }
 
         /// <summary>
-        /// The sent messages, within the &lt;sent&gt; days of a tracking query.
+        /// The messages the mailer is done with (sent, aborted), sent (or made, when aborted)
+        /// within the &lt;sent&gt; days of a tracking query.
         /// </summary>
         private IEnumerable<XElement> Tracked(XElement query)
         {
             XElement sent = query.Element("sent");
             string begin = sent == null ? string.Empty : (string) sent.Element("begin");
             string end = sent == null ? "9" : (string) sent.Element("end") + "T99";
-            return Messages.Where(m => (string) m.Attribute("Status") == "sent" && string.CompareOrdinal((string) m.Attribute("SendDate"), begin) >= 0
-                && string.CompareOrdinal((string) m.Attribute("SendDate"), end) <= 0);
+            return Messages.Where(m =>
+            {
+                string status = (string) m.Attribute("Status");
+                string day = (string) m.Attribute("SendDate") ?? (string) m.Attribute("MessageDate");
+                return (status == "sent" || status == "aborted") && string.CompareOrdinal(day, begin) >= 0 && string.CompareOrdinal(day, end) <= 0;
+            });
         }
 
         private IEnumerable<XElement> Page(XElement selection)
