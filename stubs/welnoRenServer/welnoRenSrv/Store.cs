@@ -275,8 +275,7 @@ namespace welnoRenSrv
                     break;
                 case "StatisticsSentCount":
                 case "StatisticsAbortedCount":
-                    string status = type == "StatisticsSentCount" ? "sent" : "aborted";
-                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Tracked(query).Count(m => (string) m.Attribute("Status") == status) } });
+                    Table(result, new[] { "MessageCount" }, new[] { new object[] { Tracked(query, type == "StatisticsSentCount" ? "sent" : "aborted").Count() } });
                     break;
                 case "StatisticsOpenCount":
                 case "StatisticsClickCount":
@@ -320,8 +319,8 @@ namespace welnoRenSrv
         /// <summary>
         /// The rows of a listing query: "Messages" (a folder's messages, in the asked order and
         /// 0-based positions "a..b", or the messages of &lt;ids&gt;), or the tracking lists
-        /// "StatisticsMessages" (the sent and aborted messages, or those of the &lt;state&gt; asked)
-        /// and "StatisticsClicks". Nothing is sent for real, so no message is ever opened or
+        /// "StatisticsMessages" (the sent messages, or those of the &lt;state&gt; asked: aborted,
+        /// bounced...) and "StatisticsClicks". Nothing is sent for real, so no message is ever opened or
         /// clicked.
         /// </summary>
         private IEnumerable<XElement> Listing(XElement query, out string[] fields)
@@ -339,8 +338,7 @@ namespace welnoRenSrv
                 return new XElement[0];
             }
             fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "To", "X-Receiver", "MessageDate", "SendDate", "OpenDate" };
-            string state = (string) query.Element("state");
-            IEnumerable<XElement> messages = Tracked(query).Where(m => state == null || (string) m.Attribute("Status") == state);
+            IEnumerable<XElement> messages = Tracked(query, (string) query.Element("state") ?? "sent");
             XElement limit = query.Element("limit");
             return limit == null ? messages : messages.Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
         }
@@ -353,19 +351,18 @@ namespace welnoRenSrv
         }
 
         /// <summary>
-        /// The messages the mailer is done with (sent, aborted), sent (or made, when aborted)
-        /// within the &lt;sent&gt; days of a tracking query.
+        /// The messages of a status (sent, aborted...), sent (or made, when not sent) within the
+        /// &lt;sent&gt; days of a tracking query.
         /// </summary>
-        private IEnumerable<XElement> Tracked(XElement query)
+        private IEnumerable<XElement> Tracked(XElement query, string status)
         {
             XElement sent = query.Element("sent");
             string begin = sent == null ? string.Empty : (string) sent.Element("begin");
             string end = sent == null ? "9" : (string) sent.Element("end") + "T99";
             return Messages.Where(m =>
             {
-                string status = (string) m.Attribute("Status");
                 string day = (string) m.Attribute("SendDate") ?? (string) m.Attribute("MessageDate");
-                return (status == "sent" || status == "aborted") && string.CompareOrdinal(day, begin) >= 0 && string.CompareOrdinal(day, end) <= 0;
+                return (string) m.Attribute("Status") == status && string.CompareOrdinal(day, begin) >= 0 && string.CompareOrdinal(day, end) <= 0;
             });
         }
 
