@@ -12,6 +12,7 @@ namespace welnoRen.Model
 		/// <summary>
 		/// Identifies that the content is to be placed inline within the message. Contents are directly placed into the message in-line and cannot be referenced otherwise. ContentDisposition.Inline Content are not percent-encoded unless/until the Content is included within an Attachment Content.
 		/// </summary>
-		Inline //inline; cooked
+		Inline, //inline; cooked
+		Email = Inline
 	}
 }

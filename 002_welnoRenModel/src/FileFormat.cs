@@ -41,7 +41,8 @@ namespace welnoRen.Model
         /// <summary>
         /// The content is personalized by client.
         /// </summary>
-        Personalized
+        Personalized,
+        PersonalizedContent = Personalized
 	}
 
 }

@@ -9,6 +9,11 @@ namespace welnoRen.Model
         EmptyRecord,
         EmptySessionItem,
         EmptyServerVariable,
-        EmptyConstantValue
+        EmptyConstantValue,
+        MissingName = EmptyName,
+        MissingRecord = EmptyRecord,
+        MissingSession = EmptySessionItem,
+        MissingServerVariable = EmptyServerVariable,
+        MissingConstant = EmptyConstantValue
     }
 }

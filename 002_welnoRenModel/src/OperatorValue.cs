@@ -9,7 +9,9 @@ namespace welnoRen.Model
 		And, 
 
 		/// <summary>Value to be treated as |OR|.</summary>
-		Or 
+		Or,
+		AND = And,
+		OR = Or
 	}
 
 }

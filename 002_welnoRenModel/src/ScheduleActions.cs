@@ -17,7 +17,8 @@ namespace welnoRen.Model
 		/// <summary>
 		/// ScheduleActions.Send identifies that a schedule should send the mailings when the schedule is active. The engine ignores the send action if the Render Status is not completed. 
 		/// </summary>
-		Send = 4
+		Send = 4,
+		RenderAndSend = Render | Send
 
 	}
 }

@@ -12,7 +12,9 @@ namespace welnoRen.Model
 		None,
 		Custom,
 		Message,
-		Hit
+		Hit,
+		Shared,
+		Calc
 	}
 
 	#endregion

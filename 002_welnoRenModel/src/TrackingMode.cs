@@ -14,7 +14,12 @@ namespace welnoRen.Model
         Opens       = 1,
         Clicks      = 2,
         Anonymous   = 4,
-        Disabled    = 8
+        Disabled    = 8,
+        RecordRowData = 16,
+        Open        = Opens,
+        Click       = Clicks,
+        OpenClick   = Opens | Clicks,
+        CookieTicket = Anonymous
     }
 
     #endregion

@@ -16,7 +16,8 @@ namespace welnoRen.Model
 		/// <summary>
 		/// Weekly is used when the trigger type should occur weekly.
 		/// </summary>
-		Weekly
+		Weekly,
+		Date = Once
 
 	}
 }

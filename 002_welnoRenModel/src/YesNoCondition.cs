@@ -10,6 +10,9 @@ namespace welnoRen.Model
 		/// </summary>
 		No, 
 		Yes, 
-		Condition
+		Condition,
+		Never = No,
+		Always = Yes,
+		OnlyIf = Condition
 	}
 }

@@ -23,7 +23,9 @@ namespace welnoRen.Model.Contents
     /// <summary>
     /// Specifies that form values are sent in the HTTP request body.
     /// </summary>
-    MultiPartFormData 
+    MultiPartFormData,
+    UrlEncoded = FormUrlEncoded,
+    Multipart = MultiPartFormData
   }
 
   /// <summary>
@@ -43,7 +45,8 @@ namespace welnoRen.Model.Contents
     /// <summary>
     /// Specifies the use of the default HTML form encoding to handle the associated <see cref="HttpContent"/>.
     /// </summary>
-    Post
+    Post,
+    Get = Url
   }
   #endregion //Enumerations
 
