@@ -2,6 +2,7 @@ using welnoRen.Model.Tracking.Filtering;
 
 namespace welnoRen.Model.Tracking
 {
+	using Filtering;
 	/// <summary>
 	/// Defines a base clicks report.
 	/// </summary>

@@ -8,6 +8,7 @@ using welnoRen.Model.Tracking.Filtering;
 
 namespace welnoRen.Model.Tracking
 {
+	using Filtering;
 	/// <summary>
 	/// Access to the raw data in welnoRen tracking.
 	/// </summary>

@@ -2,6 +2,7 @@ using welnoRen.Resources;
 using welnoRen.Model.Tracking.Filtering;
 
 namespace welnoRen.Model.Tracking {
+	using Filtering;
 	/// <summary>
 	/// Click figures for one domain; format and recurrence are created lazily when not set.
 	/// </summary>

@@ -3,6 +3,7 @@ using welnoRen.Model.Tracking.Filtering;
 
 namespace welnoRen.Model.Tracking
 {
+	using Filtering;
     ///<summary>
     ///<para>Object model for welnoRen / Tracking / Reports.</para>
     ///</summary>

@@ -2,6 +2,7 @@ using welnoRen.Model.Tracking.Filtering;
 
 namespace welnoRen.Model.Tracking
 {
+	using Filtering;
     ///<summary>
     ///<para>Object model for welnoRen / Tracking / Values.</para>
     ///</summary>
