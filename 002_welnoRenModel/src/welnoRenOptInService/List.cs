@@ -4,7 +4,7 @@ namespace welnoRen.Model.welnoRenOptInService
     /// A list of the opt-in service, as its web service describes it.
     /// </summary>
     [System.Serializable]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = list.ServiceNamespace)]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://optin.welnoren.net/service/services")]
     public class List
     {
         private System.Guid _id;
