@@ -49,7 +49,8 @@ namespace welnoRen.Model.Tracking
 		}
 
 		/// <summary>
-		/// Domains with the most messages first; each domain's figures are over its own messages.
+		/// Domains with the most messages first; each domain's figures are over its own sent and
+		/// failed messages.
 		/// </summary>
 		public DomainDeliveriesReportDictionary PerDomain
 		{
@@ -57,25 +58,21 @@ namespace welnoRen.Model.Tracking
 			{
 				if (_perDomain == null)
 				{
-					Dictionary<string, int> sent = CountPerDomain(GetRows(null));
-					Dictionary<string, int> failed = CountPerDomain(GetRows("aborted"));
-					Dictionary<string, List<Dictionary<string, string>>> bounced = new Dictionary<string, List<Dictionary<string, string>>>();
-					foreach (KeyValuePair<string, List<Dictionary<string, string>>> pair in QueryStoreHelper.GroupPerDomain(GetRows("bounced")))
-						bounced.Add(pair.Key, pair.Value);
-
-					Dictionary<string, int> totals = new Dictionary<string, int>(sent);
-					foreach (KeyValuePair<string, int> pair in failed)
-						totals[pair.Key] = (totals.ContainsKey(pair.Key) ? totals[pair.Key] : 0) + pair.Value;
-					List<KeyValuePair<string, int>> ordered = new List<KeyValuePair<string, int>>(totals);
-					ordered.Sort(delegate(KeyValuePair<string, int> a, KeyValuePair<string, int> b) { return b.Value != a.Value ? b.Value.CompareTo(a.Value) : string.CompareOrdinal(a.Key, b.Key); });
+					List<Dictionary<string, string>> failed = GetRows("aborted");
+					List<Dictionary<string, string>> all = GetRows(null);
+					all.AddRange(failed);
+					Dictionary<string, List<Dictionary<string, string>>> failedPerDomain = ToDictionary(QueryStoreHelper.GroupPerDomain(failed));
+					Dictionary<string, List<Dictionary<string, string>>> bouncedPerDomain = ToDictionary(QueryStoreHelper.GroupPerDomain(GetRows("bounced")));
 
 					_perDomain = new DomainDeliveriesReportDictionary();
-					foreach (KeyValuePair<string, int> pair in ordered)
+					foreach (KeyValuePair<string, List<Dictionary<string, string>>> pair in QueryStoreHelper.GroupPerDomain(all))
 					{
+						int total = pair.Value.Count;
+						int failures = failedPerDomain.ContainsKey(pair.Key) ? failedPerDomain[pair.Key].Count : 0;
 						DomainDeliveriesReport report = new DomainDeliveriesReport(Owner, Filter);
-						report.Sent = new Statistic(sent.ContainsKey(pair.Key) ? sent[pair.Key] : 0, pair.Value, "TrackingStatisticSent");
-						report.Failed = new Statistic(failed.ContainsKey(pair.Key) ? failed[pair.Key] : 0, pair.Value, "TrackingStatisticFailed");
-						report.Bounced = GetBounce(bounced.ContainsKey(pair.Key) ? bounced[pair.Key] : new List<Dictionary<string, string>>(), pair.Value);
+						report.Sent = new Statistic(total - failures, total, "TrackingStatisticSent");
+						report.Failed = new Statistic(failures, total, "TrackingStatisticFailed");
+						report.Bounced = GetBounce(bouncedPerDomain.ContainsKey(pair.Key) ? bouncedPerDomain[pair.Key] : new List<Dictionary<string, string>>(), total);
 						_perDomain.Add(pair.Key, report);
 					}
 				}
@@ -91,22 +88,19 @@ namespace welnoRen.Model.Tracking
 			return Qsh.GetRows(MessagesType, Filter, RowFields, null, state == null ? null : "<state>" + state + "</state>");
 		}
 
-		private static Dictionary<string, int> CountPerDomain(List<Dictionary<string, string>> rows)
+		private static Dictionary<string, List<Dictionary<string, string>>> ToDictionary(List<KeyValuePair<string, List<Dictionary<string, string>>>> groups)
 		{
-			Dictionary<string, int> counts = new Dictionary<string, int>();
-			foreach (Dictionary<string, string> row in rows)
-			{
-				string domain = QueryStoreHelper.GetDomain(row);
-				counts[domain] = (counts.ContainsKey(domain) ? counts[domain] : 0) + 1;
-			}
-			return counts;
+			Dictionary<string, List<Dictionary<string, string>>> dictionary = new Dictionary<string, List<Dictionary<string, string>>>();
+			foreach (KeyValuePair<string, List<Dictionary<string, string>>> pair in groups)
+				dictionary.Add(pair.Key, pair.Value);
+			return dictionary;
 		}
 
 		/// <summary>
 		/// Bounced messages counted per DSN status code; a diagnostic without a code counts as
 		/// unspecified.
 		/// </summary>
-		internal static Bounce GetBounce(List<Dictionary<string, string>> rows, int total)
+		private static Bounce GetBounce(List<Dictionary<string, string>> rows, int total)
 		{
 			Dictionary<string, int> counts = new Dictionary<string, int>();
 			foreach (Dictionary<string, string> row in rows)
