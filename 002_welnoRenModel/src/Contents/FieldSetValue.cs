@@ -15,7 +15,7 @@ namespace welnoRen.Model.Contents
 		/// </summary>
 		public string Label
 		{
-			get { return welnoRen.Resources.Resource.GetString("HttpFieldSet" + Type); }
+			get { return welnoRen.Resources.Resource.GetString(GetType().Name); }
 		}
 	}
 }
