@@ -41,8 +41,7 @@ namespace welnoRen.Model
         /// <summary>
         /// The content is personalized by client.
         /// </summary>
-        Personalized,
-        PersonalizedContent = Personalized
+        Personalized
 	}
 
 }

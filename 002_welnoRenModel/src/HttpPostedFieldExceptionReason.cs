@@ -9,11 +9,6 @@ namespace welnoRen.Model
         EmptyRecord,
         EmptySessionItem,
         EmptyServerVariable,
-        EmptyConstantValue,
-        MissingName = EmptyName,
-        MissingRecord = EmptyRecord,
-        MissingSession = EmptySessionItem,
-        MissingServerVariable = EmptyServerVariable,
-        MissingConstant = EmptyConstantValue
+        EmptyConstantValue
     }
 }

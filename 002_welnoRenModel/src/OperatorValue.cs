@@ -9,9 +9,7 @@ namespace welnoRen.Model
 		And, 
 
 		/// <summary>Value to be treated as |OR|.</summary>
-		Or,
-		AND = And,
-		OR = Or
+		Or 
 	}
 
 }

@@ -15,11 +15,9 @@ namespace welnoRen.Model
         Clicks      = 2,
         Anonymous   = 4,
         Disabled    = 8,
-        RecordRowData = 16,
-        Open        = Opens,
-        Click       = Clicks,
         OpenClick   = Opens | Clicks,
-        CookieTicket = Anonymous
+        CookieTicket = Anonymous,
+        RecordRowData = 32
     }
 
     #endregion

@@ -16,8 +16,7 @@ namespace welnoRen.Model
 		/// <summary>
 		/// Weekly is used when the trigger type should occur weekly.
 		/// </summary>
-		Weekly,
-		Date = Once
+		Weekly
 
 	}
 }

@@ -10,9 +10,6 @@ namespace welnoRen.Model
 		/// </summary>
 		No, 
 		Yes, 
-		Condition,
-		Never = No,
-		Always = Yes,
-		OnlyIf = Condition
+		Condition
 	}
 }

@@ -23,9 +23,7 @@ namespace welnoRen.Model.Contents
     /// <summary>
     /// Specifies that form values are sent in the HTTP request body.
     /// </summary>
-    MultiPartFormData,
-    UrlEncoded = FormUrlEncoded,
-    Multipart = MultiPartFormData
+    MultiPartFormData 
   }
 
   /// <summary>
@@ -45,8 +43,7 @@ namespace welnoRen.Model.Contents
     /// <summary>
     /// Specifies the use of the default HTML form encoding to handle the associated <see cref="HttpContent"/>.
     /// </summary>
-    Post,
-    Get = Url
+    Post
   }
   #endregion //Enumerations
 
