@@ -171,9 +171,13 @@ namespace welnoRen.Model.Schedules
 			return copy;
 		}
 
+		/// <summary>
+		/// The mailing's folder is named with backslashes; they are turned into this system's
+		/// separator.
+		/// </summary>
 		private string FilePath
 		{
-			get { return Path.Combine(_mailing.Directory, FileName); }
+			get { return Path.Combine(_mailing.Directory.Replace('\\', Path.DirectorySeparatorChar), FileName); }
 		}
 
 		private void Load(XmlElement root)
