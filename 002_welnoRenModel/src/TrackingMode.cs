@@ -16,7 +16,7 @@ namespace welnoRen.Model
         Anonymous   = 4,
         Disabled    = 8,
         OpenClick   = Opens | Clicks,
-        CookieTicket = 16,
+        CookieTicket = Anonymous,
         RecordRowData = 32
     }
 
