@@ -18,6 +18,7 @@ namespace welnoRen.UI.Web
 	using DomainClass = ActivePlus.Web.DomainClass;
 
 	using ActivePlus.Web;
+	using Content = welnoRen.Model.Contents.Content;
 
 
 	/// <summary>

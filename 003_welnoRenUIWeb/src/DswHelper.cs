@@ -11,6 +11,7 @@ using System.Web.UI.WebControls;
 using welnoRen.Model;
 using welnoRen.Resources;
 using aplib = ActivePlus;
+using welnoRen.Model.Data;
 
 namespace welnoRen.UI.Web
 {

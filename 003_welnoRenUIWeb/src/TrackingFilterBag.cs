@@ -2,6 +2,7 @@ using System;
 using welnoRen.Model;
 using welnoRen.Model.Tracking;
 using welnoRen.Model.Tracking.Filtering;
+using Filter = welnoRen.Model.Tracking.Filtering.Filter;
 
 namespace welnoRen.UI.Web
 {

@@ -10,6 +10,7 @@ using welnoRen.UI.Web.Controls;
 using ActivePlus.Web;
 using AjaxControlToolkit;
 using TextBox = welnoRen.UI.Web.Controls.TextBox;
+using Filter = welnoRen.Model.Tracking.Filtering.Filter;
 
 namespace welnoRen.UI.Web
 {

@@ -13,7 +13,6 @@ using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
 using welnoRen.UI.Web.Modals;
 using welnoRen.UI.Web.Constants;
-using welnoRen.Model.Security;
 using welnoRen.Model.Personalization;
 using ActivePlus.Web;
 using welnoRen.Model.Contents;

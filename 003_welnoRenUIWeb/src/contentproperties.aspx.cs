@@ -13,6 +13,7 @@ using welnoRen.UI.Web;
 using welnoRen.UI.Web.Controls;
 using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
 using UriTextBox = welnoRen.UI.Web.Controls.UriTextBox;
+using Content = welnoRen.Model.Contents.Content;
 
 
 namespace welnoRen.UI.Web 

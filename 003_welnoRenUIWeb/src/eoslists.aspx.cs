@@ -17,6 +17,7 @@ using welnoRen.Model.welnoRenOptInService;
 using welnoRen.Model;
 using welnoRen.UI.Web.Controls;
 using welnoRen.Resources;
+using List = welnoRen.Model.welnoRenOptInService.List;
 
 namespace welnoRen.UI.Web {
 	/// <summary>

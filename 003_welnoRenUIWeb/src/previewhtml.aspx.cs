@@ -4,6 +4,7 @@ namespace welnoRen.UI.Web
 	using System.Resources;
 	using System.Web.UI;
 	using welnoRen.Model;
+	using welnoRen.UI.Web.Controls;
 
 	/// <summary>
 	/// Summary description for previewhtml.

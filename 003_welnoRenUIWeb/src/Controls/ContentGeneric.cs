@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using welnoRen.Model;
 using welnoRen.Model.Contents;
 using welnoRen.Resources;
+using Content = welnoRen.Model.Contents.Content;
 
 namespace welnoRen.UI.Web.Controls
 {

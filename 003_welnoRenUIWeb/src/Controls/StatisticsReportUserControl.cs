@@ -12,6 +12,7 @@ using welnoRen.Model.Tracking;
 using welnoRen.Model.Tracking.Filtering;
 using welnoRen.Model.Tracking.Statistics;
 using welnoRen.UI.Web.ComponentArt;
+using Filter = welnoRen.Model.Tracking.Filtering.Filter;
 
 namespace welnoRen.UI.Web.Controls
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.SessionState;
+using welnoRen.UI.Web.Controls;
 
 namespace welnoRen.UI.Web.FreeTextBox {
 	/// <summary>
