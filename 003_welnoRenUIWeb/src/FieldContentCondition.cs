@@ -46,10 +46,10 @@ namespace welnoRen.UI.Web
 			{
 				StringBuilder sbFieldTypes = new StringBuilder();
 				
-				foreach(Field field in Fields)
+				foreach(Field @field in Fields)
 				{
 					if(sbFieldTypes.Length > 0) sbFieldTypes.Append(',');
-					sbFieldTypes.AppendFormat("'{0}'", StringUtility.Escape(field.Type.DataType.ToString(),"'"));
+					sbFieldTypes.AppendFormat("'{0}'", StringUtility.Escape(@field.Type.DataType.ToString(),"'"));
 				}
 				return sbFieldTypes.ToString();
 			}
@@ -140,9 +140,9 @@ namespace welnoRen.UI.Web
 			get
 			{
 				System.Web.UI.WebControls.ListItemCollection itemCollection = new System.Web.UI.WebControls.ListItemCollection();
-				foreach (Field field in Fields)
+				foreach (Field @field in Fields)
 				{
-					itemCollection.Add(new System.Web.UI.WebControls.ListItem(field.Name, field.Type.WelnorenType));
+					itemCollection.Add(new System.Web.UI.WebControls.ListItem(@field.Name, @field.Type.WelnorenType));
 				}
 				return itemCollection;
 			}
@@ -195,20 +195,20 @@ namespace welnoRen.UI.Web
 		{
 			get
 			{
-				Field field = null;
+				Field @field = null;
 				try
 				{
 					FieldContentCondition condition = (FieldContentCondition)CurrentConditions[CurrentConditionIndex];
-					field = Fields[condition.FieldName];
+					@field = Fields[condition.FieldName];
 				}
 				catch(Exception)
 				{
-					if(Fields.Count > 0) field = Fields[0];
+					if(Fields.Count > 0) @field = Fields[0];
 				}
-				if(field == null && Fields.Count > 0)
-					field = Fields[0];
+				if(@field == null && Fields.Count > 0)
+					@field = Fields[0];
 
-				return field;
+				return @field;
 			}
 		}
 		#endregion

@@ -170,9 +170,9 @@ namespace welnoRen.UI.Web
             get
             {
                 ListItemCollection fl = new ListItemCollection();
-                foreach (Field field in Fields)
+                foreach (Field @field in Fields)
                 {
-                    fl.Add(new ListItem(field.Name, field.Type.WelnorenType));
+                    fl.Add(new ListItem(@field.Name, @field.Type.WelnorenType));
                 }
                 return fl;
             }
@@ -188,13 +188,13 @@ namespace welnoRen.UI.Web
             get
             {
 	            StringBuilder sb = new StringBuilder();
-	            foreach (Field field in this.Fields)
+	            foreach (Field @field in this.Fields)
 	            {
 		            if (0 < sb.Length)
 		            {
 			            sb.Append(',');
 		            }
-		            sb.AppendFormat("'{0}'", ActivePlus.Text.StringUtility.Escape(field.Type.DataType.ToString(), "'"));
+		            sb.AppendFormat("'{0}'", ActivePlus.Text.StringUtility.Escape(@field.Type.DataType.ToString(), "'"));
 	            }
 	            return sb.ToString();
             }

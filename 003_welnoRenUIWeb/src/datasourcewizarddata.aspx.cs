@@ -99,8 +99,8 @@ namespace welnoRen.UI.Web {
 								StringBuilder javascriptArrayElements = new StringBuilder();
 
 								javascriptArrayElements.Append("\"*\"");
-								foreach(string field in table.Columns.Keys)
-									javascriptArrayElements.AppendFormat(",\"{0}\"", StringUtility.Escape(field, "\""));
+								foreach(string @field in table.Columns.Keys)
+									javascriptArrayElements.AppendFormat(",\"{0}\"", StringUtility.Escape(@field, "\""));
 								// Registering the arrays here means the page only declares them
 								// when Tables is read before rendering; the result is cached in
 								// _tables so each array is declared once per request.
@@ -126,8 +126,8 @@ namespace welnoRen.UI.Web {
 					if(Tables.Count > 0) {
 						// Item values here are client array names, not comma-separated columns, so
 						// this yields a single entry for the first table's array name.
-						foreach(string field in Tables[0].Value.Split(','))
-							fields.Add(new ListItem(field));
+						foreach(string @field in Tables[0].Value.Split(','))
+							fields.Add(new ListItem(@field));
 					}
 					_fields = fields;
 				}

@@ -227,9 +227,9 @@ namespace welnoRen.UI.Web
 
 					string strEmailColumnName = this.ProjectList.MailingList.EmailColumn.Name;
 
-					foreach(Field field in this.WritableFields)
+					foreach(Field @field in this.WritableFields)
 					{
-						string strName = field.Name;
+						string strName = @field.Name;
 						ListItem item = new ListItem(strName, strName);
 						items.Add(item);
 

@@ -86,8 +86,8 @@ namespace welnoRen.UI.Web {
 						Recordset rs = CurrentRecordset;
 						_fields.Add(new System.Web.UI.WebControls.ListItem(
 							welnoRen.Resources.Resource.GetString("ListUpdPleaseSelect"), string.Empty));
-						foreach(welnoRen.Model.Field field in rs.Fields) {
-							_fields.Add(new System.Web.UI.WebControls.ListItem(field.Name, field.Name));
+						foreach(welnoRen.Model.Field @field in rs.Fields) {
+							_fields.Add(new System.Web.UI.WebControls.ListItem(@field.Name, @field.Name));
 						}
 					}
 					catch(System.Exception) {

@@ -126,7 +126,7 @@ namespace welnoRen.UI.Web.Controls
 			}
 			if(sName == null)
 			{
-				throw new ApplicationException(string.Format(Resources.Resource.GetString("ErrUnknownConditionTypeFmt"),oType));
+				throw new ApplicationException(string.Format(welnoRen.Resources.Resource.GetString("ErrUnknownConditionTypeFmt"),oType));
 			}
 			return sName;
 		}

@@ -184,7 +184,7 @@ namespace welnoRen.UI.Web.Controls
 			oItems4.Add(new FreeTextBoxControls.InsertTableColumnAfter());
 			oItems4.Add(new FreeTextBoxControls.DeleteTableColumn());
 			oItems4.Add(new FreeTextBoxControls.ToolbarSeparator());
-			oItems4.Add(new Controls.CreateLink());
+			oItems4.Add(new welnoRen.UI.Web.FreeTextBox.CreateLink());
 			oItems4.Add(new FreeTextBoxControls.Unlink());
 			oItems4.Add(new FreeTextBoxControls.InsertImage());
 			// Both flags are read here, so they must be set before child controls are created, or

@@ -10,6 +10,7 @@ using System.Text;
 
 using welnoRen.Resources;
 using welnoRen.UI.Web.Constants;
+using Image = welnoRen.UI.Web.Constants.Image;
 
 namespace welnoRen.UI.Web.Controls
 {

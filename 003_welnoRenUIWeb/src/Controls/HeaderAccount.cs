@@ -62,7 +62,7 @@ namespace welnoRen.UI.Web.Controls
 				else
 					sKey = "AccountHdrPluralFmt";
 
-				Text = string.Format(Resource.GetString(sKey), account.Name, account.Mailings.Count);
+				Text = string.Format(welnoRen.Resources.Resource.GetString(sKey), account.Name, account.Mailings.Count);
 			}
 		}
 		#endregion	

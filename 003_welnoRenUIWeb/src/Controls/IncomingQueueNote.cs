@@ -11,7 +11,7 @@ namespace welnoRen.UI.Web.Controls {
 	public class IncomingQueueNote : Note {
 		public IncomingQueueNote() : base() {
 			// The tab name is inserted into the localized format string.
-			Text = string.Format(Resource.GetString("IncomingQueuesNotSubscribedLblFmt"), Resource.GetString("IncomingQueuesTab"));
+			Text = string.Format(welnoRen.Resources.Resource.GetString("IncomingQueuesNotSubscribedLblFmt"), welnoRen.Resources.Resource.GetString("IncomingQueuesTab"));
 		}// IncomingQueueNote()
 
 		// Only display if user can modify queues

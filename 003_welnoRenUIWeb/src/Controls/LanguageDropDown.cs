@@ -36,7 +36,7 @@ namespace welnoRen.UI.Web.Controls {
                 {
                     // Language names are defined in the resources
                     // LCIDs are numbers
-                    string key = Resources.Resource.GetString("Locale" + id);
+                    string key = welnoRen.Resources.Resource.GetString("Locale" + id);
                     if(!lcidDesc.ContainsKey(key))
                         lcidDesc.Add(key, id );
                 }

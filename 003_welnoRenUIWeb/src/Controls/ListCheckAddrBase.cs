@@ -221,9 +221,9 @@ namespace welnoRen.UI.Web.Controls
 			get
 			{
 				DataTable table = new DataTable();
-				foreach (Field field in Fields)
+				foreach (Field @field in Fields)
 				{
-					table.Columns.Add(field.Name);
+					table.Columns.Add(@field.Name);
 				}
 
 				foreach (DataRow row in Rows)

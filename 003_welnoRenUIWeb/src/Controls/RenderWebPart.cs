@@ -9,6 +9,7 @@ using welnoRen.Common;
 using welnoRen.Model;
 using welnoRen.Resources;
 using welnoRen.UI.Web.Constants;
+using Image = welnoRen.UI.Web.Constants.Image;
 
 namespace welnoRen.UI.Web.Controls
 {
