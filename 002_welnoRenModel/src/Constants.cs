@@ -42,7 +42,7 @@ namespace welnoRen.Model
         /// </summary>
         public const char AccountMailingSeparator = '\\';
 		internal const string BrandXmlFileName = @"brand.xml";
-        internal const string DefaultTheme = @"BasicBlue";
+        public const string DefaultTheme = @"BasicBlue";
         internal const string DefaultLogo = @"~/images/logo.gif";
 
 		/// <summary>

@@ -339,7 +339,7 @@ namespace welnoRen.UI.Web {
 			IList<string> paths = new List<string>();
 
 			foreach (Match match in matches) {
-				paths.Add(HttpUtility.UrlDecode(match.Groups[1].Value, Encoding.UTF8));
+				paths.Add(System.Web.HttpUtility.UrlDecode(match.Groups[1].Value, Encoding.UTF8));
 			}
 			
 			if (paths.Count > 0) {

@@ -25,6 +25,7 @@ namespace welnoRen.UI.Web
         protected WebPart _wpConditions;
         protected System.Web.UI.WebControls.Repeater _rptConditions;
         protected Note Note1;
+        protected RecordCondition Condition => (RecordCondition)this.CurrentCondition;
         #region Private Members
         protected SelectAllCheckBox _chkAllConditions;
         #endregion Private Members

@@ -155,7 +155,7 @@ namespace welnoRen.UI.Web
 		{
 			// Response.Redirect ends the request with ThreadAbortException; callers catch it and
 			// do nothing.
-			Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl());
+			Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl(null));
 		}
 
 		#endregion

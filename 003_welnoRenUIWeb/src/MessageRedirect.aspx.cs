@@ -57,7 +57,7 @@ namespace welnoRen.UI.Web
 
 				ProjectFolder.Folder.RedirectMessages(messages, _txtReceiver.Text);
 
-				Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl());
+				Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl(null));
 			}
 			catch(ThreadAbortException)
 			{

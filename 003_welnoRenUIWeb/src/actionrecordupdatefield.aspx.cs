@@ -343,7 +343,7 @@ namespace welnoRen.UI.Web
         {
             // Returns to the action page and passes on the condition type and the rule condition
             // query.
-            this.KeepRuleActionConditionsAndRedirect("actionrecordupdate.aspx", new string[] { this.ConditionTypeQuery, this.RuleConditionQueryValue });
+            this.KeepRuleActionConditionsAndRedirect("actionrecordupdate.aspx", new string[] { ConditionTypeQuery, RuleConditionQueryValue });
 
         }
 

@@ -166,7 +166,7 @@ namespace welnoRen.UI.Web
 
             if (isRuleCondition)
             {
-                IncomingRuleCondition rc = CurrentRuleCondition;
+                IncomingCondition rc = CurrentRuleCondition;
             }
             else
             {

@@ -13,6 +13,7 @@ using welnoRen.Model.Contents;
 using ActivePlus.Web;
 using System.Web.Services;
 using System.Xml.XPath;
+using Content = welnoRen.Model.Contents.Content;
 
 
 namespace welnoRen.UI.Web

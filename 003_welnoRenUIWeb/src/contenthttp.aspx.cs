@@ -11,6 +11,8 @@ using welnoRen.Resources;
 using welnoRen.Model;
 using welnoRen.Model.Contents;
 using ActivePlus.Web;
+using HttpEncoding = welnoRen.Model.Contents.HttpEncoding;
+using HttpDataMethod = welnoRen.Model.Contents.HttpDataMethod;
 
 namespace welnoRen.UI.Web
 {
@@ -84,7 +86,9 @@ namespace welnoRen.UI.Web
                         KeepContentAndRedirect("contenthttpposted.aspx");
                         break;
                     case PostedFieldDelete:
-                        List<HttpContentData> selectedData = _chkAll.SelectedValues;
+                        // The rows' values are the positions of the posted fields.
+                        List<HttpContentData> selectedData = new List<HttpContentData>();
+                        foreach (object position in _chkAll.SelectedPositions) selectedData.Add(CurrentData[Convert.ToInt32(position)]);
                         foreach (HttpContentData item in selectedData)
                         {
                             CurrentData.Remove(item);

@@ -18,6 +18,7 @@ using ActivePlus.Web;
 using welnoRen.Model.Contents;
 using welnoRen.Model.Exceptions;
 using welnoRen.Resources;
+using HttpDataMethod = welnoRen.Model.Contents.HttpDataMethod;
 
 namespace welnoRen.UI.Web
 {

@@ -59,7 +59,7 @@ namespace welnoRen.UI.Web {
 			// the last page.
 			if ( type == DataSourceType.NoDatabase ) {
 				/* Creating database file */
-				ListType listype = this.ProjectLists.ListType;
+				ListType listype = ProjectLists.ListType;
 				string sDbConnString, sDbSql;
 				string sNewDbName = this.Mailing.CreateEmptyAccessDB( listype, out sDbConnString, out sDbSql ).Name;
 				this.CurrentContainer.TempAccessDB = Path.Combine( this.Mailing.ProjectDirectory, sNewDbName );

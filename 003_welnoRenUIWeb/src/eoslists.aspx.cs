@@ -99,11 +99,11 @@ namespace welnoRen.UI.Web {
 			string id = lstLists.SelectedValue;
 
 			if(string.IsNullOrEmpty(id))
-				throw Common.ResourceException("ErrEosNoListSelected");
+				throw Model.Common.ResourceException("ErrEosNoListSelected");
 			// new Guid throws FormatException if the posted value is not a GUID.
 			CurrentContainer.welnoRenOptInServiceList = GetListFromId(new Guid(id));
 			if(CurrentContainer.welnoRenOptInServiceList == null)
-				throw Common.ResourceException("ErrEosListNotFoundFmt", lstLists.SelectedItem.Text);
+				throw Model.Common.ResourceException("ErrEosListNotFoundFmt", lstLists.SelectedItem.Text);
 
 			string connectionString = string.Format(ConnectionStringFmt,
 				welnoRen.Model.Server.welnoRenOptInServiceListWebServiceUrl,
@@ -114,7 +114,7 @@ namespace welnoRen.UI.Web {
 			// The database metadata is reloaded only when the connection string changes, which
 			// avoids another service call for the same list and credentials.
 			if(CurrentContainer.ConnectionString != connectionString)
-				CurrentContainer.Database = DatabaseManager.GetDatabaseInfo(connectionString, CurrentContainer.Password, false);
+				CurrentContainer.Database = Mailing.DatabaseManager.GetDatabaseInfo(connectionString, CurrentContainer.Password, false);
 		}
 
 		private List GetListFromId(Guid id) {

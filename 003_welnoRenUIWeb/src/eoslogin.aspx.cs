@@ -94,13 +94,13 @@ namespace welnoRen.UI.Web {
 				CurrentContainer.welnoRenOptInServicePassword : _txtPassword.Text;
 
 			if(_txtUserName.Text.Length == 0)
-				throw Common.ResourceException("DataSourceWzdEmptyLogin");
+				throw Model.Common.ResourceException("DataSourceWzdEmptyLogin");
 			if(!_txtUserName.IsValid())
-				throw Common.ResourceException("MsgInvalidEmailAddress");
+				throw Model.Common.ResourceException("MsgInvalidEmailAddress");
 			if(string.IsNullOrEmpty(password))
-				throw Common.ResourceException("DataSourceWzdEmptyPassword");
+				throw Model.Common.ResourceException("DataSourceWzdEmptyPassword");
 
-			list ws = new list();
+			Model.welnoRenOptInService.list ws = new Model.welnoRenOptInService.list();
 			CredentialCache creds = new CredentialCache();
 			NetworkCredential nc = new NetworkCredential(_txtUserName.Text, password);
 

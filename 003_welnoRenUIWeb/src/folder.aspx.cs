@@ -284,7 +284,7 @@ namespace welnoRen.UI.Web
 					
 				// Read before the switch even for commands that ignore the selection, so _chkAll
 				// must already be set by the header binding.
-				IntegerCollection indexes = IntegerCollection.GetFromString(_chkAll.SelectedValues);
+				IntegerCollection indexes = IntegerCollection.GetFromString(string.Join(",", _chkAll.SelectedValues.ToArray()));
 
 				switch (cmd)
 				{

@@ -132,7 +132,7 @@ namespace welnoRen.UI.Web {
 							div.Style.Add(HtmlTextWriterStyle.PaddingLeft, "16px");
 							HtmlWhitespace ws = new HtmlWhitespace();
 							div.Controls.Add(ws);
-							div.Controls.Add(new HtmlEncoder(fieldName, true));
+							div.Controls.Add(new welnoRen.UI.Web.Controls.HtmlEncoder(fieldName, true));
 							ctrl = div;
 						}
 						plhFieldName.Controls.Add(ctrl);

@@ -45,7 +45,7 @@ namespace welnoRen.UI.Web
 					// null.
 					try
 					{
-						_oList = welnoRen.UI.Web.Mailing.ListManager.GetMilList(this.ProjectList.MailingList);
+						_oList = this.Mailing.ListManager.GetMilList(this.ProjectList.MailingList);
 					}
 					catch(ThreadAbortException)
 					{}
@@ -63,7 +63,7 @@ namespace welnoRen.UI.Web
 		{
 			get
 			{
-				string strProvider = welnoRen.UI.Web.Mailing.DatabaseManager.GetConnnectionStringInfo(this.ProjectList.MailingList.ConnectionString).Provider;
+				string strProvider = this.Mailing.DatabaseManager.GetConnnectionStringInfo(this.ProjectList.MailingList.ConnectionString).Provider;
 				// The provider match is exact and case-sensitive. Only "ACCESS" and "Ms Jet" count
 				// as Access.
 				bool bIsAccess = String.Compare(strProvider, "ACCESS") == 0 || String.Compare(strProvider, "Ms Jet") == 0;
@@ -214,7 +214,7 @@ namespace welnoRen.UI.Web
 
 		private void CreateColumn()
 		{
-			welnoRen.Model.ListManager oListManager = welnoRen.UI.Web.Mailing.ListManager;
+			welnoRen.Model.ListManager oListManager = this.Mailing.ListManager;
 			// Locks on the shared list manager so concurrent schema changes run one at a time. The
 			// finally block releases it even when parsing or creation throws.
 			System.Threading.Monitor.Enter(oListManager);
@@ -228,7 +228,7 @@ namespace welnoRen.UI.Web
 				}
 
 				// The reload happens inside the lock, right before the column is created.
-				welnoRen.UI.Web.Mailing.ForceReload();
+				this.Mailing.ForceReload();
 				// int.Parse throws on an empty or non-numeric size, and so does Enum.Parse on an
 				// unknown type. Both reach RedirectError through SaveButton_Click.
 				this.List.GetColumnFactory(this.ProjectList.MailingList).CreateColumn(this._txtName.Text, (welnoRen.Model.ColumnDataType)Enum.Parse(typeof(welnoRen.Model.ColumnDataType), this._lstDataType.SelectedValue), int.Parse(this._txtSize.Text), colInd, this._chkPrimaryKey.Checked, this._chkRequired.Checked);

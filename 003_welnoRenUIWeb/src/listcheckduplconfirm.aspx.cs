@@ -17,6 +17,8 @@ using ActivePlus;
 using ActivePlus.Web.Controls;
 using welnoRen.UI.Web.Controls;
 using Ajax;
+using HtmlEncoder = welnoRen.UI.Web.Controls.HtmlEncoder;
+using RadioButton = System.Web.UI.WebControls.RadioButton;
 
 namespace welnoRen.UI.Web
 {

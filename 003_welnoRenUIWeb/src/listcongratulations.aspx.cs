@@ -104,7 +104,7 @@ namespace welnoRen.UI.Web
 		{
 			// The wording comes from the project list's type, while the branches in _btNext_Click
 			// use the wizard's entry point.
-			string s1 = welnoRen.Resources.Resource.GetString(this.ProjectLists.ListType == ListType.Receivers ? "MailingListReceiversList" : "MailingListBlackList");
+			string s1 = welnoRen.Resources.Resource.GetString(ProjectLists.ListType == ListType.Receivers ? "MailingListReceiversList" : "MailingListBlackList");
 			string s2 = welnoRen.Resources.Resource.GetString(this.CurrentContainer.Updating ? "Updated" : "Added");
 			return string.Format( welnoRen.Resources.Resource.GetString("MailingListCongrats"), s1, s2);
 		}

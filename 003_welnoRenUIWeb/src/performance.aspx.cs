@@ -133,7 +133,7 @@ namespace welnoRen.UI.Web
         {
             // The plural format is used only above 1, so 0 and 1 use the singular text.
             string format = Resource.GetString(lMessageNumber > 1 ? "PerformanceMessagesFmt" : "PerformanceMessageFmt");
-            return HttpUtility.HtmlEncode(string.Format(format, lMessageNumber.ToString("N0")));
+            return System.Web.HttpUtility.HtmlEncode(string.Format(format, lMessageNumber.ToString("N0")));
         }
 
         protected string FormatMessagePerSecondString(double dMessPerSecond)

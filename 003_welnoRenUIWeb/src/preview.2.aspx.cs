@@ -71,7 +71,7 @@ namespace welnoRen.UI.Web {
             try {
 
                 string sMessage;
-                SpamChecker.ReportResult oResult = _oMessage.SpamAnalyze;
+                Model.SpamChecker.ReportResult oResult = _oMessage.SpamAnalyze;
                 if (oResult.IsSpam) {
                     _lblSpamAnalyzeDiv.Attributes["class"] = "spamError";
                     sMessage = Resource.GetString("SpamCertainMessage");

@@ -40,7 +40,7 @@ namespace welnoRen.UI.Web
 				Common.GetCurrentServer().SendMessage(
 					this.ddlOutgoingQueue.SelectedValue,
 					welnoRen.UI.Web.ProjectPreview.GetCache().Message,
-					((TextBox)this._txtReceiver).Text);
+					((System.Web.UI.WebControls.TextBox)this._txtReceiver).Text);
 				
 				// Response.Redirect ends the request with ThreadAbortException, which the next
 				// catch swallows so it is not reported as an error.

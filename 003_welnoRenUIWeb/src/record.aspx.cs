@@ -257,7 +257,7 @@ namespace welnoRen.UI.Web
 						span.Style.Add(HtmlTextWriterStyle.PaddingLeft, "16px");
 						
 						span.Controls.Add(new HtmlWhitespace());
-						span.Controls.Add(new HtmlEncoder(strName, true));
+						span.Controls.Add(new welnoRen.UI.Web.Controls.HtmlEncoder(strName, true));
 						ctrl = span;
 					}
 					plhHost.Controls.Add(ctrl);

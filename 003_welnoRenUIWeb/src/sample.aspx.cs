@@ -146,7 +146,7 @@ namespace welnoRen.UI.Web
 				if (_chkAll.SelectedPositions.Count == 1)
 				{
 					// Get the url for the page
-					string sUrl = _oSamples[_chkAll.SelectedPositions[0]].Open(acct);
+					string sUrl = _oSamples[Convert.ToInt32(_chkAll.SelectedPositions[0])].Open(acct);
 
 					// Cut the /welnoRen.UI.Web part after
 					Response.Redirect(ProjectItemManager.BuildRootUrl(sUrl));

@@ -103,7 +103,7 @@ namespace welnoRen.UI.Web
 		
 		protected string ChangeFunction
 		{
-			get { return Controls.SaveBar.DirtyFunctionCall; }
+			get { return welnoRen.UI.Web.Controls.SaveBar.DirtyFunctionCall; }
 		}
 		#endregion
 		#region Event Handlers

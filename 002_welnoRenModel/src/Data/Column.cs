@@ -44,6 +44,18 @@ namespace welnoRen.Model.Data
         return _type;
       }
     }
+
+    /// <summary>
+    /// Whether the column may be emptied. The engine's answer does not say, and the engine lets
+    /// every field of a list be empty, so every column may.
+    /// </summary>
+    public bool Nullable
+    {
+      get
+      {
+        return true;
+      }
+    }
     #endregion //Member Accessors
   }
 }

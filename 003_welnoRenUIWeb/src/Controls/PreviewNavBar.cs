@@ -65,7 +65,7 @@ public class PreviewNavBar : CompositeControl
 		{
 			sListName = pci.List;
 		}
-		Mailing currentMailing = Common.GetCurrentMailing();
+		Mailing currentMailing = welnoRen.UI.Web.Common.GetCurrentMailing();
 		ReceiversListCollection listCollection = currentMailing.Receivers;
 		// A null list name from an empty cache is passed straight to the indexer.
 		List listOrNull = listCollection[sListName];
@@ -95,7 +95,7 @@ public class PreviewNavBar : CompositeControl
 		{
 			nRecordCount = pci.ListCount;
 		}
-		MailingContent mc = ProjectItemManager.Current.Selected;
+		ProjectItem mc = ProjectItemManager.Current.Selected;
 
 		hencoder.Wrap = false;
 		hencoder.Resource = "PreviewListList";

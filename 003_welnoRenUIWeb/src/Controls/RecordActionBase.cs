@@ -177,7 +177,7 @@ namespace welnoRen.UI.Web.Controls
 
 			protected virtual ColumnCondition GetFieldCondition(string fieldName)
 			{
-				IncomingConditionCollection cs = CurrentRuleActionConditions;
+				IncomingRecordConditionCollection cs = CurrentRuleActionConditions;
 		
 				foreach (IncomingCondition ic in cs)
 				{

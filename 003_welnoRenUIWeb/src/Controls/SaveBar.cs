@@ -14,6 +14,7 @@ using welnoRen.Resources;
 using welnoRen.UI.Web.Constants;
 
 using Image = welnoRen.UI.Web.Constants.Image;
+using Common = welnoRen.UI.Web.Common;
 
 /// <summary>
 /// The standard control for 'saving' a page. It shows a warning that changes have not been saved

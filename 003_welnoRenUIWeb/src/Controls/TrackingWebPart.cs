@@ -58,7 +58,7 @@ namespace welnoRen.UI.Web.Controls
         {
             try
             {
-                Tracking oStatistics = Common.GetCurrentMailing().Statistics.Tracking;
+                welnoRen.Model.Tracking.Tracking oStatistics = Common.GetCurrentMailing().Statistics.Tracking;
                 switch (e.ClickedItem)
                 {
                     case Export:

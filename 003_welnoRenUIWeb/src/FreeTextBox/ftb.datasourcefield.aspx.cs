@@ -28,7 +28,7 @@ namespace welnoRen.UI.Web.FreeTextBox {
 			get {
 				IList<DictionaryEntry> arCol=new List<DictionaryEntry>();
 				try {
-					welnoRen.Model.Table list = Mailing.DatabaseManager.GetQueryInfo(((ReceiversList) Mailing.Receivers[0]));
+					welnoRen.Model.Data.QueryInfo list = Mailing.DatabaseManager.GetQueryInfo(((ReceiversList) Mailing.Receivers[0]));
 					foreach (string sName in list.Columns.GetNames()) {
 						arCol.Add(
 							new DictionaryEntry("{" + sName + "}", "\"" + sName + "\"")
