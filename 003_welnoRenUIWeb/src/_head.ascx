@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="welnoRen.UI.Web._head" %>
+<%= Include %>
