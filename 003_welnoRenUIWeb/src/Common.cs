@@ -806,6 +806,11 @@ namespace welnoRen.UI.Web
 				// server di dominio non raggiungibile.
 				return false;
 			}
+			catch (NotImplementedException)
+			{
+				// no Active Directory on this system (Mono): no domain to suggest.
+				return false;
+			}
 		}
 
 		///<summary>
