@@ -10,6 +10,8 @@ data="$here/data"
 webroot="$here/003_welnoRenUIWeb/src"
 mkdir -p "$data/root/bin" "$data/pub" "$data/tmp" "$data/nginx/body" "$data/nginx/fastcgi" "$data/nginx/proxy"
 [ -d engine ] && cp -rn engine/. "$data/root/"
+# The first account: an account of the engine is a folder of the publishing folder.
+mkdir -p "$data/pub/Default"
 
 # Settings: the code reads HKLM\Software\Active+\welnoRen; under Mono this is a file store.
 reg="$data/registry/LocalMachine/software/active+/welnoren"
@@ -18,6 +20,9 @@ cat > "$reg/values.xml" <<XML
 <values>
 <value name="RootDir" type="string">$data/root</value>
 <value name="PubDir" type="string">$data/pub</value>
+<value name="FormAuthentication" type="int">1</value>
+<value name="HideRememberMe" type="int">0</value>
+<value name="DisableBugReport" type="int">1</value>
 </values>
 XML
 # The sign-in stand-in accepts the users listed here (name = password).
