@@ -84,7 +84,9 @@ namespace ADODB
             var tables = new HashSet<string>();
             _Connection.Run(() =>
             {
-                using (DbDataReader reader = command.ExecuteReader(CommandBehavior.KeyInfo))
+                // SQLite reports the keys a query selects without KeyInfo, and with it adds hidden key
+                // columns whose values it leaves empty.
+                using (DbDataReader reader = command.ExecuteReader(_connection.Db is SqliteConnection ? CommandBehavior.Default : CommandBehavior.KeyInfo))
                 {
                     DataTable schema = reader.GetSchemaTable();
                     _columns = new string[reader.FieldCount];
