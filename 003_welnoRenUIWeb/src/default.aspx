@@ -1,7 +1,7 @@
 <%@ Page Language="C#" MasterPageFile="~/_default.master" Inherits="welnoRen.UI.Web._default" %>
 <asp:Content ContentPlaceHolderID="_plhCenter" runat="server">
 <table class="layout"><tr>
-<td class="center">
+<td class="center" valign="top">
 <asp:UpdatePanel ID="MailingsPanel" runat="server" UpdateMode="Conditional"><ContentTemplate>
 <asp:Repeater ID="_rptMailings" runat="server" DataSource='<%# Mailings %>' OnItemCreated="_rptMailings_ItemCreated" OnItemDataBound="_rptMailings_ItemDataBound">
 <HeaderTemplate>
@@ -25,7 +25,7 @@
 </asp:Repeater>
 </ContentTemplate></asp:UpdatePanel>
 </td>
-<td class="right">
+<td class="right" valign="top">
 <welnoRen:WebPart ID="_wpMailings" runat="server" Name="Mailings" Items='<%# MailingItems %>' OnClick="_wpMailings_Click" />
 <welnoRen:MultiRenderMailerPanel ID="MultiRenderMailerPanel" runat="server" />
 <welnoRen:WebPart ID="_wpPreferences" runat="server" Name="Preferences" Items='<%# PreferencesItems %>' OnClick="_wpPreferences_Click" />

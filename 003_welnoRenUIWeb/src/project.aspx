@@ -4,7 +4,7 @@
 <tr><td>Description</td><td><welnoRen:MemoTextBox ID="_txtDescription" runat="server" Text='<%# Mailing.Project.Description %>' /></td></tr>
 <tr><td>Character set</td><td><welnoRen:CharsetDropDown ID="_ddlCharset" runat="server" SelectedValue='<%# Mailing.Render.CodePage.ToString() %>' /></td></tr>
 <tr><td>Language</td><td><welnoRen:LanguageDropDown ID="_ddlLanguage" runat="server" SelectedValue='<%# LanguageID %>' /></td></tr>
-<tr><td>Message date</td><td><welnoRen:MailerRenderDropDown ID="_ddlMailDate" runat="server" SelectedValue='<%# Mailing.Header.MessageDating.ToString() %>' /></td></tr>
+<tr><td>Message date</td><td><welnoRen:MailerRenderDropDown ID="_ddlMailDate" runat="server" SelectedValue='<%# (Mailing.Header.MessageDating == welnoRen.Model.MessageDateSet.SendingTime ? welnoRen.Model.MessageDateSet.SendingTime : welnoRen.Model.MessageDateSet.RenderTime).ToString() %>' /></td></tr>
 <tr><td></td><td><ap:ImageCheckBox ID="_chkRenderOne" runat="server" Text="Render one message per receiver" Checked='<%# Mailing.Render.SplitReceivers %>' /></td></tr>
 <tr><td></td><td><ap:ImageCheckBox ID="_chkNoRenderDuplicates" runat="server" Text="Do not render duplicate receivers" Checked='<%# !Mailing.Render.RenderDuplicates %>' /></td></tr>
 <tr><td></td><td><ap:ImageCheckBox ID="_chkNoRenderExisting" runat="server" Text="Do not render messages already sent" Checked='<%# Mailing.Render.NoExisting %>' /></td></tr>

@@ -26,7 +26,8 @@ namespace welnoRen.UI.Web.Controls
             // The problem is that the item list can change dinamically given a different configuration.
             if (_oCharsets == null)
             {
-               _oCharsets = new ListItemCollection();
+               // Mono's ListControl selects among its own item list, so the charsets go there.
+               _oCharsets = base.Items;
                ICollection charsets = null;
                try
                {

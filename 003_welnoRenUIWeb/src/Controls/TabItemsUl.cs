@@ -69,7 +69,8 @@ namespace welnoRen.UI.Web.Controls
                 }
 
                 HtmlAnchor a = new HtmlAnchor();
-                a.HRef = HttpUtility.HtmlAttributeEncode(item.Url);
+                // The anchor encodes its address when it renders (Mono), so it is given plain.
+                a.HRef = item.Url;
                 a.InnerText = item.Caption;
                 a.ID = "a_" + i;
                 control.Controls.Add(a);
