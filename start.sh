@@ -35,7 +35,7 @@ XML
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
-sed -e "s#@DATA@#$data#g" -e "s#@WEBROOT@#$webroot#g" nginx.conf > "$data/nginx/nginx.conf"
+sed -e "s#@DATA@#$data#g" -e "s#@WEBROOT@#$webroot#g" -e "s#@PORT@#8080#g" -e "s#@FASTCGI@#9000#g" nginx.conf > "$data/nginx/nginx.conf"
 
 pids=()
 stop() {
