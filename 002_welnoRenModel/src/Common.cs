@@ -178,8 +178,10 @@ namespace welnoRen.Model
         {
             if (path == null)
                 return null;
-            if (!path.EndsWith("\\"))
-                path += "\\";
+            // The system's separator: a backslash on Windows; elsewhere a backslash would be part of
+            // the file name.
+            if (!path.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                path += Path.DirectorySeparatorChar;
             return path;
         }
 
@@ -208,7 +210,7 @@ namespace welnoRen.Model
             do
             {
                 fileName = name + (counter == 1 ? string.Empty : counter.ToString()) + extension;
-                file = new FileInfo(string.Format(@"{0}\{1}", directory, fileName));
+                file = new FileInfo(Path.Combine(directory, fileName));
                 counter++;
             } while (file.Exists);
 

@@ -201,8 +201,8 @@ namespace welnoRen.Tests
                 // The data source wizard names the groups and parameters of ConnectionStringBuilderFile.
                 case "DatasourceWzdGroup": return ConnectionStrings().SelectNodes("//group/@name").Cast<XmlNode>().Select(n => n.Value);
                 case "DatasourceWzdParam": return ConnectionStrings().SelectNodes("//parameter/@name").Cast<XmlNode>().Select(n => n.Value);
-                // The engine's culture ids: LanguageDropDown shows the id itself when there is no name.
-                case "Locale": return new string[0];
+                // The server offers the system's specific cultures, each named by its LCID.
+                case "Locale": return System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures).Select(c => c.LCID.ToString());
             }
             throw new InvalidOperationException("no values known for the key prefix " + prefix);
         }

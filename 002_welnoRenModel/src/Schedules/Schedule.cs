@@ -172,12 +172,11 @@ namespace welnoRen.Model.Schedules
 		}
 
 		/// <summary>
-		/// The mailing's folder is named with backslashes; they are turned into this system's
-		/// separator.
+		/// The schedule's file in the mailing's folder, outside its project folder.
 		/// </summary>
 		private string FilePath
 		{
-			get { return Path.Combine(_mailing.Directory.Replace('\\', Path.DirectorySeparatorChar), FileName); }
+			get { return Path.Combine(_mailing.Directory, FileName); }
 		}
 
 		private void Load(XmlElement root)
