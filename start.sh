@@ -1,8 +1,11 @@
 #!/bin/bash
 # Builds welnoRen, prepares data/ and the settings, and serves the site on http://127.0.0.1:8080/
-# through fastcgi-mono-server4 behind nginx. Ctrl-C stops both.
+# through fastcgi-mono-server4 behind nginx (PORT, FASTCGI_PORT: other ports). Ctrl-C stops both.
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
+# PORT and FASTCGI_PORT move the site off 8080 and 9000, so that two checkouts can serve beside each other.
+port=${PORT:-8080}
+fastcgi=${FASTCGI_PORT:-9000}
 cd "$here"
 dotnet build welnoRen.sln -nologo -v q
 
@@ -35,7 +38,7 @@ XML
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
-sed -e "s#@DATA@#$data#g" -e "s#@WEBROOT@#$webroot#g" -e "s#@PORT@#8080#g" -e "s#@FASTCGI@#9000#g" nginx.conf > "$data/nginx/nginx.conf"
+sed -e "s#@DATA@#$data#g" -e "s#@WEBROOT@#$webroot#g" -e "s#@PORT@#$port#g" -e "s#@FASTCGI@#$fastcgi#g" nginx.conf > "$data/nginx/nginx.conf"
 
 pids=()
 stop() {
@@ -45,10 +48,10 @@ stop() {
 }
 trap stop INT TERM EXIT
 
-fastcgi-mono-server4 /applications=/:"$webroot" /socket=tcp:127.0.0.1:9000 > "$data/fastcgi.log" 2>&1 &
+fastcgi-mono-server4 /applications=/:"$webroot" /socket=tcp:127.0.0.1:$fastcgi > "$data/fastcgi.log" 2>&1 &
 pids+=($!)
 nginx -e "$data/nginx/error.log" -p "$data/nginx" -c "$data/nginx/nginx.conf" -g 'daemon off;' &
 pids+=($!)
 
-echo "welnoRen is at http://127.0.0.1:8080/ (Ctrl-C stops it)"
+echo "welnoRen is at http://127.0.0.1:$port/ (Ctrl-C stops it)"
 wait -n "${pids[@]}"
