@@ -1,5 +1,8 @@
 // Stand-in for the FreeTextBox HTML editor (FreeTextBoxControls.FreeTextBox): a textarea that posts
-// its Text back; the toolbars it is given are kept but not drawn.
+// its Text back (the editor in its HTML mode), with its toolbars drawn as buttons above it. The client
+// object FTB_FreeTextBox works on the textarea (getSelection, insertHtml, insertElement and the
+// standard commands it has); each button gets it as this.ftb, runs its ScriptBlock (or the command
+// of its item) when clicked, and its EnabledScriptBlock whenever the selection changes.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -15,6 +18,55 @@ namespace FreeTextBoxControls
 
     public class FreeTextBox : WebControl, IPostBackDataHandler
     {
+        private const string ClientScript = @"
+function FTB_FreeTextBox(id) {
+	var editor = this;
+	this.id = id;
+	this.textArea = document.getElementById(id);
+	this.buttons = document.getElementById(id + '_toolbars').getElementsByTagName('button');
+	for (var i = 0; i < this.buttons.length; i++) {
+		var command = this.buttons[i].getAttribute('data-command');
+		this.buttons[i].ftb = this;
+		if (command && typeof this[command] != 'function') this.buttons[i].style.display = 'none';
+	}
+	var update = function () { editor.updateButtons(); };
+	var events = ['keyup', 'mouseup', 'select', 'focus'];
+	for (var j = 0; j < events.length; j++) this.textArea.addEventListener(events[j], update);
+	this.updateButtons();
+}
+FTB_FreeTextBox.prototype.updateButtons = function () {
+	for (var i = 0; i < this.buttons.length; i++) {
+		var script = this.buttons[i].getAttribute('data-enabled');
+		this.buttons[i].disabled = this.textArea.readOnly;
+		if (script) try { new Function(script).call(this.buttons[i]); } catch (e) { this.buttons[i].disabled = true; }
+	}
+};
+FTB_FreeTextBox.prototype.getSelection = function () {
+	return this.textArea.value.substring(this.textArea.selectionStart, this.textArea.selectionEnd);
+};
+FTB_FreeTextBox.prototype.insertHtml = function (html) {
+	var t = this.textArea, start = t.selectionStart;
+	t.value = t.value.substring(0, start) + html + t.value.substring(t.selectionEnd);
+	t.selectionStart = start;
+	t.selectionEnd = start + html.length;
+	t.focus();
+	t.dispatchEvent(new Event('input'));
+	this.updateButtons();
+};
+FTB_FreeTextBox.prototype.surroundSelection = function (before, after) { this.insertHtml(before + this.getSelection() + after); };
+FTB_FreeTextBox.prototype.insertElement = function (element) { this.insertHtml(element.outerHTML); };
+FTB_FreeTextBox.prototype.Bold = function () { this.surroundSelection('<b>', '</b>'); };
+FTB_FreeTextBox.prototype.Italic = function () { this.surroundSelection('<i>', '</i>'); };
+FTB_FreeTextBox.prototype.Underline = function () { this.surroundSelection('<u>', '</u>'); };
+FTB_FreeTextBox.prototype.StrikeThrough = function () { this.surroundSelection('<s>', '</s>'); };
+FTB_FreeTextBox.prototype.SuperScript = function () { this.surroundSelection('<sup>', '</sup>'); };
+FTB_FreeTextBox.prototype.SubScript = function () { this.surroundSelection('<sub>', '</sub>'); };
+FTB_FreeTextBox.prototype.InsertRule = function () { this.insertHtml('<hr>'); };
+FTB_FreeTextBox.prototype.InsertDate = function () { this.insertHtml(new Date().toLocaleDateString()); };
+FTB_FreeTextBox.prototype.InsertTime = function () { this.insertHtml(new Date().toLocaleTimeString()); };
+FTB_FreeTextBox.prototype.SelectAll = function () { this.textArea.select(); this.updateButtons(); };
+";
+
         public List<Toolbar> Toolbars { get; } = new List<Toolbar>();
 
         public string Text
@@ -50,6 +102,25 @@ namespace FreeTextBoxControls
         {
             base.OnPreRender(e);
             if (Focus) Page.SetFocus(this);
+            Page.ClientScript.RegisterClientScriptBlock(typeof(FreeTextBox), "FTB_FreeTextBox", ClientScript, true);
+            Page.ClientScript.RegisterStartupScript(typeof(FreeTextBox), ClientID,
+                "window.addEventListener('load', function () { new FTB_FreeTextBox('" + ClientID + "'); });", true);
+        }
+
+        // The toolbars go before the textarea.
+        public override void RenderBeginTag(HtmlTextWriter writer)
+        {
+            writer.Write("<div id=\"" + ClientID + "_toolbars\">");
+            if (!ReadOnly)
+                foreach (Toolbar toolbar in Toolbars)
+                {
+                    writer.Write("<div class=\"toolbar\">");
+                    foreach (ToolbarItem item in toolbar.Items)
+                        item.Render(writer);
+                    writer.Write("</div>");
+                }
+            writer.Write("</div>");
+            base.RenderBeginTag(writer);
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)

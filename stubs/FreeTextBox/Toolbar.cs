@@ -1,5 +1,8 @@
 // Stand-in for the FreeTextBox HTML editor (FreeTextBoxControls): the toolbar, its buttons and the
-// standard items the editor offers, each known by its type.
+// standard items the editor offers, each known by its type and drawn as a button running the client
+// command of that name (hidden where the client object has no such command).
+using System.Web;
+using System.Web.UI;
 using FreeTextBoxControls.Support;
 
 namespace FreeTextBoxControls
@@ -9,19 +12,52 @@ namespace FreeTextBoxControls
         public ToolbarItemCollection Items { get; } = new ToolbarItemCollection();
     }
 
-    public abstract class ToolbarItem { }
+    public abstract class ToolbarItem
+    {
+        // The command of a standard item: the name of its type in this library.
+        internal string Command
+        {
+            get
+            {
+                System.Type type = GetType();
+                while (type.Namespace != typeof(ToolbarItem).Namespace) type = type.BaseType;
+                return type.Name;
+            }
+        }
 
-    // A button running ScriptBlock when clicked; EnabledScriptBlock decides whether it is enabled.
+        internal virtual void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<button type=\"button\" data-command=\"{0}\" onclick=\"this.ftb.{0}()\">{0}</button>", Command);
+        }
+    }
+
+    // A button running ScriptBlock (or its item's command) when clicked; EnabledScriptBlock decides whether it is enabled.
     public class ToolbarButton : ToolbarItem
     {
-        public ToolbarButton(string title, string name) { }
+        private readonly string _title;
+
+        public ToolbarButton(string title, string name) { _title = title; }
         public string ScriptBlock { get; set; }
         public string EnabledScriptBlock { get; set; }
+
+        internal override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<button type=\"button\"{0} data-enabled=\"{1}\" onclick=\"{2}\">{3}</button>",
+                ScriptBlock == null ? " data-command=\"" + Command + "\"" : string.Empty,
+                HttpUtility.HtmlAttributeEncode(EnabledScriptBlock ?? string.Empty),
+                HttpUtility.HtmlAttributeEncode(ScriptBlock ?? "this.ftb." + Command + "()"), HttpUtility.HtmlEncode(_title));
+        }
     }
 
     public class CreateLink : ToolbarButton { public CreateLink() : base("Create Link", "createlink") { } }
 
-    public class ToolbarSeparator : ToolbarItem { }
+    public class ToolbarSeparator : ToolbarItem
+    {
+        internal override void Render(HtmlTextWriter writer)
+        {
+            writer.Write(" | ");
+        }
+    }
     public class FontFacesMenu : ToolbarItem { }
     public class FontSizesMenu : ToolbarItem { }
     public class FontForeColorsMenu : ToolbarItem { }

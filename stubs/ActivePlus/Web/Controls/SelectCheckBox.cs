@@ -1,7 +1,8 @@
 // Stand-in for the maker's ActivePlus library (ActivePlus.Web.Controls.SelectAllCheckBox and SelectCheckBox): row check
 // boxes that belong to a "select all" box. Ticking the select-all box ticks its rows in the browser, and the server
 // reads the values of the ticked rows from it. The client function AP_SelectCheckBox_IsASelectedCheckBox(id) tells
-// whether any row of the select-all box with that client id is ticked.
+// whether any row of the select-all box with that client id is ticked. A row whose select-all box is not set belongs to
+// the first select-all box of the repeater (or other container) that holds it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,8 +24,26 @@ namespace ActivePlus.Web.Controls
                 ArrayList values = new ArrayList();
                 foreach (SelectCheckBox row in Rows)
                     if (row.Checked) values.Add(row.Value);
+                for (Control c = Parent; c != null && Rows.Count == 0; c = c.Parent)
+                    if (c is Repeater || c is Page)
+                    {
+                        foreach (SelectCheckBox row in Find<SelectCheckBox>(c))
+                            if (row.Group == this && row.Checked) values.Add(row.Value);
+                        break;
+                    }
                 return values;
             }
+        }
+
+        internal static List<T> Find<T>(Control parent) where T : Control
+        {
+            List<T> found = new List<T>();
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) found.Add((T)c);
+                found.AddRange(Find<T>(c));
+            }
+            return found;
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -68,13 +87,30 @@ namespace ActivePlus.Web.Controls
             }
         }
 
+        // The select-all box set, or else the first one of the nearest repeater (or the page) holding this row.
+        internal SelectAllCheckBox Group
+        {
+            get
+            {
+                if (_all != null) return _all;
+                for (Control c = Parent; c != null; c = c.Parent)
+                    if (c is Repeater || c is Page)
+                    {
+                        List<SelectAllCheckBox> all = SelectAllCheckBox.Find<SelectAllCheckBox>(c);
+                        return all.Count > 0 ? all[0] : null;
+                    }
+                return null;
+            }
+        }
+
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            if (_all == null) return;
+            SelectAllCheckBox group = Group;
+            if (group == null) return;
             SelectAllCheckBox.RegisterScript(Page);
-            InputAttributes[SelectAllCheckBox.GroupAttribute] = _all.ClientID;
-            InputAttributes["onclick"] = "AP_SelectCheckBox_Update('" + _all.ClientID + "');";
+            InputAttributes[SelectAllCheckBox.GroupAttribute] = group.ClientID;
+            InputAttributes["onclick"] = "AP_SelectCheckBox_Update('" + group.ClientID + "');";
         }
     }
 }
