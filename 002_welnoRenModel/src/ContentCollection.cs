@@ -130,10 +130,8 @@ namespace welnoRen.Model
 			    string name = value.Name;
 			    foreach (Contents.Content c in this)
 			    {
-                    // The clash test compares against each entry's stored Index, not its list
-                    // position, so it relies on Index matching position, which BuildIndices sets
-                    // after a load.
-                    if (string.Compare(name, c.Name, true, CultureInfo.InvariantCulture) == 0 && c.Index != index)
+                    // The entry being replaced may keep its name; any other entry may not.
+                    if (string.Compare(name, c.Name, true, CultureInfo.InvariantCulture) == 0 && _contents.IndexOf(c) != index)
                     {
                        throw Common.ResourceException("ErrContentNamePresent");
                     }

@@ -320,7 +320,7 @@ namespace welnoRen.UI.Web
 		{
 			try
 			{
-				if(CurrentContent.Enabled != YesNoCondition.Yes) CurrentContent.Enabled = YesNoCondition.Yes;
+				if(CurrentContent.Enabled != YesNoCondition.Condition) CurrentContent.Enabled = YesNoCondition.Condition;
 				int iSelectedField = _lstFields.SelectedIndex;
 				Field field = Fields[iSelectedField];
 				string strField = field.Name;

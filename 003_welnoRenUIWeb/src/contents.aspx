@@ -13,7 +13,7 @@
 <td><%# HttpUtility.HtmlEncode((string)Eval("ContentType")) %></td>
 <td><%# GetContentDate(Container.DataItem) == DateTime.MinValue ? "" : welnoRen.UI.Web.Controls.DateTimeLabel.GetString(GetContentDate(Container.DataItem)) %></td>
 <td><welnoRen:PropertiesHyperLink runat="server" NavigateUrl='<%# GetPropertiesUrl(Container.ItemIndex) %>' /></td>
-<asp:PlaceHolder runat="server" Visible='<%# DisplayMoveTable %>'><td><welnoRen:MoveTable ID="_mt" runat="server" /></td></asp:PlaceHolder>
+<asp:PlaceHolder runat="server" Visible='<%# DisplayMoveTable %>'><td><welnoRen:MoveTable ID="_mt" runat="server" ItemIndex="<%# Container.ItemIndex %>" Count="<%# CurrentContents.Count %>" /></td></asp:PlaceHolder>
 </tr>
 </ItemTemplate>
 <FooterTemplate></table></FooterTemplate>

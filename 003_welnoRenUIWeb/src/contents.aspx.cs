@@ -222,6 +222,8 @@ namespace welnoRen.UI.Web
 					contentsToDelete.Add (c.GetVirtualFileName (Mailing));
 				foreach (Content c in ContentsToExclude)
 					Mailing.Contents.Remove (c.Name);
+				// The working list, in its new order, becomes the mailing's.
+				Mailing.Contents = CurrentContents;
 
 				// The mailing is saved before any files are deleted, so a failed save leaves the
 				// files in place.

@@ -3,7 +3,7 @@
 <asp:Content ContentPlaceHolderID="_plhCenter" runat="server">
 <table class="form">
 <tr><td>List</td><td><asp:DropDownList ID="_ddlReceivers" runat="server" AutoPostBack="true" DataSource='<%# Receivers %>' DataTextField="Name" DataValueField="Name" SelectedValue='<%# CurrentListName %>' OnSelectedIndexChanged="_ddlReceivers_SelectedIndexChanged" /></td></tr>
-<tr><td>Field</td><td><asp:ListBox ID="_lstFields" runat="server" Rows="6" DataSource='<%# FieldItems %>' DataTextField="Text" DataValueField="Value" SelectedIndex='<%# SelectedFieldIndex %>' /></td></tr>
+<tr><td>Field</td><td><asp:ListBox ID="_lstFields" runat="server" Rows="6" DataSource='<%# FieldItems %>' DataTextField="Text" DataValueField="Text" SelectedIndex='<%# SelectedFieldIndex %>' /></td></tr>
 <tr><td>Relation</td><td><input type="hidden" id="_ihRelation" runat="server" value='<%# ConditionRelationType %>' /><asp:ListBox ID="_lstRelations" runat="server" Rows="6" /></td></tr>
 <tr id="trValue"><td>Value</td><td><uc:constantvalue ID="_usrValue" runat="server" Value='<%# ConditionValue %>' SaveBar='<%# _sb %>' /></td></tr>
 </table>

@@ -175,7 +175,7 @@ namespace welnoRenClient
             if (content == null)
                 throw Engine.Error("The project holds no content " + contentName);
             string type;
-            byte[] body = Renderer.Fetch(content, out type);
+            byte[] body = Renderer.Fetch(_id, content, null, out type);
             return new XElement("xemill", new XElement("headers", new XElement("header", new XAttribute("name", "Content-Type"), new XAttribute("value", type))),
                 new XElement("body", Convert.ToBase64String(body))).ToString();
         }

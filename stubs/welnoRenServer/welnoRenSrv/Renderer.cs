@@ -1,15 +1,19 @@
 // Stand-in for the welnoRen mail engine: the render. It makes one MIME message for each record of
 // the active receivers lists whose address is not on an active blacklist, from the project's
 // header and contents, and puts it in the outbox. "{Field}" in the header and in text contents is
-// replaced by the record's value; script blocks ("<% %>") are not run, they are left out.
+// replaced by the record's value; script blocks ("<% %>") are not run, they are left out. A content
+// whose Enabled is "Condition" goes only into the messages of the records its conditions select, and
+// the web page of an Http content is fetched for each message with the fields it sends.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml;
 using System.Xml.Linq;
 using welnoRenClient;
 
@@ -139,14 +143,14 @@ namespace welnoRenSrv
             add("X-Receiver", email);
             add("MIME-Version", "1.0");
 
-            List<XElement> contents = Contents(mil).Where(c => (string) c.Element("Enabled") != "No")
+            List<XElement> contents = Contents(mil).Where(c => Enabled(c, source, record))
                 .OrderBy(c => (int?) c.Attribute("index") ?? int.MaxValue).ToList();
             List<string> bodies = new List<string>();
             List<string> attachments = new List<string>();
             foreach (XElement content in contents)
             {
                 string type;
-                byte[] data = Data(id, content, fill, encoding, out type);
+                byte[] data = Data(id, content, fill, encoding, record, out type);
                 string fileName = Path.GetFileName(Engine.Local(fill((string) content.Element("FileName") ?? string.Empty)));
                 if ((string) content.Element("MessageBody") == "yes" && type.StartsWith("text/"))
                     bodies.Add(Leaf(type, data, null));
@@ -180,9 +184,9 @@ namespace welnoRenSrv
 
         /// <summary>
         /// The bytes of a content: a project file, or the web page of an Http content; text is
-        /// personalized and has its charset added to its type.
+        /// personalized and written in the mailing's charset, which its type then names.
         /// </summary>
-        private static byte[] Data(string id, XElement content, Func<string, string> fill, Encoding encoding, out string type)
+        private static byte[] Data(string id, XElement content, Func<string, string> fill, Encoding encoding, IDictionary<string, object> record, out string type)
         {
             string file = fill((string) content.Element("FileName") ?? string.Empty);
             byte[] data;
@@ -190,7 +194,7 @@ namespace welnoRenSrv
             if ((string) content.Attribute("type") == "Http")
             {
                 string fetched;
-                data = Fetch(content, out fetched);
+                data = Fetch(id, content, record, out fetched);
                 type = string.IsNullOrEmpty(type) ? fetched : type;
             }
             else
@@ -202,26 +206,153 @@ namespace welnoRenSrv
             }
             if (!type.StartsWith("text/"))
                 return data;
-            string text = fill(Regex.Replace(encoding.GetString(data), "<%.*?%>", string.Empty, RegexOptions.Singleline));
+            // Text is read in the charset of its type, if it names one, and written in the mailing's.
+            Match charset = Regex.Match(type, @"charset=""?([^"";\s]+)", RegexOptions.IgnoreCase);
+            Encoding source = encoding;
+            try
+            {
+                source = charset.Success ? Encoding.GetEncoding(charset.Groups[1].Value) : encoding;
+            }
+            catch (ArgumentException)
+            {
+            }
+            string text = fill(Regex.Replace(source.GetString(data), "<%.*?%>", string.Empty, RegexOptions.Singleline));
             type = type.Split(';')[0] + "; charset=" + encoding.WebName;
             return encoding.GetBytes(text);
         }
 
         /// <summary>
-        /// Gets the web page of an Http content (its FileName is the address).
+        /// Whether a content goes into the message of a record (a DataSource element and its
+        /// values): not when its Enabled is "No"; when it is "Condition", only if its conditions
+        /// (&lt;Field list name type relation value/&gt;, joined by the operator "and" or "or") are
+        /// met, a condition on another list than the record's being unmet.
         /// </summary>
-        internal static byte[] Fetch(XElement content, out string type)
+        internal static bool Enabled(XElement content, XElement source, IDictionary<string, object> record)
         {
-            HttpWebRequest request = (HttpWebRequest) WebRequest.Create((string) content.Element("FileName"));
-            XElement http = content.Element("Http");
-            if (http != null && !string.IsNullOrEmpty((string) http.Element("UserName")))
-                request.Credentials = new NetworkCredential((string) http.Element("UserName"), (string) http.Element("Password"));
-            using (WebResponse response = request.GetResponse())
-            using (MemoryStream body = new MemoryStream())
+            string enabled = (string) content.Element("Enabled");
+            if (enabled != "Condition")
+                return enabled != "No";
+            XElement conditions = content.Element("Conditions") ?? new XElement("Conditions");
+            Func<XElement, bool> met = field => string.Equals((string) field.Attribute("list"), (string) source.Attribute("name"), StringComparison.OrdinalIgnoreCase)
+                && Meets(record.TryGetValue((string) field.Attribute("name") ?? string.Empty, out object value) ? value : null,
+                    (string) field.Attribute("relation"), Regex.Replace((string) field.Attribute("value") ?? string.Empty, "^constant:", string.Empty));
+            return (string) conditions.Attribute("operator") == "and" ? conditions.Elements("Field").All(met) : conditions.Elements("Field").Any(met);
+        }
+
+        /// <summary>
+        /// Whether a value of a record stands in a relation to a constant (as the condition saves
+        /// it: numbers in the invariant culture, dates in the XML format, True or False): numbers,
+        /// dates and yes/no values compare as such, text ignoring case; a pattern matches with * for
+        /// any text and ? for any character.
+        /// </summary>
+        internal static bool Meets(object value, string relation, string constant)
+        {
+            string text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
+            if (relation == "IsEmpty" || relation == "IsNull")
+                return text.Length == 0;
+            if (relation == "IsNotEmpty" || relation == "IsNotNull")
+                return text.Length > 0;
+            int order;
+            if (value is DateTime)
+                order = ((DateTime) value).CompareTo(XmlConvert.ToDateTime(constant, XmlDateTimeSerializationMode.RoundtripKind));
+            else if (value is bool)
+                order = ((bool) value).CompareTo(bool.Parse(constant));
+            else if (value != null && !(value is string))
+                order = Convert.ToDouble(value, CultureInfo.InvariantCulture).CompareTo(double.Parse(constant, CultureInfo.InvariantCulture));
+            else
+                order = string.Compare(text, constant, StringComparison.OrdinalIgnoreCase);
+            string pattern = "^" + Regex.Escape(constant).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
+            switch (relation)
             {
-                response.GetResponseStream().CopyTo(body);
+                case "Is": return order == 0;
+                case "IsNot": return order != 0;
+                case "IsLower": return order < 0;
+                case "IsLowerOrEqual": case "IsAtMost": return order <= 0;
+                case "IsHigher": return order > 0;
+                case "IsHigherOrEqual": case "IsAtLeast": return order >= 0;
+                case "BeginsWith": return text.StartsWith(constant, StringComparison.OrdinalIgnoreCase);
+                case "EndsWith": return text.EndsWith(constant, StringComparison.OrdinalIgnoreCase);
+                case "Contains": return text.IndexOf(constant, StringComparison.OrdinalIgnoreCase) >= 0;
+                case "DoesNotContain": return text.IndexOf(constant, StringComparison.OrdinalIgnoreCase) < 0;
+                case "Matches": return Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                case "DoesNotMatch": return !Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Gets the web page of an Http content (its FileName is the address), sending the fields
+        /// of its Http\Sending element: in the address ("query string") or in the body ("post",
+        /// with its EncodingType), their values in its Charset. A record field takes the value of
+        /// the record the message is made for (none without a record), the server variables are
+        /// CONTENT_NAME and PROJECT_PATH, and this engine keeps no session items.
+        /// </summary>
+        internal static byte[] Fetch(string id, XElement content, IDictionary<string, object> record, out string type)
+        {
+            XElement http = content.Element("Http") ?? new XElement("Http");
+            Encoding charset;
+            try
+            {
+                charset = Encoding.GetEncoding((string) http.Element("Charset") ?? "utf-8");
+            }
+            catch (ArgumentException)
+            {
+                charset = Encoding.UTF8;
+            }
+            Dictionary<string, string> variables = new Dictionary<string, string>
+            {
+                { "CONTENT_NAME", (string) content.Attribute("name") },
+                { "PROJECT_PATH", Engine.ProjectDir(Engine.MailingDir(id)) }
+            };
+            Func<string, string> field = name => record != null && record.TryGetValue(name, out object value) && value != null ? Convert.ToString(value, CultureInfo.InvariantCulture) : string.Empty;
+            List<KeyValuePair<string, string>> query = new List<KeyValuePair<string, string>>(), posted = new List<KeyValuePair<string, string>>();
+            foreach (XElement sent in (http.Element("Sending") ?? new XElement("Sending")).Elements())
+            {
+                List<KeyValuePair<string, string>> to = (string) sent.Attribute("method") == "post" ? posted : query;
+                string value = (string) sent.Attribute("value") ?? string.Empty, prefix = (string) sent.Attribute("prefix") ?? string.Empty;
+                Func<string, string> after = p => value.Substring(p.Length);
+                if (sent.Name == "Field")
+                    to.Add(new KeyValuePair<string, string>((string) sent.Attribute("name"),
+                        value.StartsWith("record field:") ? field(after("record field:")) : value.StartsWith("constant:") ? after("constant:")
+                            : value.StartsWith("server variable:") && variables.ContainsKey(after("server variable:")) ? variables[after("server variable:")] : string.Empty));
+                else if ((string) sent.Attribute("values") == "record fields" && record != null)
+                    to.AddRange(record.Keys.Select(k => new KeyValuePair<string, string>(prefix + k, field(k))));
+                else if ((string) sent.Attribute("values") == "server variables")
+                    to.AddRange(variables.Select(v => new KeyValuePair<string, string>(prefix + v.Key, v.Value)));
+            }
+            Func<string, string> escape = text => string.Concat(charset.GetBytes(text ?? string.Empty).Select(b =>
+                char.IsLetterOrDigit((char) b) && b < 128 || "-_.~".IndexOf((char) b) >= 0 ? ((char) b).ToString() : "%" + b.ToString("X2")));
+            Func<IEnumerable<KeyValuePair<string, string>>, string> encode = fields => string.Join("&", fields.Select(f => escape(f.Key) + "=" + escape(f.Value)));
+            string address = (string) content.Element("FileName");
+            if (query.Count > 0)
+                address += (address.Contains("?") ? "&" : "?") + encode(query);
+            HttpWebRequest request = (HttpWebRequest) WebRequest.Create(address);
+            if (!string.IsNullOrEmpty((string) http.Element("UserName")))
+                request.Credentials = new NetworkCredential((string) http.Element("UserName"), (string) http.Element("Password"));
+            if (posted.Count > 0)
+            {
+                byte[] body;
+                request.Method = "POST";
+                if ((string) http.Element("EncodingType") == "multipart/form-data")
+                {
+                    string boundary = "=_" + Guid.NewGuid().ToString("N");
+                    request.ContentType = "multipart/form-data; boundary=" + boundary;
+                    body = charset.GetBytes(string.Concat(posted.Select(f => "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n")) + "--" + boundary + "--\r\n");
+                }
+                else
+                {
+                    request.ContentType = "application/x-www-form-urlencoded";
+                    body = Encoding.ASCII.GetBytes(encode(posted));
+                }
+                using (Stream stream = request.GetRequestStream())
+                    stream.Write(body, 0, body.Length);
+            }
+            using (WebResponse response = request.GetResponse())
+            using (MemoryStream page = new MemoryStream())
+            {
+                response.GetResponseStream().CopyTo(page);
                 type = response.ContentType;
-                return body.ToArray();
+                return page.ToArray();
             }
         }
     }
