@@ -6,7 +6,7 @@ namespace welnoRen.Tests
 {
     /// <summary>
     /// Settings and a data folder for the model, made once for the test run: the engine's root
-    /// (with bin\Milset.vbs), the publishing folder with the account "acme", and the registry
+    /// (with bin\Milset.vbs and the engine's charsets.xml), the publishing folder with the account "acme", and the registry
     /// values pointing at them. MONO_REGISTRY_PATH is set before the process reads the registry.
     /// </summary>
     public sealed class ServerFixture : IDisposable
@@ -21,6 +21,7 @@ namespace welnoRen.Tests
             Directory.CreateDirectory(Path.Combine(Root, "bin"));
             Directory.CreateDirectory(Path.Combine(PubDir, "acme"));
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
+            File.Copy(Path.Combine(ResourceKeys.Root, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"RootDir\" type=\"string\">" + Root + "</value><value name=\"PubDir\" type=\"string\">" + PubDir + "</value></values>");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
