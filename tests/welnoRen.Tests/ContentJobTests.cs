@@ -228,9 +228,9 @@ namespace welnoRen.Tests
 
         /// <summary>
         /// Posts a page back as its button does, with the given fields (name endings and values)
-        /// changed, and checks that it leads elsewhere than to the error page. Mono's FastCGI host
-        /// now and then fails a request that follows a save with 502 before the page runs: such a
-        /// request is sent again.
+        /// changed, and checks that it leads elsewhere than to the error page. Under Mono a thread
+        /// whose earlier request was cut short by a redirect now and then fails its next request
+        /// with 502 before the page runs: such a request is sent again.
         /// </summary>
         private static void Save(HttpClient client, string url, string button, params string[] changes)
         {

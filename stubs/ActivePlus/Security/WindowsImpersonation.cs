@@ -55,7 +55,9 @@ namespace ActivePlus.Security
         }
 
         // A Windows identity can only be made for an existing account (under Mono, a Unix one), so the identity of the
-        // process account is taken and reports the signed-in user's name.
+        // process account is taken and reports the signed-in user's name. Mono serializes the principal set on a
+        // request's thread: one it can't serialize throws there, which now and then fails the request (500/502).
+        [Serializable]
         class SignedInIdentity : WindowsIdentity
         {
             readonly string _name;
