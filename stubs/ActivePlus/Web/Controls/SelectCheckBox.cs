@@ -2,7 +2,8 @@
 // boxes that belong to a "select all" box. Ticking the select-all box ticks its rows in the browser, and the server
 // reads the values of the ticked rows from it. The client function AP_SelectCheckBox_IsASelectedCheckBox(id) tells
 // whether any row of the select-all box with that client id is ticked. A row whose select-all box is not set belongs to
-// the first select-all box of the repeater (or other container) that holds it.
+// the first select-all box of the repeater (or other container) that holds it; a row bound again after the post keeps
+// what the browser ticked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,12 +24,12 @@ namespace ActivePlus.Web.Controls
             {
                 ArrayList values = new ArrayList();
                 foreach (SelectCheckBox row in Rows)
-                    if (row.Checked) values.Add(row.Value);
+                    if (row.Ticked) values.Add(row.Value);
                 for (Control c = Parent; c != null && Rows.Count == 0; c = c.Parent)
                     if (c is Repeater || c is Page)
                     {
                         foreach (SelectCheckBox row in Find<SelectCheckBox>(c))
-                            if (row.Group == this && row.Checked) values.Add(row.Value);
+                            if (row.Group == this && row.Ticked) values.Add(row.Value);
                         break;
                     }
                 return values;
@@ -85,6 +86,12 @@ namespace ActivePlus.Web.Controls
                 _all = value;
                 if (_all != null) _all.Rows.Add(this);
             }
+        }
+
+        // Ticked in the browser: also a row bound again after the post came in, as the posted form tells.
+        internal bool Ticked
+        {
+            get { return Checked || Page != null && Page.IsPostBack && Page.Request.Form[UniqueID] != null; }
         }
 
         // The select-all box set, or else the first one of the nearest repeater (or the page) holding this row.
