@@ -1,11 +1,13 @@
 #!/bin/bash
 # Builds welnoRen, prepares data/ and the settings, and serves the site on http://127.0.0.1:8080/
-# through fastcgi-mono-server4 behind nginx (PORT, FASTCGI_PORT: other ports). Ctrl-C stops both.
+# through fastcgi-mono-server4 behind nginx (PORT, FASTCGI_PORT: other ports), with SpamAssassin's
+# spamd for the spam check (SPAMD_PORT). Ctrl-C stops them all.
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
 # PORT and FASTCGI_PORT move the site off 8080 and 9000, so that two checkouts can serve beside each other.
 port=${PORT:-8080}
 fastcgi=${FASTCGI_PORT:-9000}
+spamd_port=${SPAMD_PORT:-9783}
 cd "$here"
 dotnet build welnoRen.sln -nologo -v q
 
@@ -26,6 +28,15 @@ cat > "$reg/values.xml" <<XML
 <value name="FormAuthentication" type="int">1</value>
 <value name="HideRememberMe" type="int">0</value>
 <value name="DisableBugReport" type="int">1</value>
+<value name="OptinUrl" type="string">http://127.0.0.1:$port/optin/</value>
+</values>
+XML
+# The engine's outgoing and incoming queues (a test message goes through an outgoing one).
+mkdir -p "$reg/mailer"
+cat > "$reg/mailer/values.xml" <<XML
+<values>
+<value name="SMTPServers" type="string">Outgoing 1;Outgoing 2</value>
+<value name="IncomingQueues" type="string">Replies;Bounces</value>
 </values>
 XML
 # The sign-in stand-in accepts the users listed here (name = password).
@@ -35,6 +46,14 @@ cat > "$reg/users/values.xml" <<XML
 <value name="welnoren" type="string">welnoren</value>
 </values>
 XML
+# The model's settings: the spam check service, served beside the site (stubs/SpamChecker).
+mkdir -p "$webroot/App_Data"
+cat > "$webroot/App_Data/settings.config" <<XML
+<welnoRen.Model.Properties.Settings>
+<setting name="welnoRen_Model_SpamChecker_SpamCheckerService" serializeAs="String"><value>http://127.0.0.1:$port/SpamChecker/SpamCheckerService.asmx</value></setting>
+</welnoRen.Model.Properties.Settings>
+XML
+export SPAMD_PORT=$spamd_port
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
@@ -48,7 +67,9 @@ stop() {
 }
 trap stop INT TERM EXIT
 
-fastcgi-mono-server4 /applications=/:"$webroot" /socket=tcp:127.0.0.1:$fastcgi > "$data/fastcgi.log" 2>&1 &
+spamd -L -x -i 127.0.0.1 -A 127.0.0.1 -p $spamd_port -m 2 -s "$data/spamd.log" &
+pids+=($!)
+fastcgi-mono-server4 /applications=/:"$webroot",/SpamChecker/:"$here/stubs/SpamChecker" /socket=tcp:127.0.0.1:$fastcgi > "$data/fastcgi.log" 2>&1 &
 pids+=($!)
 nginx -e "$data/nginx/error.log" -p "$data/nginx" -c "$data/nginx/nginx.conf" -g 'daemon off;' &
 pids+=($!)
