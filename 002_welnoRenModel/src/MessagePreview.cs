@@ -107,8 +107,16 @@ namespace welnoRen.Model
 				return null;
 			foreach (MessagePreviewPart part in GetLeaves(RootPart))
 				if (string.Compare((part.GetHeader("Content-ID") ?? string.Empty).Trim('<', '>', ' '), contentId, true) == 0)
-					return _rootUrl + "&partname=" + ActivePlus.Web.HttpUtility.UrlEncode(part.Name);
+					return GetPartUrl(part);
 			return null;
+		}
+
+		/// <summary>
+		/// The address of a part, or null when no RootUrl is set.
+		/// </summary>
+		internal string GetPartUrl(MessagePreviewPart part)
+		{
+			return _rootUrl == null ? null : _rootUrl + "&partname=" + ActivePlus.Web.HttpUtility.UrlEncode(part.Name);
 		}
 
 		private static IEnumerable<MessagePreviewPart> GetLeaves(MessagePreviewPart part)

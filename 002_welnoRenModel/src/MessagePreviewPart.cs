@@ -71,10 +71,17 @@ namespace welnoRen.Model
 
 		/// <summary>
 		/// The part as a page, in its own charset: HTML with its "cid:" references turned into the
-		/// addresses of the parts they name, any other text in a pre block.
+		/// addresses of the parts they name, any other text in a pre block; an image is shown, other
+		/// data is a link to the part.
 		/// </summary>
 		public byte[] GetHtml()
 		{
+			if (!Type.StartsWith("text/", StringComparison.OrdinalIgnoreCase))
+			{
+				string url = HttpUtility.HtmlEncode(_message.GetPartUrl(this) ?? string.Empty);
+				return Encoding.UTF8.GetBytes(Type.StartsWith("image/", StringComparison.OrdinalIgnoreCase)
+					? "<img src=\"" + url + "\" alt=\"\">" : "<a href=\"" + url + "\">" + HttpUtility.HtmlEncode(Name) + "</a>");
+			}
 			Encoding encoding;
 			try
 			{

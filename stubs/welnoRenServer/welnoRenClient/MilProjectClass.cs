@@ -208,7 +208,7 @@ namespace welnoRenClient
                 list.position = position;
                 if (list.EOF || list.BOF)
                     throw Engine.Error("The list " + listName + " has no record " + position);
-                return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty);
+                return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty) { MailingId = _id };
             }
             finally
             {

@@ -17,6 +17,11 @@ namespace welnoRenClient
         private readonly List<MimeEntity> _parts;
         private readonly string _name;
 
+        /// <summary>
+        /// The mailing whose preview this message is, if it is one.
+        /// </summary>
+        internal string MailingId;
+
         /// <param name="path">Position of the part, empty for the message itself.</param>
         internal MimeEntity(byte[] source, string path)
         {

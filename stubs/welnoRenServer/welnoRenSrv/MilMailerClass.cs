@@ -2,6 +2,7 @@
 // publishing folder, mailings the <account>@<name> folders; each change of a mailing is told to
 // every connected client through OnMailingEvent before the call returns.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -153,14 +154,30 @@ namespace welnoRenSrv
         }
 
         /// <summary>
-        /// Nothing is sent: the engine's log records the message and where it would have gone.
+        /// Nothing is sent: a message made for a mailing goes where its sent messages go, the sent
+        /// folder of its store; the log records it and where it would have gone.
         /// </summary>
         public void SendMessage(string outgoingQueue, welnoRenClient.IMilMessage message, string receiver)
         {
             if (!Engine.Names(MailerKey, "SMTPServers").Contains(outgoingQueue, StringComparer.OrdinalIgnoreCase))
                 throw Engine.Error("Unknown outgoing queue: " + outgoingQueue);
-            lock (Engine.Lock)
-                Engine.Log(Engine.PubDir, string.Format("Test message \"{0}\" for {1} through {2}: simulated, not sent", message.GetHeader("Subject"), receiver, outgoingQueue));
+            string text = string.Format("Test message \"{0}\" for {1} through {2}: simulated, not sent", message.GetHeader("Subject"), receiver, outgoingQueue);
+            string mailingId = message is welnoRenClient.MimeEntity ? ((welnoRenClient.MimeEntity) message).MailingId : null;
+            if (mailingId == null)
+            {
+                lock (Engine.Lock)
+                    Engine.Log(Engine.PubDir, text);
+                return;
+            }
+            List<int> events;
+            Store.Use(ExistingMailingDir(mailingId), store =>
+            {
+                store.Add(Store.Sent, (byte[]) message.Source, "sent", receiver).SetAttributeValue("SendDate", Store.Now);
+                store.Log(text);
+                return 0;
+            }, out events);
+            foreach (int status in events.Distinct())
+                Engine.Raise(status, mailingId);
         }
 
         private static string Xml(string type, object content)

@@ -1,7 +1,8 @@
 // Stand-in for the welnoRen mail engine: the render. It makes one MIME message for each record of
 // the active receivers lists whose address is not on an active blacklist, from the project's
 // header and contents, and puts it in the outbox. "{Field}" in the header and in text contents is
-// replaced by the record's value; script blocks ("<% %>") are not run, they are left out.
+// replaced by the record's value; script blocks ("<% %>") are not run, they are left out. An inline
+// content has its file name as Content-ID, so that a body shows it with "cid:<file name>".
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -150,8 +151,10 @@ namespace welnoRenSrv
                 string fileName = Path.GetFileName(Engine.Local(fill((string) content.Element("FileName") ?? string.Empty)));
                 if ((string) content.Element("MessageBody") == "yes" && type.StartsWith("text/"))
                     bodies.Add(Leaf(type, data, null));
+                else if ((string) content.Element("Disposition") == "Inline")
+                    attachments.Add(Leaf(type, data, "inline; filename=\"" + fileName + "\"\r\nContent-ID: <" + fileName + ">"));
                 else
-                    attachments.Add(Leaf(type, data, ((string) content.Element("Disposition") == "Inline" ? "inline" : "attachment") + "; filename=\"" + fileName + "\""));
+                    attachments.Add(Leaf(type, data, "attachment; filename=\"" + fileName + "\""));
             }
             bodies.Sort((a, b) => a.Contains("text/html").CompareTo(b.Contains("text/html")));
             string body = bodies.Count == 0 ? Leaf("text/plain; charset=" + encoding.WebName, new byte[0], null)

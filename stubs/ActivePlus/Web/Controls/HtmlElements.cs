@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 
 namespace ActivePlus.Web.Controls
 {
+    [ParseChildren(false), PersistChildren(true)]
     public class HtmlDiv : WebControl
     {
         public HtmlDiv() : base(HtmlTextWriterTag.Div) { }
