@@ -23,6 +23,9 @@ namespace welnoRen.Tests
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"RootDir\" type=\"string\">" + Root + "</value><value name=\"PubDir\" type=\"string\">" + PubDir + "</value></values>");
+            Directory.CreateDirectory(Path.Combine(key, "mailer"));
+            File.WriteAllText(Path.Combine(key, "mailer", "values.xml"),
+                "<values><value name=\"SMTPServers\" type=\"string\">Outgoing 1;Outgoing 2</value><value name=\"IncomingQueues\" type=\"string\">Replies;Bounces</value></values>");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
         }
 

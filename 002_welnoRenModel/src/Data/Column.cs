@@ -57,5 +57,13 @@ namespace welnoRen.Model.Data
       }
     }
     #endregion //Member Accessors
+
+    /// <summary>
+    /// The column's name, as callers that write a column into a text expect.
+    /// </summary>
+    public override string ToString ()
+    {
+      return _name;
+    }
   }
 }
