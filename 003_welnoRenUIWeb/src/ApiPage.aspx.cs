@@ -334,8 +334,8 @@ namespace welnoRen.UI.Web {
 		private void MailingDeleteFiles() {
 			Mailing mailing = GetMailingFromRequest();
 
-			// There can be multiple file attributes...
-			MatchCollection matches = Regex.Matches(Request.QueryString.ToString(), @"(?:\A|&)file=([^&]+)");
+			// There can be multiple file attributes, each its own name=value in the raw query string...
+			MatchCollection matches = Regex.Matches(Request.ServerVariables["QUERY_STRING"], @"(?:\A|&)file=([^&]+)");
 			IList<string> paths = new List<string>();
 
 			foreach (Match match in matches) {
