@@ -35,6 +35,11 @@ cat > "$reg/users/values.xml" <<XML
 <value name="welnoren" type="string">welnoren</value>
 </values>
 XML
+# File types as Windows keeps them, HKCR\.<ext> "Content Type": the API serves a mailing's files with them.
+for t in htm:text/html html:text/html txt:text/plain xml:text/xml css:text/css js:application/javascript gif:image/gif jpg:image/jpeg jpeg:image/jpeg png:image/png pdf:application/pdf zip:application/zip csv:text/csv; do
+    mkdir -p "$data/registry/ClassesRoot/.${t%%:*}"
+    echo "<values><value name=\"Content Type\" type=\"string\">${t#*:}</value></values>" > "$data/registry/ClassesRoot/.${t%%:*}/values.xml"
+done
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
