@@ -46,6 +46,11 @@ cat > "$reg/users/values.xml" <<XML
 <value name="welnoren" type="string">welnoren</value>
 </values>
 XML
+# File types as Windows keeps them, HKCR\.<ext> "Content Type": the API serves a mailing's files with them.
+for t in htm:text/html html:text/html txt:text/plain xml:text/xml css:text/css js:application/javascript gif:image/gif jpg:image/jpeg jpeg:image/jpeg png:image/png pdf:application/pdf zip:application/zip csv:text/csv; do
+    mkdir -p "$data/registry/ClassesRoot/.${t%%:*}"
+    echo "<values><value name=\"Content Type\" type=\"string\">${t#*:}</value></values>" > "$data/registry/ClassesRoot/.${t%%:*}/values.xml"
+done
 # The model's settings: the spam check service, served beside the site (stubs/SpamChecker).
 mkdir -p "$webroot/App_Data"
 cat > "$webroot/App_Data/settings.config" <<XML
