@@ -35,6 +35,9 @@ namespace welnoRen.Tests
             while (!File.Exists(Path.Combine(repo, "welnoRen.sln")))
                 repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             string webroot = Path.Combine(repo, "003_welnoRenUIWeb", "src");
+            // web.config takes the model's settings from App_Data/settings.config, which start.sh writes; with none yet, the defaults.
+            if (!File.Exists(Path.Combine(webroot, "App_Data", "settings.config")))
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(webroot, "App_Data")).FullName, "settings.config"), "<welnoRen.Model.Properties.Settings />");
             string data = Path.Combine(server.Root, "site");
             foreach (string dir in new[] { "body", "fastcgi", "proxy" })
                 Directory.CreateDirectory(Path.Combine(data, "nginx", dir));

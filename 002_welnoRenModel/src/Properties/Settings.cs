@@ -16,7 +16,7 @@ namespace welnoRen.Model.Properties
 
 		[global::System.Configuration.ApplicationScopedSetting]
 		[global::System.Configuration.SpecialSetting(global::System.Configuration.SpecialSetting.WebServiceUrl)]
-		[global::System.Configuration.DefaultSettingValue("http://127.0.0.1:8080/SpamCheckerService.asmx")]
+		[global::System.Configuration.DefaultSettingValue("http://127.0.0.1:8080/SpamChecker/SpamCheckerService.asmx")]
 		public string welnoRen_Model_SpamChecker_SpamCheckerService
 		{
 			get { return (string)this["welnoRen_Model_SpamChecker_SpamCheckerService"]; }
