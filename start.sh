@@ -35,6 +35,13 @@ cat > "$reg/users/values.xml" <<XML
 <value name="welnoren" type="string">welnoren</value>
 </values>
 XML
+# The engine's incoming queues, which a mailing subscribes to in its Incoming rules.
+mkdir -p "$reg/mailer"
+cat > "$reg/mailer/values.xml" <<XML
+<values>
+<value name="IncomingQueues" type="string">Replies;Bounces</value>
+</values>
+XML
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 

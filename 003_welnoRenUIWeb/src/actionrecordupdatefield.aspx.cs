@@ -271,6 +271,8 @@ namespace welnoRen.UI.Web
         {
             this._sbOk.SaveButton.Click += new EventHandler(this.SaveUpdate_Click);
             this._sbOk.CancelButton.Click += new EventHandler(this.CancelUpdate_Click);
+            // Mono wires no Page_DataBind by its name.
+            DataBinding += Page_DataBind;
         }
 
         protected void Page_DataBind(object sender, EventArgs e)

@@ -35,6 +35,8 @@ namespace welnoRen.UI.Web
         protected void Page_Init(object sender, EventArgs e)
         {
             this._sb.SaveButton.Click += new EventHandler(this.SaveActionButton_Click);
+            // Mono wires no Page_DataBind by its name.
+            DataBinding += Page_DataBind;
         }
         
         /// <summary>

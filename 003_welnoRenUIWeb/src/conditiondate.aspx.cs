@@ -35,6 +35,8 @@ namespace welnoRen.UI.Web
 		protected void Page_Init(object sender, EventArgs e)
 		{
 			_sb.SaveButton.Click += new EventHandler(SaveConditionButton_Click);
+			// Mono wires no Page_DataBind by its name.
+			DataBinding += Page_DataBind;
 		}
 
         private void SaveConditionButton_Click(object sender, EventArgs e)

@@ -51,9 +51,10 @@ namespace ActivePlus.Web.Controls
     {
         SelectAllCheckBox _all;
 
-        public string Value
+        // Kept as bound, so a row bound to its index gives the index back as a number.
+        public object Value
         {
-            get { return (string)ViewState["Value"] ?? string.Empty; }
+            get { return ViewState["Value"] ?? string.Empty; }
             set { ViewState["Value"] = value; }
         }
 
