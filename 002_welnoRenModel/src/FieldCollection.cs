@@ -6,6 +6,7 @@ namespace welnoRen.Model
 	/// <summary>
 	/// The fields of a list cursor in the cursor's order, also indexed by name ignoring case.
 	/// </summary>
+	[Serializable]
 	public sealed class FieldCollection : List<Field>
 	{
 		public FieldCollection()

@@ -13,6 +13,17 @@ namespace welnoRen.UI.Web
 		public void Init(System.Web.HttpApplication context)
 		{
 			context.BeginRequest += context_BeginRequest;
+			context.EndRequest += context_EndRequest;
+		}
+
+		/// <summary>
+		/// Under Mono, the ThreadAbortException of a Response.Redirect that page code catches stays
+		/// pending on the thread and breaks a later request there: it is cleared when the request ends.
+		/// </summary>
+		private static void context_EndRequest(object sender, System.EventArgs e)
+		{
+			if ((System.Threading.Thread.CurrentThread.ThreadState & System.Threading.ThreadState.AbortRequested) != 0)
+				System.Threading.Thread.ResetAbort();
 		}
 
 		/// <summary>

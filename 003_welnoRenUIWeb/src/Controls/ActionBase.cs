@@ -136,6 +136,8 @@ namespace welnoRen.UI.Web.Controls
 		}
 		protected virtual void SaveButton_Click(object sender, EventArgs e)
 		{
+			// Under Mono a page's handler that redirected does not end the request.
+			if (Response.IsRequestBeingRedirected) return;
 			try
 			{
 				// Index -1 means a new action, which is appended; otherwise the edited copy
@@ -163,6 +165,7 @@ namespace welnoRen.UI.Web.Controls
 		}
 		protected virtual void CancelButton_Click(object sender, EventArgs e)
 		{
+			if (Response.IsRequestBeingRedirected) return;
 			try
 			{
 				KeepRuleAndRedirect("rule.aspx");

@@ -28,6 +28,8 @@ namespace welnoRen.UI.Web.Controls
 
 		protected void SaveButton_Click(object sender, EventArgs e)
 		{
+			// Under Mono a page's handler that redirected does not end the request.
+			if (Response.IsRequestBeingRedirected) return;
 			try
 			{
 				if(IsRuleCondition() == true)
@@ -70,6 +72,7 @@ namespace welnoRen.UI.Web.Controls
 		
 		protected void CancelButton_Click(object sender, EventArgs e)
 		{
+			if (Response.IsRequestBeingRedirected) return;
 			KeepAndRedirect();
 		}
 		#endregion
