@@ -48,10 +48,10 @@ function onFieldsChange() {
     var relation = fvById(f.relation).value, valueClass = fvById(f.valueClass).value, dyn = fvById(f.dyn).value;
     if (rel) {
         rel.options.length = 0;
-        for (var i = 0; i < relations.length; i += 2) rel.options.add(new Option(relations[i + 1], relations[i], false, relations[i] == relation));
+        for (var i = 0; i < relations.length; i += 2) rel.options.add(new Option(relations[i + 1], relations[i], relations[i] == relation, relations[i] == relation));
     }
     val.options.length = 0;
-    for (var i = 0; i < values.length; i += 2) val.options.add(new Option(values[i + 1], i / 2, false, values[i] == valueClass && dyns[i / 2] == dyn));
+    for (var i = 0; i < values.length; i += 2) val.options.add(new Option(values[i + 1], i / 2, values[i] == valueClass && dyns[i / 2] == dyn, values[i] == valueClass && dyns[i / 2] == dyn));
     onRelationsChange();
 }
 function onRelationsChange() {

@@ -20,6 +20,16 @@ namespace welnoRen.UI.Web.Controls
             this.PreInit += new EventHandler(WelnorenWebClientPage_PreInit);
         }
 
+        /// <summary>
+        /// Under Mono a redirect that page code catches does not end the request: a redirected
+        /// page renders nothing.
+        /// </summary>
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (!Response.IsRequestBeingRedirected)
+                base.Render(writer);
+        }
+
         void WelnorenWebClientPage_PreInit(object sender, EventArgs e)
         {
             // When the context is not valid, the same URL is requested again instead of rendering
