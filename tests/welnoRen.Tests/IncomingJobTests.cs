@@ -20,21 +20,25 @@ namespace welnoRen.Tests
         public IncomingJobTests(ServerFixture fixture)
         {
             _fixture = fixture;
+            // An account of its own, so that the mailings made here are not listed among acme's.
+            Directory.CreateDirectory(Path.Combine(fixture.PubDir, Account));
             // The engine offers the incoming queues named in its Mailer settings.
             string mailer = Path.Combine(fixture.Root, "registry", "LocalMachine", "software", "active+", "welnoren", "mailer");
             Directory.CreateDirectory(mailer);
             File.WriteAllText(Path.Combine(mailer, "values.xml"), "<values><value name=\"IncomingQueues\" type=\"string\">Replies;Bounces</value></values>");
         }
 
+        private const string Account = "incoming";
+
         private static Mailing Reloaded(string name)
         {
-            return ServerManager.CreateInstance().Accounts["acme"].Mailings[name];
+            return ServerManager.CreateInstance().Accounts[Account].Mailings[name];
         }
 
         private XmlElement SavedProcessor(string name)
         {
             XmlDocument mil = new XmlDocument();
-            mil.Load(Path.Combine(_fixture.PubDir, "acme@" + name, "Project", name + ".mil"));
+            mil.Load(Path.Combine(_fixture.PubDir, Account + "@" + name, "Project", name + ".mil"));
             return (XmlElement)mil.DocumentElement.SelectSingleNode("MessageProcessor");
         }
 
@@ -42,7 +46,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing(name);
+                Mailing mailing = server.Accounts[Account].CreateMailing(name);
                 mailing.MessageProcessor.IncomingConditions.AddRange(conditions);
                 mailing.Save();
             }
@@ -54,7 +58,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Intake");
+                Mailing mailing = server.Accounts[Account].CreateMailing("Intake");
                 MessageProcessor processor = mailing.MessageProcessor;
                 Assert.Equal(new[] { "Replies", "Bounces" }, processor.IncomingQueueSubscriptions.Select(s => s.Name));
                 processor.IncomingQueueSubscriptions.First(s => s.Name == "Bounces").Subscribed = true;
@@ -88,7 +92,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Rules", false, true, false, false, null, null, null);
+                Mailing mailing = server.Accounts[Account].CreateMailing("Rules", false, true, false, false, null, null, null);
                 IncomingRule unsubscribe = new IncomingRule { Name = "Unsubscribe requests" };
                 unsubscribe.Conditions.Operator = IncomingBooleanOperator.And;
                 unsubscribe.Conditions.Add(new SubjectCondition { Value = new CommaSeparatedValues("unsubscribe") });
@@ -158,7 +162,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Accept");
+                Mailing mailing = server.Accounts[Account].CreateMailing("Accept");
                 mailing.MessageProcessor.IncomingConditions.Action = IncomingAvailableAction.Save;
                 mailing.Save();
             }
@@ -224,7 +228,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Dsn");
+                Mailing mailing = server.Accounts[Account].CreateMailing("Dsn");
                 IncomingRule rule = new IncomingRule { Name = "Bounces" };
                 rule.Conditions.Add(new DsnCondition { Dsn = true, Failed = true, Delayed = true, DsnStatus = "5.1.*", DsnComment = "bad address" });
                 rule.Conditions.Add(new DsnCondition { Dsn = false, Failed = false });
@@ -252,7 +256,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Fields", false, true, false, false, null, null, null);
+                Mailing mailing = server.Accounts[Account].CreateMailing("Fields", false, true, false, false, null, null, null);
                 IncomingRule rule = new IncomingRule { Name = "Missing" };
                 RecordMissingCondition missing = new RecordMissingCondition { Type = RecordActionListType.Receivers, ListName = "Receivers list" };
                 ColumnCondition empty = SenderIsInField("Email");
