@@ -22,10 +22,6 @@ namespace welnoRen.Tests
             _fixture = fixture;
             // An account of its own, so that the mailings made here are not listed among acme's.
             Directory.CreateDirectory(Path.Combine(fixture.PubDir, Account));
-            // The engine offers the incoming queues named in its Mailer settings.
-            string mailer = Path.Combine(fixture.Root, "registry", "LocalMachine", "software", "active+", "welnoren", "mailer");
-            Directory.CreateDirectory(mailer);
-            File.WriteAllText(Path.Combine(mailer, "values.xml"), "<values><value name=\"IncomingQueues\" type=\"string\">Replies;Bounces</value></values>");
         }
 
         private const string Account = "incoming";
