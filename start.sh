@@ -17,6 +17,10 @@ mkdir -p "$data/root/bin" "$data/pub" "$data/tmp" "$data/nginx/body" "$data/ngin
 [ -d engine ] && cp -rn engine/. "$data/root/"
 # The first account: an account of the engine is a folder of the publishing folder.
 mkdir -p "$data/pub/Default"
+# The data of the opt-in list service and shop stand-ins (stubs/OptInService, stubs/Shop): their examples.
+mkdir -p "$data/optin"
+cp -n stubs/OptInService/App_Data/*.xml "$data/optin/"
+cp -n stubs/Shop/App_Data/shop.xml "$data/shop.xml"
 
 # Settings: the code reads HKLM\Software\Active+\welnoRen; under Mono this is a file store.
 reg="$data/registry/LocalMachine/software/active+/welnoren"
@@ -29,6 +33,7 @@ cat > "$reg/values.xml" <<XML
 <value name="HideRememberMe" type="int">0</value>
 <value name="DisableBugReport" type="int">1</value>
 <value name="OptinUrl" type="string">http://127.0.0.1:$port/optin/</value>
+<value name="welnoRenOptInServiceUrl" type="string">http://127.0.0.1:$port/OptInService/</value>
 </values>
 XML
 # The engine's outgoing and incoming queues (a test message goes through an outgoing one).
@@ -44,8 +49,12 @@ mkdir -p "$reg/users"
 cat > "$reg/users/values.xml" <<XML
 <values>
 <value name="welnoren" type="string">welnoren</value>
+<value name="welnoren@localhost" type="string">welnoren</value>
 </values>
 XML
+# The shop is installed (the wizard offers its branch when this key is there).
+mkdir -p "$data/registry/LocalMachine/software/cytania/pixi"
+echo "<values></values>" > "$data/registry/LocalMachine/software/cytania/pixi/values.xml"
 # File types as Windows keeps them, HKCR\.<ext> "Content Type": the API serves a mailing's files with them.
 for t in htm:text/html html:text/html txt:text/plain xml:text/xml css:text/css js:application/javascript gif:image/gif jpg:image/jpeg jpeg:image/jpeg png:image/png pdf:application/pdf zip:application/zip csv:text/csv; do
     mkdir -p "$data/registry/ClassesRoot/.${t%%:*}"
@@ -59,6 +68,7 @@ cat > "$webroot/App_Data/settings.config" <<XML
 </welnoRen.Model.Properties.Settings>
 XML
 export SPAMD_PORT=$spamd_port
+export OPTIN_DATA="$data/optin" SHOP_DATA="$data/shop.xml"
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$data/registry"
 
@@ -74,7 +84,7 @@ trap stop INT TERM EXIT
 
 spamd -L -x -i 127.0.0.1 -A 127.0.0.1 -p $spamd_port -m 2 -s "$data/spamd.log" &
 pids+=($!)
-fastcgi-mono-server4 /applications=/:"$webroot",/SpamChecker/:"$here/stubs/SpamChecker" /socket=tcp:127.0.0.1:$fastcgi > "$data/fastcgi.log" 2>&1 &
+fastcgi-mono-server4 /applications=/:"$webroot",/SpamChecker/:"$here/stubs/SpamChecker",/OptInService/:"$here/stubs/OptInService",/Shop/:"$here/stubs/Shop" /socket=tcp:127.0.0.1:$fastcgi > "$data/fastcgi.log" 2>&1 &
 pids+=($!)
 nginx -e "$data/nginx/error.log" -p "$data/nginx" -c "$data/nginx/nginx.conf" -g 'daemon off;' &
 pids+=($!)
