@@ -50,7 +50,11 @@ namespace welnoRen.Tests
             _nginxConf = Path.Combine(data, "nginx", "nginx.conf");
             File.WriteAllText(_nginxConf, File.ReadAllText(Path.Combine(repo, "nginx.conf")).Replace("@DATA@", data)
                 .Replace("@WEBROOT@", webroot).Replace("@PORT@", port.ToString()).Replace("@FASTCGI@", fastcgiPort.ToString()));
-            ProcessStartInfo fastcgi = new ProcessStartInfo("fastcgi-mono-server4", "/applications=/:" + webroot + " /socket=tcp:127.0.0.1:" + fastcgiPort) { UseShellExecute = false };
+            ProcessStartInfo fastcgi = new ProcessStartInfo("fastcgi-mono-server4", "/applications=/:" + webroot + ",/OptInService/:" + Path.Combine(repo, "stubs", "OptInService")
+                + ",/Shop/:" + Path.Combine(repo, "stubs", "Shop") + " /socket=tcp:127.0.0.1:" + fastcgiPort) { UseShellExecute = false };
+            // The data of the opt-in service and shop stand-ins, which the tests that use them write.
+            fastcgi.EnvironmentVariables["OPTIN_DATA"] = Path.Combine(server.Root, "optin");
+            fastcgi.EnvironmentVariables["SHOP_DATA"] = Path.Combine(server.Root, "shop.xml");
             fastcgi.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
             fastcgi.EnvironmentVariables["MONO_IOMAP"] = "all";
             _fastcgi = Process.Start(fastcgi);
