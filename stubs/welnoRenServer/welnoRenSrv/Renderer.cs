@@ -78,7 +78,10 @@ namespace welnoRenSrv
                         if (!duplicates)
                             left.Add(email);
                         byte[] message = Message(id, mil, source, record);
-                        store.Add(Store.Outbox, message, "sendpending", email);
+                        XElement added = store.Add(Store.Outbox, message, "sendpending", email);
+                        foreach (string column in StatisticsColumns(mil))
+                            if (record.ContainsKey(column))
+                                added.Add(new XElement("field", new XAttribute("name", column), Convert.ToString(record[column])));
                         count++;
                         bytes += message.Length;
                     }
@@ -95,6 +98,19 @@ namespace welnoRenSrv
             store.Count("totalRenderTime", watch.ElapsedMilliseconds);
             if (store.Render == 54 && store.Mailer == 2)
                 store.Send();
+        }
+
+        /// <summary>
+        /// The list columns recorded with each message for the tracking, when the project records
+        /// statistics: its Statistics Fields, "[Email], Name,..".
+        /// </summary>
+        private static IEnumerable<string> StatisticsColumns(XElement mil)
+        {
+            XElement statistics = mil.Element("Statistics");
+            if (statistics == null || (string) statistics.Element("Enabled") != "1")
+                return new string[0];
+            return ((string) statistics.Element("Fields") ?? string.Empty).Split(',').Select(c => c.Trim())
+                .Select(c => c.StartsWith("[") && c.EndsWith("]") ? c.Substring(1, c.Length - 2) : c).Where(c => c.Length > 0);
         }
 
         /// <summary>

@@ -1,7 +1,12 @@
 // Stand-in for the welnoRen mail engine: a mailing's message store, kept in store.xml (folders,
 // message index, render and mailer states, counters, subscribed outgoing queues) and
 // messages\<id>.eml (the MIME sources) in the mailing folder. QueryStore's XML queries are answered
-// from it.
+// from it. Tracking hits are kept on their message, as the engine's tracking records them when a
+// receiver opens a tracked message or follows one of its links: OpenDate and OpenCount, and one
+// <click Date URL UrlName Format IP User-Agent /> a link followed. Nothing is sent here, so hits are
+// only there when written into store.xml. A bounce is a sent message whose Diagnostic holds the
+// delivery status notification that came back; list columns recorded by the render for the
+// statistics are <field name="...">value</field> children of the message.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -218,11 +223,21 @@ namespace welnoRenSrv
                 new XElement("rows", rows.Select(r => new XElement("row", r.Select(v => v as XElement ?? new XElement("value", v))))));
         }
 
+        /// <summary>
+        /// A field of a row; a message's ClickCount is the number of its clicks.
+        /// </summary>
+        private static string Value(XElement row, string field)
+        {
+            if (field == "ClickCount" && row.Name == "message")
+                return row.Elements("click").Count().ToString();
+            return (string) row.Attribute(field) ?? string.Empty;
+        }
+
         private static IEnumerable<object> Row(XElement message, string[] fields)
         {
             foreach (string field in fields)
             {
-                string value = (string) message.Attribute(field) ?? string.Empty;
+                string value = Value(message, field);
                 XElement element = new XElement("value", value);
                 if (field.EndsWith("Date") && value.Length > 0)
                     element.SetAttributeValue("type", "DateTime");
@@ -279,7 +294,17 @@ namespace welnoRenSrv
                     break;
                 case "StatisticsOpenCount":
                 case "StatisticsClickCount":
-                    Table(result, new[] { type == "StatisticsOpenCount" ? "MessageCount" : "ClickCount" }, new[] { new object[] { 0 } });
+                    // Messages opened, or clicked: the data lists page through those messages.
+                    Table(result, new[] { type == "StatisticsOpenCount" ? "MessageCount" : "ClickCount" },
+                        new[] { new object[] { Tracked(query, type == "StatisticsOpenCount" ? "opened" : "clicked").Count() } });
+                    break;
+                case "StatisticsReset":
+                    foreach (XElement message in Messages)
+                    {
+                        message.SetAttributeValue("OpenDate", null);
+                        message.SetAttributeValue("OpenCount", null);
+                        message.Elements("click").Remove();
+                    }
                     break;
                 case "MoveMessages":
                     long target = (long) query.Element("folderId");
@@ -320,8 +345,9 @@ namespace welnoRenSrv
         /// The rows of a listing query: "Messages" (a folder's messages, in the asked order and
         /// 0-based positions "a..b", or the messages of &lt;ids&gt;), or the tracking lists
         /// "StatisticsMessages" (the sent messages, or those of the &lt;state&gt; asked: aborted,
-        /// bounced...) and "StatisticsClicks". Nothing is sent for real, so no message is ever opened or
-        /// clicked.
+        /// bounced, opened, clicked) and "StatisticsClicks" (a row a click, of the messages of
+        /// &lt;messageIds&gt; or all, its own fields followed by the &lt;messageFields&gt; of its message),
+        /// under the query's filter, in its &lt;order&gt; and &lt;limit&gt;.
         /// </summary>
         private IEnumerable<XElement> Listing(XElement query, out string[] fields)
         {
@@ -332,15 +358,25 @@ namespace welnoRenSrv
                 fields = wanted != null ? wanted.Split(',') : Fields;
                 return Page(query.Element("messages"));
             }
+            IEnumerable<XElement> rows;
             if (type == "StatisticsClicks")
             {
-                fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "IP", "User-Agent", "Date", "URL", "UrlName", "Format" };
-                return new XElement[0];
+                string[] own = wanted != null ? wanted.Split(',') : new[] { "MessageID", "IP", "User-Agent", "Date", "URL", "UrlName", "Format" };
+                fields = own.Concat(((string) query.Element("messageFields") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+                HashSet<string> ids = query.Element("messageIds") == null ? null
+                    : new HashSet<string>(Regex.Matches((string) query.Element("messageIds"), @"\d+").Cast<Match>().Select(m => m.Value));
+                rows = Tracked(query, "clicked").Where(m => ids == null || ids.Contains((string) m.Attribute("MessageID")))
+                    .SelectMany(m => m.Elements("click").Where(c => Matches(query, m, c))
+                        .Select(c => new XElement("click", m.Attributes().Where(a => c.Attribute(a.Name) == null), c.Attributes())));
             }
-            fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "To", "X-Receiver", "MessageDate", "SendDate", "OpenDate" };
-            IEnumerable<XElement> messages = Tracked(query, (string) query.Element("state") ?? "sent");
+            else
+            {
+                fields = wanted != null ? wanted.Split(',') : new[] { "MessageID", "To", "X-Receiver", "MessageDate", "SendDate", "OpenDate" };
+                rows = Tracked(query, (string) query.Element("state") ?? "sent");
+            }
+            rows = Order(rows, (string) query.Element("order"));
             XElement limit = query.Element("limit");
-            return limit == null ? messages : messages.Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
+            return limit == null ? rows : rows.Skip((int) limit.Element("offset")).Take((int) limit.Element("count"));
         }
 
         private void Listing(XElement query, XElement parent)
@@ -351,32 +387,120 @@ namespace welnoRenSrv
         }
 
         /// <summary>
-        /// The messages of a status (sent, aborted...), sent (or made, when not sent) within the
-        /// &lt;sent&gt; days of a tracking query.
+        /// The messages of a state (sent, aborted; bounced, opened or clicked, which are sent ones),
+        /// sent (or made, when not sent) within the &lt;sent&gt; days of a tracking query and
+        /// answering its &lt;matches&gt;.
         /// </summary>
-        private IEnumerable<XElement> Tracked(XElement query, string status)
+        private IEnumerable<XElement> Tracked(XElement query, string state)
         {
             XElement sent = query.Element("sent");
             string begin = sent == null ? string.Empty : (string) sent.Element("begin");
             string end = sent == null ? "9" : (string) sent.Element("end") + "T99";
+            string status = state == "aborted" ? "aborted" : "sent";
             return Messages.Where(m =>
             {
                 string day = (string) m.Attribute("SendDate") ?? (string) m.Attribute("MessageDate");
-                return (string) m.Attribute("Status") == status && string.CompareOrdinal(day, begin) >= 0 && string.CompareOrdinal(day, end) <= 0;
+                return (string) m.Attribute("Status") == status && string.CompareOrdinal(day, begin) >= 0 && string.CompareOrdinal(day, end) <= 0
+                    && (state != "bounced" || !string.IsNullOrEmpty((string) m.Attribute("Diagnostic")))
+                    && (state != "opened" || !string.IsNullOrEmpty((string) m.Attribute("OpenDate")))
+                    && (state != "clicked" || m.Elements("click").Any())
+                    && Matches(query, m, null);
             });
+        }
+
+        /// <summary>
+        /// Whether a message (and one of its clicks, for a click row) answers the &lt;matches&gt; of a
+        /// query, joined by their operator (or, unless "and"); a condition on a click's column holds
+        /// for a message when it holds for one of its clicks.
+        /// </summary>
+        private static bool Matches(XElement query, XElement message, XElement click)
+        {
+            XElement matches = query.Element("matches");
+            List<XElement> conditions = matches == null ? new List<XElement>() : matches.Elements("match").ToList();
+            if (conditions.Count == 0)
+                return true;
+            Func<XElement, bool> holds = match =>
+            {
+                string kind = (string) match.Attribute("kind"), column = (string) match.Attribute("column");
+                if (kind == "Hit")
+                    return (click != null ? new[] { click } : message.Elements("click")).Any(c => Compare((string) c.Attribute(column), (string) match.Attribute("relation"), match.Value));
+                XElement field = message.Elements("field").FirstOrDefault(f => string.Equals((string) f.Attribute("name"), column, StringComparison.OrdinalIgnoreCase));
+                string value = kind == "Shared" ? (string) field : (string) message.Attribute(column) ?? (string) field;
+                return Compare(value, (string) match.Attribute("relation"), match.Value);
+            };
+            return (string) matches.Attribute("operator") == "and" ? conditions.All(holds) : conditions.Any(holds);
+        }
+
+        /// <summary>
+        /// A value against a condition's: as days when the condition's is a date, as numbers when
+        /// both are, else as text without regard to case.
+        /// </summary>
+        private static bool Compare(string value, string relation, string operand)
+        {
+            value = value ?? string.Empty;
+            switch (relation)
+            {
+                case "IsEmpty":
+                case "IsNull":
+                    return value.Length == 0;
+                case "IsNotEmpty":
+                case "IsNotNull":
+                    return value.Length > 0;
+                case "Contains":
+                    return value.IndexOf(operand, StringComparison.OrdinalIgnoreCase) >= 0;
+                case "DoesNotContain":
+                    return value.IndexOf(operand, StringComparison.OrdinalIgnoreCase) < 0;
+                case "BeginsWith":
+                    return value.StartsWith(operand, StringComparison.OrdinalIgnoreCase);
+                case "EndsWith":
+                    return value.EndsWith(operand, StringComparison.OrdinalIgnoreCase);
+            }
+            int order;
+            DateTime day, date;
+            double a, b;
+            if (Regex.IsMatch(operand, @"^\d{4}-\d{1,2}-\d{1,2}$") && DateTime.TryParse(operand, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out day))
+                order = !DateTime.TryParse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? -1 : date.Date.CompareTo(day);
+            else if (double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out a)
+                && double.TryParse(operand, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out b))
+                order = a.CompareTo(b);
+            else
+                order = string.Compare(value, operand, StringComparison.OrdinalIgnoreCase);
+            switch (relation)
+            {
+                case "Is":
+                    return order == 0;
+                case "IsNot":
+                    return order != 0;
+                case "IsLower":
+                    return order < 0;
+                case "IsLowerOrEqual":
+                    return order <= 0;
+                case "IsHigher":
+                    return order > 0;
+                case "IsHigherOrEqual":
+                    return order >= 0;
+            }
+            throw Engine.Error("The tracking filter does not take the relation " + relation);
+        }
+
+        /// <summary>
+        /// Rows in the order asked, "+Field" or "-Field"; numbers as numbers.
+        /// </summary>
+        private static IEnumerable<XElement> Order(IEnumerable<XElement> messages, string order)
+        {
+            if (!string.IsNullOrEmpty(order))
+            {
+                string field = order.Substring(1);
+                Func<XElement, object> key = m => field == "MessageID" || field == "Size" || field == "RetryCount" || field == "OpenCount"
+                    ? (object) ((long?) m.Attribute(field) ?? 0) : ((string) m.Attribute(field) ?? string.Empty).ToLowerInvariant();
+                messages = order[0] == '-' ? messages.OrderByDescending(key) : messages.OrderBy(key);
+            }
+            return messages;
         }
 
         private IEnumerable<XElement> Page(XElement selection)
         {
-            IEnumerable<XElement> messages = Select(selection);
-            string order = (string) selection.Element("order");
-            if (!string.IsNullOrEmpty(order))
-            {
-                string field = order.Substring(1);
-                Func<XElement, object> key = m => field == "MessageID" || field == "Size" || field == "RetryCount"
-                    ? (object) ((long?) m.Attribute(field) ?? 0) : ((string) m.Attribute(field) ?? string.Empty).ToLowerInvariant();
-                messages = order[0] == '-' ? messages.OrderByDescending(key) : messages.OrderBy(key);
-            }
+            IEnumerable<XElement> messages = Order(Select(selection), (string) selection.Element("order"));
             string positions = (string) selection.Element("positions");
             if (!string.IsNullOrEmpty(positions))
             {
@@ -409,7 +533,7 @@ namespace welnoRenSrv
             StringBuilder csv = new StringBuilder();
             csv.AppendLine(string.Join(separator, fields));
             foreach (XElement message in rows)
-                csv.AppendLine(string.Join(separator, fields.Select(f => Quote((string) message.Attribute(f) ?? string.Empty, separator))));
+                csv.AppendLine(string.Join(separator, fields.Select(f => Quote(Value(message, f), separator))));
             return encoding.GetBytes(csv.ToString());
         }
 
