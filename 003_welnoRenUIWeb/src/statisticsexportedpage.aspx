@@ -1,0 +1,17 @@
+<%@ Page Language="C#" Inherits="welnoRen.UI.Web.trackingexportedpage" %>
+<%@ Register TagPrefix="uc" TagName="deliveries" Src="~/_trackingReportDeliveries.ascx" %>
+<%@ Register TagPrefix="uc" TagName="opens" Src="~/_trackingReportOpens.ascx" %>
+<%@ Register TagPrefix="uc" TagName="clicks" Src="~/_trackingReportClicks.ascx" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Tracking report</title></head>
+<body>
+<form id="form1" runat="server">
+<h1><%# HttpUtility.HtmlEncode(Mailing.Name) %></h1>
+<uc:deliveries ID="trkReportDeliveries" runat="server" Visible='<%# Configuration.DeliveriesReport %>' />
+<uc:opens ID="trkReportOpens" runat="server" Visible='<%# Configuration.OpensReport %>' />
+<uc:clicks ID="trkReportClicks" runat="server" Visible='<%# Configuration.ClicksReport %>' />
+<asp:PlaceHolder runat="server" Visible='<%# !HasReports %>'><p>No report was chosen.</p></asp:PlaceHolder>
+</form>
+</body>
+</html>
