@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using welnoRen.Model;
+using Xunit;
+
+namespace welnoRen.Tests
+{
+    /// <summary>
+    /// The export wizard, reached by its address: the licence hides the Tracking node and its
+    /// Export command, and the wizard itself checks nothing while the export covers all messages.
+    /// </summary>
+    [Collection("Server")]
+    public class TrackingExportJobTests : IClassFixture<SiteFixture>
+    {
+        private readonly ServerFixture _server;
+        private readonly SiteFixture _site;
+
+        public TrackingExportJobTests(ServerFixture server, SiteFixture site)
+        {
+            _server = server;
+            _site = site;
+            if (SiteFixture.Available)
+                site.Start(server);
+        }
+
+        /// <summary>
+        /// Mono's FastCGI host now and then answers 502 for a request that ended its response
+        /// (a redirect, a download) once the page had run; the page is asked again.
+        /// </summary>
+        private static HttpResponseMessage Send(Func<HttpResponseMessage> request)
+        {
+            HttpResponseMessage response = request();
+            for (int i = 0; i < 3 && response.StatusCode == HttpStatusCode.BadGateway; i++)
+                response = request();
+            return response;
+        }
+
+        /// <summary>
+        /// Posts a wizard page back through one of its buttons, with fields named by the end of
+        /// their names; answers the next page's address, or the download.
+        /// </summary>
+        private static HttpResponseMessage Post(HttpClient client, string url, string button, params string[] fields)
+        {
+            string page = Send(() => client.GetAsync(url).Result).Content.ReadAsStringAsync().Result;
+            Func<string, string> name = end => Regex.Match(page, "(?:name=\"|__doPostBack\\(&#39;)([^\"&]*\\$" + Regex.Escape(end) + ")[\"&]").Groups[1].Value;
+            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+            foreach (string hidden in new[] { "__VIEWSTATE", "__EVENTVALIDATION" })
+                form.Add(new KeyValuePair<string, string>(hidden, WebUtility.HtmlDecode(Regex.Match(page, "id=\"" + hidden + "\" value=\"([^\"]*)\"").Groups[1].Value)));
+            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", name(button)));
+            for (int i = 0; i < fields.Length; i += 2)
+                form.Add(new KeyValuePair<string, string>(name(fields[i]), fields[i + 1]));
+            return Send(() => client.PostAsync(url, new FormUrlEncodedContent(form)).Result);
+        }
+
+        /// <summary>
+        /// Runs the wizard for the CSV of every data part over all messages; answers the files of
+        /// the zip by name.
+        /// </summary>
+        private Dictionary<string, string> ExportCsv(string mailing, string fileName)
+        {
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                HttpResponseMessage next = Post(client, "statisticsexportformat.aspx?mlg=acme%5c" + Uri.EscapeDataString(mailing), "_btNext", "format", "rbCsv");
+                Assert.StartsWith("/statisticsexporttype.aspx", next.Headers.Location.OriginalString);
+                next = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btNext", "chkDataDeliveries", "on", "chkDataOpens", "on", "chkDataClicks", "on");
+                next = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btNext", "filter", "rbDefault");
+                HttpResponseMessage download = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btDownload", "txtFileName", fileName);
+                Assert.Equal(HttpStatusCode.OK, download.StatusCode);
+                Assert.Equal(fileName + ".zip", download.Content.Headers.ContentDisposition.FileName.Trim('"'));
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(download.Content.ReadAsByteArrayAsync().Result)))
+                    return zip.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open(), Encoding.UTF8).ReadToEnd());
+            }
+        }
+
+        [SiteFact]
+        public void J39_ACsvExportZipsOneFileAPartWithTheStoresRows()
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = TrackedMailing.Send(server, "Exported", "ann@x.test", "bob@x.test", "carl@y.test");
+                TrackedMailing.Hit(_server, mailing, "ann@x.test", DateTime.UtcNow, 2, "http://x.test/offer|Offer|html");
+                TrackedMailing.Hit(_server, mailing, "carl@y.test", DateTime.UtcNow, 1);
+            }
+
+            Dictionary<string, string> files = ExportCsv("Exported", "Spring report");
+
+            Assert.Equal(new[] { "deliveries.csv", "opens.csv", "clicks.csv" }, files.Keys);
+            string[] deliveries = files["deliveries.csv"].Trim().Split('\n');
+            Assert.Equal("MessageID,X-Receiver,To,SendDate", deliveries[0].Trim());
+            Assert.Equal(new[] { "ann@x.test", "bob@x.test", "carl@y.test" }, deliveries.Skip(1).Select(l => l.Split(',')[1]));
+            Assert.Equal(new[] { "ann@x.test", "carl@y.test" }, files["opens.csv"].Trim().Split('\n').Skip(1).Select(l => l.Split(',')[1]));
+            string[] clicks = files["clicks.csv"].Trim().Split('\n');
+            Assert.Equal(2, clicks.Length);
+            Assert.Contains(",http://x.test/offer,Offer,html,ann@x.test,", clicks[1]);
+        }
+
+        [SiteFact]
+        public void AnonymousTrackingLeavesTheDataPartsOut()
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = TrackedMailing.Send(server, "Anonymous", "ann@x.test");
+                mailing.Statistics.Tracking.Anonymous = true;
+                mailing.Save();
+            }
+
+            Assert.Empty(ExportCsv("Anonymous", "Anonymous report"));
+        }
+    }
+}
