@@ -46,6 +46,17 @@ namespace welnoRen.Tests
             store.Save(file);
         }
 
+        /// <summary>
+        /// Sets a value the engine keeps on the message to a receiver (SendDate, Diagnostic...).
+        /// </summary>
+        public static void Set(ServerFixture fixture, Mailing mailing, string to, string name, string value)
+        {
+            string file = Path.Combine(fixture.PubDir, "acme@" + mailing.Name, "store.xml");
+            XDocument store = XDocument.Load(file);
+            store.Root.Elements("message").Single(m => (string) m.Attribute("To") == to).SetAttributeValue(name, value);
+            store.Save(file);
+        }
+
         public static ColumnMatch To(RelationType relation, string value)
         {
             return new ColumnMatch(new TrackingColumn("To", "Receiver"), relation, TrackingColumnKind.Message, TrackingColumnType.String, value);
