@@ -103,6 +103,21 @@ namespace welnoRen.Tests
         }
 
         [SiteFact]
+        public void AChartImageIsServedOnceAndThenGone()
+        {
+            string id = Guid.NewGuid().ToString();
+            byte[] png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
+            File.WriteAllBytes(Path.Combine(Path.GetTempPath(), id + ".png"), png);
+            using (HttpClient client = _site.NewClient())
+            {
+                HttpResponseMessage chart = client.GetAsync("Chart.ashx?id=" + id).Result;
+                Assert.Equal("image/png", chart.Content.Headers.ContentType.MediaType);
+                Assert.Equal(png, chart.Content.ReadAsByteArrayAsync().Result);
+                Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("Chart.ashx?id=" + id).Result.StatusCode);
+            }
+        }
+
+        [SiteFact]
         public void AnonymousTrackingLeavesTheDataPartsOut()
         {
             using (Server server = ServerManager.CreateInstance())

@@ -48,7 +48,7 @@ namespace welnoRen.Tests
         }
 
         [Fact]
-        public void OpensAndClicksAreSummedOverTheReceiversAndTheirDomains()
+        public void OpensAndClicksAreSummedOverTheReceiversAndTheirDomainsUntilCleared()
         {
             using (Server server = ServerManager.CreateInstance())
             {
@@ -79,6 +79,12 @@ namespace welnoRen.Tests
                 Assert.Equal(2, clicks.PerLink.Keys.First().Value);
                 Assert.Equal(2, clicks.PerDomain["x.test"].Recurrence.Global.Value);
                 Assert.Equal(1, clicks.PerDomain["y.test"].Recurrence.Unique.Value);
+
+                tracking.Reset();
+                reports = tracking.GetReports();
+                Assert.Equal(0, reports.GetOpensReport(new OpensReportFilter(tracking.FirstMessageSentDate)).Recurrence.Global.Value);
+                Assert.Equal(0, reports.GetClicksReport(new ClicksReportFilter(tracking.FirstMessageSentDate)).Recurrence.Global.Value);
+                Assert.Equal(4, reports.GetDeliveriesReport(new DeliveriesReportFilter(tracking.FirstMessageSentDate)).Sent.Value);
             }
         }
 
