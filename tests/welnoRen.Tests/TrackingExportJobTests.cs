@@ -122,12 +122,12 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = TrackedMailing.Send(server, "Anonymous", "ann@x.test");
+                Mailing mailing = TrackedMailing.Send(server, "Tracked anonymously", "ann@x.test");
                 mailing.Statistics.Tracking.Anonymous = true;
                 mailing.Save();
             }
 
-            Assert.Empty(ExportCsv("Anonymous", "Anonymous report"));
+            Assert.Empty(ExportCsv("Tracked anonymously", "Anonymous report"));
         }
     }
 }
