@@ -42,7 +42,7 @@ namespace welnoRen.Tests
                 Assert.Equal(HttpStatusCode.OK, client.GetAsync("api.aspx?method=mailingCreate&account=acme&mailing=Api+news").Result.StatusCode);
                 string mailings = client.GetStringAsync("api.aspx?method=serverGetMailings").Result;
                 Assert.Contains("<xemill type=\"Mailings\">", mailings);
-                Assert.Matches("<account name=\"acme\">[^/]*<mailing name=\"Api news\" />", mailings);
+                Assert.Matches("<account name=\"acme\">((?!</account>)[\\s\\S])*<mailing name=\"Api news\" />", mailings);
             }
             using (HttpClient client = Client("wrong"))
             {
