@@ -1,6 +1,8 @@
 // Stand-in for COM ADO (ADODB) connections, over ADO.NET: Jet/ACE connection strings open SQLite
-// database files through Mono.Data.Sqlite (Jet DDL mapped to SQLite where SQLite lacks it), MSDASQL
-// strings open their ODBC connection string through System.Data.Odbc. Errors are COMExceptions, as in ADO.
+// database files through Mono.Data.Sqlite (Jet DDL mapped to SQLite where SQLite lacks it), or read a
+// folder of text files, a workbook or an Access file made elsewhere (FileSource); MSDASQL strings open
+// their ODBC connection string through System.Data.Odbc; welnoRenConnector reads an XML document.
+// Errors are COMExceptions, as in ADO.
 using System;
 using System.Data.Common;
 using System.Data.Odbc;
@@ -26,35 +28,102 @@ namespace ADODB
             var given = new DbConnectionStringBuilder { ConnectionString = this.ConnectionString };
             string provider = Get(given, "Provider");
             DbConnection db;
+            string properties = Get(given, "Extended Properties");
+            ReadOnly = false;
+            Written = null;
             if (Regex.IsMatch(provider, @"^Microsoft\.(Jet|ACE)\.OLEDB", RegexOptions.IgnoreCase))
             {
                 // The file must exist, as with Jet; Windows separators are mapped for this system. No
-                // disk sync per statement: each written row is its own transaction.
+                // disk sync per statement: each written row is its own transaction. A folder of text
+                // files, a workbook or an Access file made elsewhere is read into memory.
                 string file = Get(given, "Data Source").Replace('\\', Path.DirectorySeparatorChar);
+                if (Regex.IsMatch(properties, @"^\s*Text\b", RegexOptions.IgnoreCase))
+                {
+                    Db = Run(FileSource.Memory);
+                    Read(() => FileSource.ReadText((SqliteConnection) Db, file, properties));
+                    Written = () => FileSource.WriteText((SqliteConnection) Db, file, properties);
+                    return;
+                }
+                if (Regex.IsMatch(properties, @"^\s*Excel\b", RegexOptions.IgnoreCase) || !FileSource.IsSqlite(file))
+                {
+                    ReadOnly = true;
+                    Db = Run(FileSource.Memory);
+                    Read(() =>
+                    {
+                        if (Regex.IsMatch(properties, @"^\s*Excel\b", RegexOptions.IgnoreCase))
+                            FileSource.ReadExcel((SqliteConnection) Db, file, properties);
+                        else
+                            FileSource.ReadAccess((SqliteConnection) Db, file);
+                    });
+                    return;
+                }
                 db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file, FailIfMissing = true, SyncMode = SynchronizationModes.Off }.ToString());
             }
             else if (provider.StartsWith("MSDASQL", StringComparison.OrdinalIgnoreCase))
             {
                 // As the OLE DB provider for ODBC does: Extended Properties is the ODBC string, the
-                // OLE DB keys map to their ODBC names.
-                var odbc = new DbConnectionStringBuilder(true) { ConnectionString = Get(given, "Extended Properties") };
+                // OLE DB keys map to their ODBC names and the keys it does not know go to the driver.
+                var odbc = new DbConnectionStringBuilder(true) { ConnectionString = properties };
+                foreach (string key in given.Keys)
+                    if (!Regex.IsMatch(key, "^(provider|extended properties|data source|initial catalog|user id|password|persist security info|mode)$", RegexOptions.IgnoreCase))
+                        Put(odbc, key, Get(given, key));
                 Put(odbc, "DSN", Get(given, "Data Source"));
                 Put(odbc, "DATABASE", Get(given, "Initial Catalog"));
                 Put(odbc, "UID", string.IsNullOrEmpty(UserID) ? Get(given, "User ID") : UserID);
                 Put(odbc, "PWD", string.IsNullOrEmpty(Password) ? Get(given, "Password") : Password);
                 db = new OdbcConnection(odbc.ConnectionString);
             }
+            else if (provider.Equals("welnoRenConnector", StringComparison.OrdinalIgnoreCase) && Regex.IsMatch(properties, @"Import Engine\s*=\s*XML\b", RegexOptions.IgnoreCase))
+            {
+                // The engine's own provider: the XML document that Data Source names, as a table.
+                ReadOnly = true;
+                Db = Run(FileSource.Memory);
+                Read(() => FileSource.ReadXml((SqliteConnection) Db, FileSource.LoadXml(Get(given, "Data Source"),
+                    string.IsNullOrEmpty(UserID) ? Get(given, "User ID") : UserID, string.IsNullOrEmpty(Password) ? Get(given, "Password") : Password).Root));
+                return;
+            }
+            else if (provider.Equals("welnoRenConnector", StringComparison.OrdinalIgnoreCase))
+                throw new COMException("The import engine is not installed: " + properties, E_FAIL);
             else
                 throw new COMException("Provider cannot be found: " + provider, E_FAIL);
             Run(() => { db.Open(); return 0; });
             Db = db;
         }
 
+        /// <summary>
+        /// True for the sources that are read whole and can't be written (workbooks, Access files
+        /// made elsewhere, XML documents).
+        /// </summary>
+        internal bool ReadOnly;
+
+        /// <summary>
+        /// Writes a source read into memory back where it came from, after a change.
+        /// </summary>
+        internal Action Written;
+
+        // Reading a source into memory fails as opening it does.
+        private void Read(Action read)
+        {
+            try
+            {
+                read();
+            }
+            catch (Exception e) when (!(e is COMException))
+            {
+                Db.Close();
+                Db = null;
+                throw new COMException(e.Message, E_FAIL);
+            }
+        }
+
         public void Execute(string CommandText, out object RecordsAffected, int Options)
         {
             DbCommand command = Db.CreateCommand();
             command.CommandText = Db is SqliteConnection ? FromJet(CommandText) : CommandText;
+            if (ReadOnly)
+                throw new COMException("Cannot update. Database or object is read-only.", E_FAIL);
             RecordsAffected = Run(command.ExecuteNonQuery);
+            Written?.Invoke();
         }
 
         public void Close()

@@ -119,7 +119,7 @@ namespace ADODB
             if (!_keys.Contains(true))
                 _keys = _keys.Select(k => true).ToArray();
             // Rows can be written back only when every column comes from the same base table.
-            _table = tables.Count == 1 && LockType != LockTypeEnum.adLockReadOnly ? tables.Single() : null;
+            _table = tables.Count == 1 && LockType != LockTypeEnum.adLockReadOnly && !_connection.ReadOnly ? tables.Single() : null;
             _rows = rows;
             Fields = new Fields(fields);
             _position = 0;
@@ -285,6 +285,7 @@ namespace ADODB
             }
             if (_Connection.Run(command.ExecuteNonQuery) == 0)
                 throw new COMException("Row cannot be located for updating. Some values may have been changed since it was last read.", _Connection.E_FAIL);
+            _connection.Written?.Invoke();
         }
     }
 
