@@ -68,6 +68,16 @@ namespace welnoRenClient
             return Regex.Replace(connectString, @"(Data Source\s*=\s*)([^;]*)", m => m.Groups[1].Value + Engine.Local(m.Groups[2].Value), RegexOptions.IgnoreCase);
         }
 
+        /// <summary>
+        /// A shared list has no query of its own: its records are the table of its database.
+        /// </summary>
+        private static string Query(string connectString, string full, string sql)
+        {
+            if (string.IsNullOrWhiteSpace(sql) && Regex.IsMatch(connectString, @"^\s*Provider\s*=\s*welnoRen Shared List\s*(;|$)", RegexOptions.IgnoreCase))
+                return "SELECT * FROM [" + Tables(full).FirstOrDefault() + "]";
+            return sql;
+        }
+
         private static string Quoting(string connectString)
         {
             string driver = Value(connectString, "Extended Properties") + Value(connectString, "Driver");
@@ -94,7 +104,7 @@ namespace welnoRenClient
                     type == "All" ? Columns(full, "SELECT * FROM " + quoting[0] + t + quoting[2] + " WHERE 1 = 0") : null))));
             if (type.StartsWith("Fields"))
             {
-                string sql = (string) request.Element("select");
+                string sql = Query(connectString, full, (string) request.Element("select"));
                 result.Add(new XElement("select", new XAttribute("sql", sql), Columns(full, sql)));
             }
             return result.ToString();
@@ -141,7 +151,8 @@ namespace welnoRenClient
         /// </summary>
         internal MilList List(XElement source)
         {
-            return new MilList(Full(ConnectString(source)), (string) source.Element("ReceiversQuery"));
+            string connectString = ConnectString(source);
+            return new MilList(Full(connectString), Query(connectString, Full(connectString), (string) source.Element("ReceiversQuery")));
         }
 
         private static string ConnectString(XElement source)
@@ -158,6 +169,7 @@ namespace welnoRenClient
         public IMilList CreateAdoListEx(string connectString, string sqlQuery, bool forceRefresh)
         {
             string full = Full(connectString);
+            sqlQuery = Query(connectString, full, sqlQuery);
             MilList list;
             if (!_lists.TryGetValue(full + "\n" + sqlQuery, out list))
                 _lists.Add(full + "\n" + sqlQuery, list = new MilList(full, sqlQuery));
