@@ -119,10 +119,9 @@ namespace welnoRen.UI.Web.Controls
 		//ListsWithRules
 		protected StringCollection ListsWithRules
 		{
-			// An empty collection is returned when nothing is stored, but it is not kept. Items
-			// added to that returned collection are lost unless it is assigned back through the
-			// setter.
-			get{ return _oListsWithRules ?? new StringCollection(); }
+			// An empty collection is made when nothing is stored, and kept, so that the lists added
+			// to it reach the confirm and the save.
+			get{ return _oListsWithRules ?? (_oListsWithRules = new StringCollection()); }
 			set{ _oListsWithRules = value; }
 		}
 		#endregion
