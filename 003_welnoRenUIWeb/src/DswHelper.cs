@@ -65,10 +65,10 @@ namespace welnoRen.UI.Web
 			if (!bEmail && !bSms)
 				throw new ApplicationException(Resource.GetString(@"ErrChannelNotSelected"));
 
-			if (bEmail && string.IsNullOrEmpty(bindings[BindingType.Email].Column.Name))
+			if (bEmail && !bindings[BindingType.Email].IsBound)
 				throw new ApplicationException(Resource.GetString(@"ErrEmailNotSelected"));
 
-			if (bSms && string.IsNullOrEmpty(bindings[BindingType.Sms].Column.Name))
+			if (bSms && !bindings[BindingType.Sms].IsBound)
 				throw new ApplicationException(Resource.GetString(@"ErrSmsNotSelected"));
 
 			bindings.Validate();
