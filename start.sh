@@ -28,6 +28,13 @@ cat > "$reg/values.xml" <<XML
 <value name="DisableBugReport" type="int">1</value>
 </values>
 XML
+# The engine's outgoing queues, which a mailing subscribes to (mailer.aspx).
+mkdir -p "$reg/mailer"
+cat > "$reg/mailer/values.xml" <<XML
+<values>
+<value name="SMTPServers" type="string">Outgoing 1;Outgoing 2</value>
+</values>
+XML
 # The sign-in stand-in accepts the users listed here (name = password).
 mkdir -p "$reg/users"
 cat > "$reg/users/values.xml" <<XML

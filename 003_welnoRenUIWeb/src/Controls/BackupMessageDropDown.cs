@@ -26,7 +26,7 @@ namespace welnoRen.UI.Web.Controls
          {
             if (_oMess == null)
             {
-               _oMess = new ListItemCollection();
+               _oMess = base.Items;
                _oMess.Add(new ListItem(Resource.GetString("No"), MailingBackupStatus.No.ToString()));	//"No"
                _oMess.Add(new ListItem(Resource.GetString("OptHeaderOnly"), MailingBackupStatus.Header.ToString()));  //"Header only"
                _oMess.Add(new ListItem(Resource.GetString("Yes"), MailingBackupStatus.Yes.ToString()));  //"Yes"
