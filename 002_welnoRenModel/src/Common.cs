@@ -111,7 +111,8 @@ namespace welnoRen.Model
             {
                 return ActivePlus.Text.StringUtility.ReplaceInsensitive(relativeName, "%ProjectDir%", mlg.ProjectDirectory);
             }
-            if (!Path.IsPathRooted(fileName))
+            // A full path of this system stays one: on Unix the trim above takes away its root.
+            if (!Path.IsPathRooted(fileName) && !Path.IsPathRooted(relativeName))
                 return Path.Combine(mlg.ProjectDirectory, fileName);
             return relativeName;
         }

@@ -907,7 +907,8 @@ namespace welnoRen.Model
                 return;
             }
 
-            var file = new PublishFile(Common.GetNormalizedFolderName(folderName));
+            // Made relative first: normalizing drops the root of a full path on Unix.
+            var file = new PublishFile(Common.GetNormalizedFolderName(Common.GetRelativePath(this, folderName)));
             WriteFile(file);
         }
         #endregion

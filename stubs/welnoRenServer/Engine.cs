@@ -100,12 +100,14 @@ namespace welnoRenSrv
 
         /// <summary>
         /// A file of the project, its path given relative to the project folder (or starting with
-        /// %ProjectDir%) and matched without regard to case.
+        /// %ProjectDir%, or in full below the project folder) and matched without regard to case.
         /// </summary>
         internal static string ProjectFile(string mailingDir, string relativeName)
         {
             string path = ProjectDir(mailingDir);
             relativeName = Regex.Replace(relativeName, "^%ProjectDir%", string.Empty, RegexOptions.IgnoreCase);
+            if (Local(relativeName).StartsWith(path + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                relativeName = Local(relativeName).Substring(path.Length);
             foreach (string part in Local(relativeName).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
                 path = Entry(path, part);
             return path;
