@@ -26,6 +26,10 @@ namespace welnoRen.Model
 					try
 					{
 						Byte[] data = _mailing.ReadFile("Milset.vbs");
+						// Not kept until the file is there: a new mailing's first save reads it before
+						// its script is published.
+						if (data.Length == 0)
+							return string.Empty;
 						_script = StringUtility.GetDecodedString(data);
 					}
 					catch (Exception e)

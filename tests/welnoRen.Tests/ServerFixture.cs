@@ -21,8 +21,14 @@ namespace welnoRen.Tests
             Directory.CreateDirectory(Path.Combine(Root, "bin"));
             Directory.CreateDirectory(Path.Combine(PubDir, "acme"));
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
+            string repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(repo, "welnoRen.sln")))
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            File.Copy(Path.Combine(repo, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"RootDir\" type=\"string\">" + Root + "</value><value name=\"PubDir\" type=\"string\">" + PubDir + "</value></values>");
+            Directory.CreateDirectory(Path.Combine(key, "mailer"));
+            File.WriteAllText(Path.Combine(key, "mailer", "values.xml"), "<values><value name=\"SMTPServers\" type=\"string\">Outgoing 1;Outgoing 2</value></values>");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
         }
 
