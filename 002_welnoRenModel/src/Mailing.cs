@@ -501,7 +501,10 @@ namespace welnoRen.Model
             // da nasconderlo e ricrearlo quando viene utilizzato
             lock (_lockFolder) {
                 // The factory is rebuilt on next use so the file tree reflects the added or
-                // removed file.
+                // removed file; the folders already handed out count their messages again.
+                if (_folderFactory != null)
+                    foreach (Folder folder in _folderFactory.FlatFolders.Values)
+                        folder.Dirty = true;
                 _folderFactory = null;
             }
         }

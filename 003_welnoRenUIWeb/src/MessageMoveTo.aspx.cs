@@ -48,6 +48,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{
@@ -63,6 +64,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{
@@ -132,6 +134,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{

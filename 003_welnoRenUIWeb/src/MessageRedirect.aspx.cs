@@ -61,6 +61,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{

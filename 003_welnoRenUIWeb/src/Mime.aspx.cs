@@ -55,9 +55,14 @@ namespace welnoRen.UI.Web
 				Response.AddHeader("Content-Type", "text/plain"); 
 				Response.AddHeader("Content-Disposition", "attachment;filename=\"mime.txt\"");
 				Response.BinaryWrite(buffer);
+				// Nothing of the page follows the message, even where End does not stop it.
+				Response.Flush();
+				Response.SuppressContent = true;
+				Response.End();
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{

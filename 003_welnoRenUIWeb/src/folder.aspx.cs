@@ -266,7 +266,7 @@ namespace welnoRen.UI.Web
 						break;
 				}
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -321,7 +321,7 @@ namespace welnoRen.UI.Web
 				// catch discards so it is not reported as an error.
 				Response.Redirect(url);
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -340,7 +340,7 @@ namespace welnoRen.UI.Web
 				if (IsPostBack)
 					DataBind();
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);

@@ -36,7 +36,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
-				// intentionally left blank
+				throw;
 			}
 			catch(Exception ex)
 			{
@@ -68,12 +68,12 @@ namespace welnoRen.UI.Web
 					_oFolder.CreateFolder(sFolder);
 					// Response.Redirect ends the request with ThreadAbortException. The empty
 					// catch below keeps that from being reported as an error.
-					Response.Redirect(this.ProjectFolder.BuildUrl(null, "expand", ActivePlus.Web.HttpUtility.UrlEncode(this.ProjectFolder.ID)));
+					Response.Redirect(this.ProjectFolder.BuildUrl(null, "expand", this.ProjectFolder.ID));
 				}
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
-				// intentionally left blank
+				throw;
 			}
 			catch(Exception ex)
 			{

@@ -31,7 +31,7 @@ namespace welnoRen.UI.Web
             }
             catch (System.Threading.ThreadAbortException)
             {
-                // This is thrown after Response.Redirect, simply ignore it.
+                throw;
             }
             catch (Exception ex)
             {
@@ -48,7 +48,7 @@ namespace welnoRen.UI.Web
             }
             catch (System.Threading.ThreadAbortException)
             {
-                // This is thrown after Response.Redirect, simply ignore it.
+                throw;
             }
             catch (Exception ex)
             {

@@ -109,7 +109,7 @@ namespace welnoRen.UI.Web
                         break;
                 }
             }
-            catch (System.Threading.ThreadAbortException) { }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (Exception ex)
             {
                 Common.RedirectError(ex, true);

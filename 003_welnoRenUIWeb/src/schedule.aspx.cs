@@ -170,6 +170,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception oException)
 			{
@@ -200,6 +201,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception oException)
 			{
@@ -228,6 +230,7 @@ namespace welnoRen.UI.Web
 			}
 			catch (System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception oException)
 			{

@@ -121,6 +121,7 @@ namespace welnoRen.UI.Web
 			}
 			catch (System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception oException)
 			{

@@ -41,9 +41,13 @@ namespace welnoRenSrv
         private T Use<T>(Func<Store, T> action)
         {
             List<int> events;
-            T result = Store.Use(Dir, action, out events);
+            bool changed;
+            T result = Store.Use(Dir, action, out events, out changed);
             foreach (int status in events.Distinct())
                 Engine.Raise(status, _id);
+            // The client drops what it keeps of the message folders when they change.
+            if (changed)
+                Changed("QueryStore");
             return result;
         }
 

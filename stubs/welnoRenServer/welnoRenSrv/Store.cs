@@ -51,9 +51,9 @@ namespace welnoRenSrv
 
         /// <summary>
         /// Runs an action on the store of a mailing folder under the engine lock and saves what it
-        /// changed.
+        /// changed; changed tells whether it did.
         /// </summary>
-        internal static T Use<T>(string dir, Func<Store, T> action, out List<int> events)
+        internal static T Use<T>(string dir, Func<Store, T> action, out List<int> events, out bool changed)
         {
             lock (Engine.Lock)
             {
@@ -62,6 +62,7 @@ namespace welnoRenSrv
                 if (store._changed)
                     store._doc.Save(Path.Combine(dir, "store.xml"));
                 events = store.Events;
+                changed = store._changed;
                 return result;
             }
         }
@@ -308,12 +309,26 @@ namespace welnoRenSrv
                     receivers.Add((string) query.Element("receivers"));
                     foreach (XElement message in Select(selection))
                         foreach (MailAddress receiver in receivers)
-                            Add(Outbox, Source((long) message.Attribute("MessageID")), "sendpending", receiver.Address);
+                            Add(Outbox, Redirected(Source((long) message.Attribute("MessageID")), (string) message.Attribute("X-Receiver")), "sendpending", receiver.Address);
                     if (Mailer == 2)
                         Send();
                     break;
             }
             return result.ToString(SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>
+        /// A redirected message: its subject tells the address it was meant for.
+        /// </summary>
+        private static byte[] Redirected(byte[] mime, string receiver)
+        {
+            Encoding bytes = Encoding.GetEncoding(28591);
+            string text = bytes.GetString(mime);
+            int end = text.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+            Match subject = Regex.Match(end < 0 ? text : text.Substring(0, end), @"^Subject:[^\r\n]*(\r\n[ \t][^\r\n]*)*", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            string added = " (" + receiver + ")";
+            text = subject.Success ? text.Insert(subject.Index + subject.Length, added) : "Subject:" + added + "\r\n" + text;
+            return bytes.GetBytes(text);
         }
 
         /// <summary>

@@ -68,6 +68,13 @@ namespace ActivePlus.Web.Controls
             }
         }
 
+        // A row made again by a data binding after the post data was read takes its state from the posted form.
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Page != null && Page.IsPostBack && Enabled) Checked = Page.Request.Form[UniqueID] != null;
+        }
+
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="welnoRen.UI.Web.file" %>
