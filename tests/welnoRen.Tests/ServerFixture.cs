@@ -19,6 +19,11 @@ namespace welnoRen.Tests
             string key = Path.Combine(registry, "LocalMachine", "software", "active+", "welnoren");
             Directory.CreateDirectory(key);
             Directory.CreateDirectory(Path.Combine(Root, "bin"));
+            // The character sets the model reads from the engine's root, as start.sh copies them.
+            string repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(repo, "welnoRen.sln")))
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            File.Copy(Path.Combine(repo, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             Directory.CreateDirectory(Path.Combine(PubDir, "acme"));
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
             File.WriteAllText(Path.Combine(key, "values.xml"),
