@@ -25,6 +25,8 @@ namespace welnoRenSrv
 
         private static readonly List<WeakReference> Mailers = new List<WeakReference>();
 
+        private static readonly List<WeakReference> Mailings = new List<WeakReference>();
+
         internal static object Setting(string key, string name)
         {
             using (RegistryKey k = Registry.LocalMachine.OpenSubKey(key))
@@ -134,6 +136,28 @@ namespace welnoRenSrv
         {
             lock (Mailers)
                 Mailers.Add(new WeakReference(mailer));
+        }
+
+        internal static void Register(MilMailerMailingClass mailing)
+        {
+            lock (Mailings)
+                Mailings.Add(new WeakReference(mailing));
+        }
+
+        /// <summary>
+        /// Tells every open mailing object, before the call that caused it returns, that the
+        /// message store of a mailing folder changed.
+        /// </summary>
+        internal static void StoreChanged(string dir)
+        {
+            MilMailerMailingClass[] mailings;
+            lock (Mailings)
+            {
+                Mailings.RemoveAll(w => !w.IsAlive);
+                mailings = Mailings.Select(w => w.Target as MilMailerMailingClass).Where(m => m != null).ToArray();
+            }
+            foreach (MilMailerMailingClass mailing in mailings)
+                mailing.StoreChanged(dir);
         }
 
         /// <summary>

@@ -29,6 +29,17 @@ namespace welnoRenSrv
             if (!Directory.Exists(Engine.MailingDir(mailingId)))
                 throw Engine.Error("Unknown mailing: " + mailingId);
             _id = mailingId;
+            Engine.Register(this);
+        }
+
+        /// <summary>
+        /// The message store of a mailing folder changed: the client of this mailing drops what it
+        /// keeps of the message folders.
+        /// </summary>
+        internal void StoreChanged(string dir)
+        {
+            if (_id != null && Dir == dir)
+                Changed("QueryStore");
         }
 
         private string Dir => Engine.MailingDir(_id);
@@ -41,13 +52,9 @@ namespace welnoRenSrv
         private T Use<T>(Func<Store, T> action)
         {
             List<int> events;
-            bool changed;
-            T result = Store.Use(Dir, action, out events, out changed);
+            T result = Store.Use(Dir, action, out events);
             foreach (int status in events.Distinct())
                 Engine.Raise(status, _id);
-            // The client drops what it keeps of the message folders when they change.
-            if (changed)
-                Changed("QueryStore");
             return result;
         }
 

@@ -51,20 +51,23 @@ namespace welnoRenSrv
 
         /// <summary>
         /// Runs an action on the store of a mailing folder under the engine lock and saves what it
-        /// changed; changed tells whether it did.
+        /// changed; the mailing's open clients are told of a change.
         /// </summary>
-        internal static T Use<T>(string dir, Func<Store, T> action, out List<int> events, out bool changed)
+        internal static T Use<T>(string dir, Func<Store, T> action, out List<int> events)
         {
+            Store store;
+            T result;
             lock (Engine.Lock)
             {
-                Store store = new Store(dir);
-                T result = action(store);
+                store = new Store(dir);
+                result = action(store);
                 if (store._changed)
                     store._doc.Save(Path.Combine(dir, "store.xml"));
                 events = store.Events;
-                changed = store._changed;
-                return result;
             }
+            if (store._changed)
+                Engine.StoreChanged(dir);
+            return result;
         }
 
         internal XElement Root => _doc.Root;
