@@ -157,7 +157,7 @@ namespace welnoRen.UI.Web
 		private void Back()
 		{
 			// Response.Redirect ends the request with ThreadAbortException; callers catch it and
-			// do nothing.
+			// pass it on.
 			Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl(null));
 		}
 

@@ -318,7 +318,7 @@ namespace welnoRen.UI.Web
                 }
 
 				// Response.Redirect ends the request with a ThreadAbortException, which the next
-				// catch discards so it is not reported as an error.
+				// catch passes on so it is not reported as an error.
 				Response.Redirect(url);
 			}
 			catch (System.Threading.ThreadAbortException) { throw; }

@@ -66,8 +66,8 @@ namespace welnoRen.UI.Web
 				if (!string.IsNullOrEmpty(sFolder))
 				{
 					_oFolder.CreateFolder(sFolder);
-					// Response.Redirect ends the request with ThreadAbortException. The empty
-					// catch below keeps that from being reported as an error.
+					// Response.Redirect ends the request with ThreadAbortException. The catch
+					// below passes it on, so it is not reported as an error.
 					Response.Redirect(this.ProjectFolder.BuildUrl(null, "expand", this.ProjectFolder.ID));
 				}
 			}

@@ -66,6 +66,7 @@ namespace welnoRen.UI.Web.Controls
 			}
 			catch (ThreadAbortException)
 			{
+				throw;
 			}
 			catch (Exception ex)
 			{

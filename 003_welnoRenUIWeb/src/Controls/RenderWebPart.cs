@@ -169,10 +169,10 @@ namespace welnoRen.UI.Web.Controls
                 this.OnStateChanged(EventArgs.Empty);
             }
             catch (System.Threading.ThreadAbortException)
-            { }
+            { throw; }
             catch (Exception exc)
             {
-                // A ThreadAbortException comes from a response redirect or end, so it is swallowed
+                // A ThreadAbortException comes from a response redirect or end, so it is passed on
                 // above; any other error goes to the error page.
                 Common.RedirectError(exc);
             }
