@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="welnoRen.UI.Web.file" %>
+<%@ Page Language="C#" Inherits="welnoRen.UI.Web.file" EnableViewState="false" %>
