@@ -51,7 +51,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = WithThreeReceivers(server, "Folders");
+                Mailing mailing = WithThreeReceivers(server, "Queue folders");
                 mailing.Render.Start();
 
                 Assert.Equal(new[] { 0, 3, 0, 0 }, new[] { FolderType.Inbox, FolderType.Outbox, FolderType.Sent, FolderType.Aborted }.Select(t => Folder(mailing, t).MessageCount));
@@ -64,7 +64,7 @@ namespace welnoRen.Tests
                 string fileName;
                 using (StreamReader csv = new StreamReader(outbox.Export(out fileName)))
                 {
-                    Assert.Equal("Folders - Outbox.csv", fileName);
+                    Assert.Equal("Queue folders - Outbox.csv", fileName);
                     Assert.Equal(4, csv.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length);
                 }
             }
@@ -140,7 +140,7 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
             {
-                Mailing mailing = server.Accounts["acme"].CreateMailing("Imports");
+                Mailing mailing = server.Accounts["acme"].CreateMailing("Imported mail");
                 Folder inbox = Folder(mailing, FolderType.Inbox);
                 Assert.Equal(0, inbox.MessageCount);
 
