@@ -15,14 +15,15 @@ namespace ActivePlus.Web.Controls
         internal const string GroupAttribute = "data-selectall";
         internal readonly List<SelectCheckBox> Rows = new List<SelectCheckBox>();
 
-        // The values of the ticked rows, in row order.
+        // The values of the ticked rows, in row order; a row bound again after the postback's data was read is ticked as
+        // the form sent it.
         public ArrayList SelectedValues
         {
             get
             {
                 ArrayList values = new ArrayList();
                 foreach (SelectCheckBox row in Rows)
-                    if (row.Checked) values.Add(row.Value);
+                    if (row.Checked || row.Page != null && row.Page.IsPostBack && row.Page.Request.Form[row.UniqueID] != null) values.Add(row.Value);
                 return values;
             }
         }
@@ -67,13 +68,6 @@ namespace ActivePlus.Web.Controls
                 _all = value;
                 if (_all != null) _all.Rows.Add(this);
             }
-        }
-
-        // A row made again by a data binding after the post data was read takes its state from the posted form.
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
-            if (Page != null && Page.IsPostBack && Enabled) Checked = Page.Request.Form[UniqueID] != null;
         }
 
         protected override void OnPreRender(EventArgs e)
