@@ -48,6 +48,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{
@@ -63,6 +64,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{
@@ -132,6 +134,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(ThreadAbortException)
 			{
+				throw;
 			}
 			catch(Exception xcpt)
 			{
@@ -154,7 +157,7 @@ namespace welnoRen.UI.Web
 		private void Back()
 		{
 			// Response.Redirect ends the request with ThreadAbortException; callers catch it and
-			// do nothing.
+			// pass it on.
 			Response.Redirect(ProjectItemManager.Current.Selected.BuildUrl(null));
 		}
 
