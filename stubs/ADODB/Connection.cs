@@ -75,11 +75,14 @@ namespace ADODB
             }
             else if (provider.Equals("welnoRenConnector", StringComparison.OrdinalIgnoreCase) && Regex.IsMatch(properties, @"Import Engine\s*=\s*XML\b", RegexOptions.IgnoreCase))
             {
-                // The engine's own provider: the XML document that Data Source names, as a table.
+                // The engine's own provider: the XML document that Data Source names, or with Data
+                // Source=soap the answer of the SOAP call the string names, as a table.
                 ReadOnly = true;
                 Db = Run(FileSource.Memory);
-                Read(() => FileSource.ReadXml((SqliteConnection) Db, FileSource.LoadXml(Get(given, "Data Source"),
-                    string.IsNullOrEmpty(UserID) ? Get(given, "User ID") : UserID, string.IsNullOrEmpty(Password) ? Get(given, "Password") : Password).Root));
+                string user = string.IsNullOrEmpty(UserID) ? Get(given, "User ID") : UserID, password = string.IsNullOrEmpty(Password) ? Get(given, "Password") : Password;
+                Read(() => FileSource.ReadXml((SqliteConnection) Db, Get(given, "Data Source").Equals("soap", StringComparison.OrdinalIgnoreCase)
+                    ? SoapSource.Rows(Get(given, "Soap Url"), Get(given, "Soap Namespace"), Get(given, "Soap Method"), Get(given, "Soap Parameters"), user, password)
+                    : FileSource.LoadXml(Get(given, "Data Source"), user, password).Root));
                 return;
             }
             else if (provider.Equals("welnoRenConnector", StringComparison.OrdinalIgnoreCase))
