@@ -25,6 +25,8 @@ namespace welnoRenSrv
 
         private static readonly List<WeakReference> Mailers = new List<WeakReference>();
 
+        private static readonly List<WeakReference> Mailings = new List<WeakReference>();
+
         internal static object Setting(string key, string name)
         {
             using (RegistryKey k = Registry.LocalMachine.OpenSubKey(key))
@@ -100,12 +102,14 @@ namespace welnoRenSrv
 
         /// <summary>
         /// A file of the project, its path given relative to the project folder (or starting with
-        /// %ProjectDir%) and matched without regard to case.
+        /// %ProjectDir%, or in full below the project folder) and matched without regard to case.
         /// </summary>
         internal static string ProjectFile(string mailingDir, string relativeName)
         {
             string path = ProjectDir(mailingDir);
             relativeName = Regex.Replace(relativeName, "^%ProjectDir%", string.Empty, RegexOptions.IgnoreCase);
+            if (Local(relativeName).StartsWith(path + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                relativeName = Local(relativeName).Substring(path.Length);
             foreach (string part in Local(relativeName).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
                 path = Entry(path, part);
             return path;
@@ -134,6 +138,28 @@ namespace welnoRenSrv
         {
             lock (Mailers)
                 Mailers.Add(new WeakReference(mailer));
+        }
+
+        internal static void Register(MilMailerMailingClass mailing)
+        {
+            lock (Mailings)
+                Mailings.Add(new WeakReference(mailing));
+        }
+
+        /// <summary>
+        /// Tells every open mailing object, before the call that caused it returns, that the
+        /// message store of a mailing folder changed.
+        /// </summary>
+        internal static void StoreChanged(string dir)
+        {
+            MilMailerMailingClass[] mailings;
+            lock (Mailings)
+            {
+                Mailings.RemoveAll(w => !w.IsAlive);
+                mailings = Mailings.Select(w => w.Target as MilMailerMailingClass).Where(m => m != null).ToArray();
+            }
+            foreach (MilMailerMailingClass mailing in mailings)
+                mailing.StoreChanged(dir);
         }
 
         /// <summary>

@@ -19,11 +19,19 @@ namespace welnoRen.Tests
             string key = Path.Combine(registry, "LocalMachine", "software", "active+", "welnoren");
             Directory.CreateDirectory(key);
             Directory.CreateDirectory(Path.Combine(Root, "bin"));
+            // The character sets the model reads from the engine's root, as start.sh copies them.
+            string repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(repo, "welnoRen.sln")))
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            File.Copy(Path.Combine(repo, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             Directory.CreateDirectory(Path.Combine(PubDir, "acme"));
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
             File.Copy(Path.Combine(ResourceKeys.Root, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"RootDir\" type=\"string\">" + Root + "</value><value name=\"PubDir\" type=\"string\">" + PubDir + "</value></values>");
+            Directory.CreateDirectory(Path.Combine(key, "mailer"));
+            File.WriteAllText(Path.Combine(key, "mailer", "values.xml"),
+                "<values><value name=\"SMTPServers\" type=\"string\">Outgoing 1;Outgoing 2</value><value name=\"IncomingQueues\" type=\"string\">Replies;Bounces</value></values>");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
         }
 

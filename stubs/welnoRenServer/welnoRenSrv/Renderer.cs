@@ -1,7 +1,8 @@
 // Stand-in for the welnoRen mail engine: the render. It makes one MIME message for each record of
 // the active receivers lists whose address is not on an active blacklist, from the project's
 // header and contents, and puts it in the outbox. "{Field}" in the header and in text contents is
-// replaced by the record's value; script blocks ("<% %>") are not run, they are left out. A content
+// replaced by the record's value; script blocks ("<% %>") are not run, they are left out. An inline
+// content has its file name as Content-ID, so that a body shows it with "cid:<file name>". A content
 // whose Enabled is "Condition" goes only into the messages of the records its conditions select, and
 // the web page of an Http content is fetched for each message with the fields it sends.
 using System;
@@ -82,7 +83,10 @@ namespace welnoRenSrv
                         if (!duplicates)
                             left.Add(email);
                         byte[] message = Message(id, mil, source, record);
-                        store.Add(Store.Outbox, message, "sendpending", email);
+                        XElement added = store.Add(Store.Outbox, message, "sendpending", email);
+                        foreach (string column in StatisticsColumns(mil))
+                            if (record.ContainsKey(column))
+                                added.Add(new XElement("field", new XAttribute("name", column), Convert.ToString(record[column])));
                         count++;
                         bytes += message.Length;
                     }
@@ -99,6 +103,19 @@ namespace welnoRenSrv
             store.Count("totalRenderTime", watch.ElapsedMilliseconds);
             if (store.Render == 54 && store.Mailer == 2)
                 store.Send();
+        }
+
+        /// <summary>
+        /// The list columns recorded with each message for the tracking, when the project records
+        /// statistics: its Statistics Fields, "[Email], Name,..".
+        /// </summary>
+        private static IEnumerable<string> StatisticsColumns(XElement mil)
+        {
+            XElement statistics = mil.Element("Statistics");
+            if (statistics == null || (string) statistics.Element("Enabled") != "1")
+                return new string[0];
+            return ((string) statistics.Element("Fields") ?? string.Empty).Split(',').Select(c => c.Trim())
+                .Select(c => c.StartsWith("[") && c.EndsWith("]") ? c.Substring(1, c.Length - 2) : c).Where(c => c.Length > 0);
         }
 
         /// <summary>
@@ -154,8 +171,10 @@ namespace welnoRenSrv
                 string fileName = Path.GetFileName(Engine.Local(fill((string) content.Element("FileName") ?? string.Empty)));
                 if ((string) content.Element("MessageBody") == "yes" && type.StartsWith("text/"))
                     bodies.Add(Leaf(type, data, null));
+                else if ((string) content.Element("Disposition") == "Inline")
+                    attachments.Add(Leaf(type, data, "inline; filename=\"" + fileName + "\"\r\nContent-ID: <" + fileName + ">"));
                 else
-                    attachments.Add(Leaf(type, data, ((string) content.Element("Disposition") == "Inline" ? "inline" : "attachment") + "; filename=\"" + fileName + "\""));
+                    attachments.Add(Leaf(type, data, "attachment; filename=\"" + fileName + "\""));
             }
             bodies.Sort((a, b) => a.Contains("text/html").CompareTo(b.Contains("text/html")));
             string body = bodies.Count == 0 ? Leaf("text/plain; charset=" + encoding.WebName, new byte[0], null)

@@ -2,8 +2,7 @@
 // boxes that belong to a "select all" box. Ticking the select-all box ticks its rows in the browser, and the server
 // reads the values of the ticked rows from it. The client function AP_SelectCheckBox_IsASelectedCheckBox(id) tells
 // whether any row of the select-all box with that client id is ticked. A row whose select-all box is not set belongs to
-// the first select-all box of the repeater (or other container) that holds it; a row bound again after the post keeps
-// what the browser ticked.
+// the first select-all box of the repeater (or other container) that holds it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +16,8 @@ namespace ActivePlus.Web.Controls
         internal const string GroupAttribute = "data-selectall";
         internal readonly List<SelectCheckBox> Rows = new List<SelectCheckBox>();
 
-        // The values of the ticked rows, in row order.
+        // The values of the ticked rows, in row order; a row bound again after the postback's data was read is ticked as
+        // the form sent it.
         public ArrayList SelectedValues
         {
             get
@@ -71,9 +71,10 @@ namespace ActivePlus.Web.Controls
     {
         SelectAllCheckBox _all;
 
-        public string Value
+        // Kept as bound, so a row bound to its index gives the index back as a number.
+        public object Value
         {
-            get { return (string)ViewState["Value"] ?? string.Empty; }
+            get { return ViewState["Value"] ?? string.Empty; }
             set { ViewState["Value"] = value; }
         }
 
