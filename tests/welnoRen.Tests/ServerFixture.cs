@@ -6,7 +6,7 @@ namespace welnoRen.Tests
 {
     /// <summary>
     /// Settings and a data folder for the model, made once for the test run: the engine's root
-    /// (with bin\Milset.vbs and the engine's charsets.xml), the publishing folder with the account "acme", and the registry
+    /// (with bin\Milset.vbs), the publishing folder with the account "acme", and the registry
     /// values pointing at them. MONO_REGISTRY_PATH is set before the process reads the registry.
     /// </summary>
     public sealed class ServerFixture : IDisposable
@@ -26,7 +26,6 @@ namespace welnoRen.Tests
             File.Copy(Path.Combine(repo, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             Directory.CreateDirectory(Path.Combine(PubDir, "acme"));
             File.WriteAllText(Path.Combine(Root, "bin", "Milset.vbs"), "' The mailing's global script\r\n");
-            File.Copy(Path.Combine(ResourceKeys.Root, "engine", "bin", "charsets.xml"), Path.Combine(Root, "bin", "charsets.xml"));
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"RootDir\" type=\"string\">" + Root + "</value><value name=\"PubDir\" type=\"string\">" + PubDir + "</value></values>");
             Directory.CreateDirectory(Path.Combine(key, "mailer"));
