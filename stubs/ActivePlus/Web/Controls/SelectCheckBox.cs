@@ -51,9 +51,10 @@ namespace ActivePlus.Web.Controls
     {
         SelectAllCheckBox _all;
 
-        public string Value
+        // Kept as given: a position bound as a number is read back as one (SelectedPositions).
+        public object Value
         {
-            get { return (string)ViewState["Value"] ?? string.Empty; }
+            get { return ViewState["Value"] ?? string.Empty; }
             set { ViewState["Value"] = value; }
         }
 
