@@ -252,6 +252,8 @@ namespace welnoRen.UI.Web
     }
     break;
     case ListItemType.Header:
+    // A new binding starts the accounts' rows again.
+    _sCurrentAccount = null;
     _chkAll = (SelectAllCheckBox) item.FindControl("_chkAll");
     MultiRenderMailerPanel.MailerWebPart.CheckAll = _chkAll;
     MultiRenderMailerPanel.RenderWebPart.CheckAll = _chkAll;
