@@ -64,6 +64,8 @@ namespace welnoRen.Model
 				files.Add(new PublishFile(file, relativeName));
 			}
 			mailing.WriteFile(files);
+			// Saved once, as a created mailing is: its project gets its date and the global script.
+			mailing.Save();
 			return mailing.ID;
 		}
 	}
