@@ -44,7 +44,7 @@ namespace welnoRenSrv
             if (File.Exists(file))
                 _doc = XDocument.Load(file);
             else
-                _doc = new XDocument(new XElement("store", new XAttribute("nextId", 1), new XAttribute("render", 0), new XAttribute("mailer", 1),
+                _doc = new XDocument(new XElement("store", new XAttribute("nextId", 1), new XAttribute("render", 50), new XAttribute("mailer", 1),
                     WellKnown.Select((name, i) => new XElement("folder", new XAttribute("id", i + 1), new XAttribute("parent", i == 0 ? 0 : 1), new XAttribute("name", name)))));
             _doc.Changed += (sender, e) => _changed = true;
         }
