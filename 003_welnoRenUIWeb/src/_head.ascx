@@ -1,2 +1,3 @@
 <%@ Control Language="C#" Inherits="welnoRen.UI.Web._head" %>
+<script type="text/javascript" src="<%= ResolveUrl("~/scripts/welnoRen.js") %>"></script>
 <%= Include %>
