@@ -4,6 +4,7 @@
 // Any other name or password is refused the way a failed logon is, with a Win32Exception.
 using System;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using System.Security.Principal;
 using Microsoft.Win32;
 
@@ -56,7 +57,10 @@ namespace ActivePlus.Security
 
         // A Windows identity can only be made for an existing account (under Mono, a Unix one), so the identity of the
         // process account is taken and reports the signed-in user's name.
-        class SignedInIdentity : WindowsIdentity
+        // Passed into another application domain (the host's, which cannot load this assembly), it goes as the identity
+        // of the process account.
+        [Serializable]
+        class SignedInIdentity : WindowsIdentity, ISerializable
         {
             readonly string _name;
 
@@ -67,6 +71,12 @@ namespace ActivePlus.Security
             }
 
             public override string Name { get { return _name; } }
+
+            void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
+            {
+                ((ISerializable) GetCurrent()).GetObjectData(info, context);
+                info.SetType(typeof(WindowsIdentity));
+            }
         }
     }
 }
