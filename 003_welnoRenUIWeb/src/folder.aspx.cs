@@ -266,7 +266,7 @@ namespace welnoRen.UI.Web
 						break;
 				}
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -318,10 +318,10 @@ namespace welnoRen.UI.Web
                 }
 
 				// Response.Redirect ends the request with a ThreadAbortException, which the next
-				// catch discards so it is not reported as an error.
+				// catch passes on so it is not reported as an error.
 				Response.Redirect(url);
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -340,7 +340,7 @@ namespace welnoRen.UI.Web
 				if (IsPostBack)
 					DataBind();
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
