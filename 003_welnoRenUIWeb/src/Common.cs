@@ -288,6 +288,9 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				// Passed on: under Mono an abort caught in a handler that runs inside a caller's catch
+				// is not raised again, and the caller's page would go on (and redirect elsewhere).
+				throw;
 			}
 			catch(Exception)
 			{
@@ -312,6 +315,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 		}
 
@@ -331,6 +335,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 		}
 
@@ -344,6 +349,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
+				throw;
 			}
 		}
 

@@ -118,7 +118,7 @@ namespace welnoRen.UI.Web
                 ProjectPreview.Refresh();
                 Common.ReloadPage();
             }
-            catch (System.Threading.ThreadAbortException) {}
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (Exception ex)
             {
                 Common.RedirectError(ex);

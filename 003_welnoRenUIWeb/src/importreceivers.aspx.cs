@@ -149,7 +149,8 @@ namespace welnoRen.UI.Web {
 				this.CurrentContainer.IsFinished = false;
 				this.MovePrevious();
 			} catch (System.Threading.ThreadAbortException) {
-				; // base.MovePrevious calls Redirect wich raises an exception
+				// base.MovePrevious calls Redirect wich raises an exception, passed on
+				throw;
 			} catch (Exception ex) {
 				this.RedirectError(ex);
 			}
@@ -206,8 +207,8 @@ namespace welnoRen.UI.Web {
 				   // after this line runs.
 				   this.RedirectToFinish();
 				} catch (System.Threading.ThreadAbortException) {
-					// base.RedirectToFinish raises an exception 
-					// so no error, no reset, do anything here.
+					// base.RedirectToFinish raises an exception, passed on
+					throw;
 				} catch (Exception ex) {
 					this.RedirectError(ex);
 				}

@@ -29,7 +29,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
-				// intentionally left blank
+				throw;
 			}
 			catch(Exception ex)
 			{

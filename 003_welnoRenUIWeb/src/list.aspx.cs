@@ -429,7 +429,7 @@ namespace welnoRen.UI.Web
 				Response.Redirect(this.ProjectList.BuildUrl("."));
 			}
 			catch (System.Threading.ThreadAbortException)
-			{ }
+			{ throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -483,7 +483,7 @@ namespace welnoRen.UI.Web
 				}
 			}
 			catch (System.Threading.ThreadAbortException)
-			{ }
+			{ throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);

@@ -195,7 +195,7 @@ namespace welnoRen.UI.Web
 				Redirect();
 			}
 			catch(ThreadAbortException)
-			{}
+			{ throw; }
 			catch(Exception ex)
 			{
 				welnoRen.UI.Web.Common.RedirectError(ex);

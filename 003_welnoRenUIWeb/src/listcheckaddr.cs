@@ -95,7 +95,7 @@ namespace welnoRen.UI.Web
 				this.KeepAndRedirect(this.ProjectList.BuildUrl("listcheckaddrconfirm.aspx"));
 			}
 			catch(ThreadAbortException)
-			{}
+			{ throw; }
 			catch(Exception ex)
 			{
 				this.KeepAndRedirect(ex);

@@ -103,7 +103,7 @@ namespace welnoRen.UI.Web
 				}
 			}
 			catch(ThreadAbortException)
-			{}
+			{ throw; }
 			catch(Exception ex)
 			{
 				this.KeepAndRedirect(ex);

@@ -91,7 +91,7 @@ namespace welnoRen.UI.Web
 				this.KeepAndRedirect(this.ProjectList.BuildUrl("listcheckduplconfirm.aspx"));
 			}
 			catch(ThreadAbortException)
-			{}
+			{ throw; }
 			catch(Exception ex)
 			{
 				this.KeepAndRedirect(ex);

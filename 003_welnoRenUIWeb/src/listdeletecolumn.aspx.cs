@@ -162,7 +162,7 @@ namespace welnoRen.UI.Web
                 }
                 Redirect();
             }
-            catch (System.Threading.ThreadAbortException) {}
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (ColumnBindingException ex)
             {
                 Common.RedirectError(

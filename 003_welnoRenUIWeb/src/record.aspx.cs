@@ -175,7 +175,7 @@ namespace welnoRen.UI.Web
 				}
 				Response.Redirect(this.GetListUrl());
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (ApplicationException ex)
 			{
 				// Pending changes are cancelled only for validation and COM failures; other
@@ -201,7 +201,7 @@ namespace welnoRen.UI.Web
 			{
 				Response.Redirect(this.GetListUrl());
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch (Exception ex)
 			{
 				Common.RedirectError(ex);
@@ -511,7 +511,7 @@ namespace welnoRen.UI.Web
 		            list.Add(new DictionaryEntry(strName, value));
 				}
 			}
-			catch (System.Threading.ThreadAbortException) {}
+			catch (System.Threading.ThreadAbortException) { throw; }
 
 			return list;
 		}

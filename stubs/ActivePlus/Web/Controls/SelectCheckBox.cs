@@ -15,14 +15,15 @@ namespace ActivePlus.Web.Controls
         internal const string GroupAttribute = "data-selectall";
         internal readonly List<SelectCheckBox> Rows = new List<SelectCheckBox>();
 
-        // The values of the ticked rows, in row order.
+        // The values of the ticked rows, in row order; a row bound again after the postback's data was read is ticked as
+        // the form sent it.
         public ArrayList SelectedValues
         {
             get
             {
                 ArrayList values = new ArrayList();
                 foreach (SelectCheckBox row in Rows)
-                    if (row.Checked) values.Add(row.Value);
+                    if (row.Checked || row.Page != null && row.Page.IsPostBack && row.Page.Request.Form[row.UniqueID] != null) values.Add(row.Value);
                 return values;
             }
         }
@@ -51,9 +52,10 @@ namespace ActivePlus.Web.Controls
     {
         SelectAllCheckBox _all;
 
-        public string Value
+        // Kept as given (a position stays a number).
+        public object Value
         {
-            get { return (string)ViewState["Value"] ?? string.Empty; }
+            get { return ViewState["Value"] ?? string.Empty; }
             set { ViewState["Value"] = value; }
         }
 
