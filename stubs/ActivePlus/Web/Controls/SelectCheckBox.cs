@@ -52,7 +52,7 @@ namespace ActivePlus.Web.Controls
     {
         SelectAllCheckBox _all;
 
-        // Kept as given (a position stays a number).
+        // Kept as bound, so a row bound to its index gives the index back as a number.
         public object Value
         {
             get { return ViewState["Value"] ?? string.Empty; }
