@@ -171,12 +171,11 @@ namespace welnoRen.UI.Web {
 					// skipped. Otherwise it rewinds to the first row before copying.
 					if (!this.ReadList.Bof) {
 						this.ReadList.MoveFirst();
-						bool mandatoryIsNotNullOrEmpty = !this.IsNullOrEmpty(this.MandatoryNames);
 						bool importIgnoreEmptySelected = this._chkImportIgnoreEmpty.Checked;
 						while (!this.ReadList.Eof) {
 							// Without the ignore-empty option every row is written. With it, a row
 							// is written only when the mandatory-field check allows it.
-							if (!importIgnoreEmptySelected || mandatoryIsNotNullOrEmpty) {
+							if (!importIgnoreEmptySelected || !this.IsNullOrEmpty(this.MandatoryNames)) {
 								this.WriteList.AddNew();
 								foreach (KeyValuePair<int, int> assocFields in this.AssociatedFields) {
 									// Copies each linked source value into the new record, using
