@@ -1,7 +1,8 @@
 // Stand-in for the welnoRen mail engine: the project of a mailing, opened by its id
-// "account\name": database infos of list sources, list cursors, web contents, message previews and
-// incoming-message simulation. Lists are read through ADODB; "%ProjectDir%" in a connection string
-// stands for the project folder, and a shared list is the database <name>.mdb of the account folder.
+// "account\name": database infos of list sources, list cursors (a list's holding the records its
+// filtering selects), web contents, message previews and incoming-message simulation. Lists are
+// read through ADODB; "%ProjectDir%" in a connection string stands for the project folder, and a
+// shared list is the database <name>.mdb of the account folder.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -152,7 +153,34 @@ namespace welnoRenClient
         internal MilList List(XElement source)
         {
             string connectString = ConnectString(source);
-            return new MilList(Full(connectString), Query(connectString, Full(connectString), (string) source.Element("ReceiversQuery")));
+            return new MilList(Full(connectString), Query(connectString, Full(connectString), (string) source.Element("ReceiversQuery")), () => Convert.ToString(source.Element("Filtering")));
+        }
+
+        /// <summary>
+        /// The Filtering element of a list of the project as its file holds it now (read again
+        /// when the file has changed).
+        /// </summary>
+        private Func<string> Filtering(MIL_LIST_TYPE type, string listName)
+        {
+            string id = _id, filtering = null;
+            FileInfo read = null;
+            return () =>
+            {
+                FileInfo file = new FileInfo(Engine.Entry(Engine.ProjectDir(Engine.MailingDir(id)), Engine.MailingName(id) + ".mil"));
+                if (read == null || file.Exists && (file.LastWriteTimeUtc != read.LastWriteTimeUtc || file.Length != read.Length))
+                {
+                    read = file;
+                    try
+                    {
+                        filtering = Convert.ToString(ListSource(Engine.LoadMil(id), type, listName).Element("Filtering"));
+                    }
+                    catch (COMException)
+                    {
+                        filtering = null;
+                    }
+                }
+                return filtering;
+            };
         }
 
         private static string ConnectString(XElement source)
@@ -163,19 +191,27 @@ namespace welnoRenClient
         public IMilList GetListEx(MIL_LIST_TYPE type, string listName, bool forceRefresh)
         {
             XElement source = ListSource(Engine.LoadMil(_id), type, listName);
-            return CreateAdoListEx(ConnectString(source), (string) source.Element("ReceiversQuery"), forceRefresh);
+            return Cursor(type + "\n" + listName.ToLowerInvariant() + "\n", ConnectString(source), (string) source.Element("ReceiversQuery"), forceRefresh, Filtering(type, listName));
         }
 
         public IMilList CreateAdoListEx(string connectString, string sqlQuery, bool forceRefresh)
         {
+            return Cursor(string.Empty, connectString, sqlQuery, forceRefresh, null);
+        }
+
+        /// <summary>
+        /// The cursor of a list of the project (named by its type and name) or of a query.
+        /// </summary>
+        private MilList Cursor(string list, string connectString, string sqlQuery, bool forceRefresh, Func<string> filtering)
+        {
             string full = Full(connectString);
             sqlQuery = Query(connectString, full, sqlQuery);
-            MilList list;
-            if (!_lists.TryGetValue(full + "\n" + sqlQuery, out list))
-                _lists.Add(full + "\n" + sqlQuery, list = new MilList(full, sqlQuery));
+            MilList cursor;
+            if (!_lists.TryGetValue(list + full + "\n" + sqlQuery, out cursor))
+                _lists.Add(list + full + "\n" + sqlQuery, cursor = new MilList(full, sqlQuery, filtering));
             else if (forceRefresh)
-                list.Close();
-            return list;
+                cursor.Close();
+            return cursor;
         }
 
         /// <summary>
@@ -214,18 +250,12 @@ namespace welnoRenClient
         {
             XElement mil = Engine.LoadMil(_id);
             XElement source = ListSource(mil, MIL_LIST_TYPE.MIL_LIST_TYPE_TO, listName);
-            MilList list = List(source);
-            try
-            {
-                list.position = position;
-                if (list.EOF || list.BOF)
-                    throw Engine.Error("The list " + listName + " has no record " + position);
-                return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty) { MailingId = _id };
-            }
-            finally
-            {
-                list.Close();
-            }
+            // The list's own cursor, whose records are in the order it was sorted in.
+            MilList list = (MilList) GetListEx(MIL_LIST_TYPE.MIL_LIST_TYPE_TO, listName, false);
+            list.position = position;
+            if (list.EOF || list.BOF)
+                throw Engine.Error("The list " + listName + " has no record " + position);
+            return new MimeEntity(Renderer.Message(_id, mil, source, list.Record), string.Empty) { MailingId = _id };
         }
     }
 }

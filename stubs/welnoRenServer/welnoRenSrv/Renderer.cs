@@ -6,11 +6,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml;
 using System.Xml.Linq;
 using welnoRenClient;
 
@@ -224,6 +226,47 @@ namespace welnoRenSrv
             string text = fill(Regex.Replace(encoding.GetString(data), "<%.*?%>", string.Empty, RegexOptions.Singleline));
             type = type.Split(';')[0] + "; charset=" + encoding.WebName;
             return encoding.GetBytes(text);
+        }
+
+        /// <summary>
+        /// Whether a value of a record stands in a relation to a constant (as the condition saves
+        /// it: numbers in the invariant culture, dates in the XML format, True or False): numbers,
+        /// dates and yes/no values compare as such, text ignoring case; a pattern matches with * for
+        /// any text and ? for any character.
+        /// </summary>
+        internal static bool Meets(object value, string relation, string constant)
+        {
+            string text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
+            if (relation == "IsEmpty" || relation == "IsNull")
+                return text.Length == 0;
+            if (relation == "IsNotEmpty" || relation == "IsNotNull")
+                return text.Length > 0;
+            int order;
+            if (value is DateTime)
+                order = ((DateTime) value).CompareTo(XmlConvert.ToDateTime(constant, XmlDateTimeSerializationMode.RoundtripKind));
+            else if (value is bool)
+                order = ((bool) value).CompareTo(bool.Parse(constant));
+            else if (value != null && !(value is string))
+                order = Convert.ToDouble(value, CultureInfo.InvariantCulture).CompareTo(double.Parse(constant, CultureInfo.InvariantCulture));
+            else
+                order = string.Compare(text, constant, StringComparison.OrdinalIgnoreCase);
+            string pattern = "^" + Regex.Escape(constant).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
+            switch (relation)
+            {
+                case "Is": return order == 0;
+                case "IsNot": return order != 0;
+                case "IsLower": return order < 0;
+                case "IsLowerOrEqual": case "IsAtMost": return order <= 0;
+                case "IsHigher": return order > 0;
+                case "IsHigherOrEqual": case "IsAtLeast": return order >= 0;
+                case "BeginsWith": return text.StartsWith(constant, StringComparison.OrdinalIgnoreCase);
+                case "EndsWith": return text.EndsWith(constant, StringComparison.OrdinalIgnoreCase);
+                case "Contains": return text.IndexOf(constant, StringComparison.OrdinalIgnoreCase) >= 0;
+                case "DoesNotContain": return text.IndexOf(constant, StringComparison.OrdinalIgnoreCase) < 0;
+                case "Matches": return Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                case "DoesNotMatch": return !Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                default: return false;
+            }
         }
 
         /// <summary>

@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using welnoRen.Model;
+using Xunit;
+
+namespace welnoRen.Tests
+{
+    /// <summary>
+    /// J22's pages, J25 to J27: the list's grid and a record's form, the import, the address and
+    /// duplicate checks, whose work is done by their pages, over the started site.
+    /// </summary>
+    [Collection("Server")]
+    public class ListToolJobTests : IClassFixture<SiteFixture>
+    {
+        private readonly SiteFixture _site;
+
+        public ListToolJobTests(ServerFixture server, SiteFixture site)
+        {
+            _site = site;
+            if (SiteFixture.Available)
+                site.Start(server);
+        }
+
+        private static string List(string mailing)
+        {
+            return "list.aspx?mlg=acme%5c" + mailing + "&type=receiver&listname=Receivers+list";
+        }
+
+        /// <summary>
+        /// What a browser posts from a page: hidden and text inputs, ticked boxes and radio buttons,
+        /// the chosen option of each list (else its first); fields whose name ends with one of the
+        /// given names take the given value (a box or radio group named but not set is left out).
+        /// </summary>
+        private static List<KeyValuePair<string, string>> Form(string page, string target, IDictionary<string, string> set)
+        {
+            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
+            {
+                string type = Regex.Match(input.Value, "type=\"([^\"]*)\"").Groups[1].Value, value = Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value;
+                if (type == "hidden" || type == "text" || (type == "checkbox" || type == "radio") && input.Value.Contains("checked=\"checked\""))
+                    form.Add(new KeyValuePair<string, string>(Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value, WebUtility.HtmlDecode(value.Length == 0 && type == "checkbox" ? "on" : value)));
+            }
+            foreach (Match select in Regex.Matches(page, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                form.Add(new KeyValuePair<string, string>(select.Groups[1].Value, WebUtility.HtmlDecode((option.Success ? option : Regex.Match(select.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value)));
+            }
+            form.RemoveAll(f => f.Key == "__EVENTTARGET" || set.Keys.Any(k => f.Key.EndsWith(k)));
+            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", target));
+            foreach (KeyValuePair<string, string> field in set.Where(s => s.Value != null))
+                form.Add(new KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*" + Regex.Escape(field.Key) + ")\"").Groups[1].Value, field.Value));
+            return form;
+        }
+
+        /// <summary>
+        /// Posts the page back as its control (the name's end) does, and follows the redirect.
+        /// </summary>
+        private static string Post(HttpClient client, ref string url, string page, string control, string argument = "", Dictionary<string, string> set = null)
+        {
+            set = set ?? new Dictionary<string, string>();
+            set["__EVENTARGUMENT"] = argument;
+            string target = Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(control) + ")&#39;").Groups[1].Value;
+            HttpResponseMessage answer = client.PostAsync(url, new FormUrlEncodedContent(Form(page, target, set))).Result;
+            Assert.True(answer.StatusCode == HttpStatusCode.Found, url + " answered " + answer.StatusCode + ": " + answer.Content.ReadAsStringAsync().Result);
+            url = answer.Headers.Location.OriginalString.TrimStart('/');
+            return client.GetStringAsync(url).Result;
+        }
+
+        private static string[] Emails(string mailing)
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing m = server.Accounts["acme"].Mailings[mailing];
+                return m.ListManager.GetMilList(m.Receivers[0]).GetRecords().Rows.Cast<System.Data.DataRow>().Select(r => r["Email"] as string).ToArray();
+            }
+        }
+
+        [SiteFact]
+        public void J22_TheGridShowsFortyRecordsAPageAndTheFormRefusesABadAddress()
+        {
+            ListRecordJobTests.Make("ListGrid", Enumerable.Range(1, 45).Select(i => new[] { "m" + i + "@example.org", "M" + i }));
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                string url = List("ListGrid") + "&p=2";
+                string page = client.GetStringAsync(url).Result;
+                Assert.Equal(new[] { "m41@example.org", "m42@example.org", "m43@example.org", "m44@example.org", "m45@example.org" },
+                    Regex.Matches(page, @"m\d+@example\.org").Cast<Match>().Select(m => m.Value).ToArray());
+
+                page = Post(client, ref url, page, "_wpRecords", "add");
+                Assert.StartsWith("record.aspx?", url);
+                string form = url;
+                Post(client, ref url, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl02$v$innerCtrl", "zoe(at)example.org" }, { "ctl03$v$innerCtrl", "Zoe" } });
+                Assert.StartsWith("error.aspx?", url);
+                Post(client, ref form, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl02$v$innerCtrl", "zoe@example.org" }, { "ctl03$v$innerCtrl", "Zoe" } });
+                Assert.StartsWith("list.aspx?", form);
+            }
+            Assert.Equal(46, Emails("ListGrid").Length);
+            Assert.Equal("zoe@example.org", Emails("ListGrid").Last());
+        }
+
+        /// <summary>
+        /// Chooses for each field of the list the source's column of its name.
+        /// </summary>
+        private static Dictionary<string, string> ByName(string page)
+        {
+            Dictionary<string, string> mapping = new Dictionary<string, string>();
+            foreach (Match row in Regex.Matches(page, "<tr class=\"rpt[a-z]*item\">(.*?)</tr>", RegexOptions.Singleline))
+            {
+                Match select = Regex.Match(row.Value, "name=\"([^\"]*_ddlFields)\"");
+                string field = Regex.Replace(row.Groups[1].Value.Split(new[] { "<select" }, 2, System.StringSplitOptions.None)[0], "<[^>]*>|&nbsp;|\\s", "");
+                Match column = Regex.Match(row.Value, "<option (?:selected=\"selected\" )?value=\"(\\d+)\">" + Regex.Escape(field) + "</option>");
+                if (select.Success && column.Success)
+                    mapping[select.Groups[1].Value] = column.Groups[1].Value;
+            }
+            return mapping;
+        }
+
+        [SiteFact]
+        public void J25_AnImportCountsTheRecordsThatCameInAndListsTheRowsThatFailed()
+        {
+            ListRecordJobTests.Make("ListImport", ListRecordJobTests.People.Take(2));
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts["acme"].Mailings["ListImport"];
+                mailing.ListManager.GetMilList(mailing.Receivers[0]).GetColumnFactory(mailing.Receivers[0]).CreateColumn("MemberNo", ColumnDataType.Text, 10, ColumnIndexation.WithoutDuplicates, false, false);
+                File.WriteAllText(Path.Combine(mailing.ProjectDirectory, "newcomers.csv"),
+                    "Email,FirstName,MemberNo\r\nfrank@example.org,Frank,M-100\r\ngrace@example.org,Grace,M-200\r\nhenry@example.org,Henry,M-100\r\n,Ivy,M-300\r\n");
+            }
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                string url = List("ListImport");
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpTools", "importreceivers");
+                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_dplSources", "Text" } });
+                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_fb", "newcomers.csv" } });
+                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_lstField", null } });
+                Assert.StartsWith("DataSourceWizard/importreceivers.aspx?", url);
+                page = Post(client, ref url, page, "_btNext", "", ByName(page));
+
+                Assert.Contains("Records imported: 2. Errors: 1.", page);
+                Assert.Matches("<td>3</td><td>[^<]*UNIQUE[^<]*MemberNo</td>", page);
+            }
+            Assert.Equal(new[] { "carol@example.org", "bob@example.org", "frank@example.org", "grace@example.org" }, Emails("ListImport"));
+        }
+
+        [SiteFact]
+        public void J26_TheAddressCheckListsTheBadAddressesThenDeletesThem()
+        {
+            ListRecordJobTests.Make("ListAddresses", ListRecordJobTests.People);
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                string url = "listcheckaddr.aspx?mlg=acme%5cListAddresses&type=receiver&listname=Receivers+list", start = url;
+                string page = client.GetStringAsync(url).Result;
+                string withEmpty = Post(client, ref start, page, "_btNext", "", new Dictionary<string, string> { { "_chkEmpty", null } });
+                Assert.Contains(">Fay<", withEmpty);
+
+                page = Post(client, ref url, page, "_btNext");
+                Assert.StartsWith("listcheckaddrconfirm.aspx?", url);
+                Assert.Contains("not-an-address", page);
+                Assert.Contains("eve@@example", page);
+                Assert.DoesNotContain("carol@example.org", page);
+                Assert.DoesNotContain(">Fay<", page);
+                page = Post(client, ref url, page, "_btSave");
+                Assert.Contains("No record has an invalid address in the field Email now.", page);
+            }
+            Assert.Equal(new[] { "carol@example.org", "bob@example.org", "ann@example.org", "ann@example.org", null }, Emails("ListAddresses"));
+        }
+
+        [SiteFact]
+        public void J27_TheDuplicateCheckGroupsTheRecordsByValueAndKeepsTheTickedOne()
+        {
+            ListRecordJobTests.Make("ListDuplicates", ListRecordJobTests.People.Concat(new[] { new[] { "bob@example.org", "Robert" } }));
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                string url = "listcheckdupl.aspx?mlg=acme%5cListDuplicates&type=receiver&listname=Receivers+list";
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_btNext");
+                Assert.StartsWith("listcheckduplconfirm.aspx?", url);
+                Assert.Equal(new[] { "ann@example.org", "rb_5", "rb_6", "bob@example.org", "rb_2", "rb_8" },
+                    Regex.Matches(page, "[a-z]+@example\\.org(?=\\s*<br />)|(?<=id=\"[^\"]*_)rb_\\d+(?=\")").Cast<Match>().Select(m => m.Value).ToArray());
+
+                page = Post(client, ref url, page, "_btSave", "", new Dictionary<string, string> { { "ann@example.org", "rb_6" } });
+                Assert.Contains("No two records share a value of the field Email now.", page);
+            }
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts["acme"].Mailings["ListDuplicates"];
+                Assert.Equal(new[] { "Carol", "Bob", "Dan", "Eve", "Anna", "Fay" },
+                    mailing.ListManager.GetMilList(mailing.Receivers[0]).GetRecords().Rows.Cast<System.Data.DataRow>().Select(r => r["FirstName"] as string).ToArray());
+            }
+        }
+    }
+}
