@@ -19,4 +19,6 @@ namespace ADODB
     public enum ObjectStateEnum { adStateClosed = 0, adStateOpen = 1 }
 
     public enum CursorOptionEnum { adAddNew = 0x1000400, adDelete = 0x1000800, adUpdate = 0x1008000 }
+
+    public enum FieldAttributeEnum { adFldUpdatable = 0x4, adFldRowID = 0x100 }
 }

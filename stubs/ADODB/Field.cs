@@ -28,6 +28,9 @@ namespace ADODB
 
         public int DefinedSize { get; }
 
+        // A row number that the data source gives (SQLite's INTEGER PRIMARY KEY) is not written.
+        public int Attributes => (int) (_recordset.IsRowId(_index) ? FieldAttributeEnum.adFldRowID : FieldAttributeEnum.adFldUpdatable);
+
         // DBNull.Value for a null, as in ADO; setting edits the current row until Update.
         public object Value
         {

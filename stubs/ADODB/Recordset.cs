@@ -182,6 +182,8 @@ namespace ADODB
             _adding = false;
         }
 
+        internal bool IsRowId(int i) => i == _rowid;
+
         internal object Get(int i) => (_edit ?? Current)[i];
 
         internal void Set(int i, object value)

@@ -94,9 +94,9 @@ namespace welnoRen.Tests
                 page = Post(client, ref url, page, "_wpRecords", "add");
                 Assert.StartsWith("record.aspx?", url);
                 string form = url;
-                Post(client, ref url, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl02$v$innerCtrl", "zoe(at)example.org" }, { "ctl03$v$innerCtrl", "Zoe" } });
+                Post(client, ref url, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl01$v$innerCtrl", "zoe(at)example.org" }, { "ctl02$v$innerCtrl", "Zoe" } });
                 Assert.StartsWith("error.aspx?", url);
-                Post(client, ref form, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl02$v$innerCtrl", "zoe@example.org" }, { "ctl03$v$innerCtrl", "Zoe" } });
+                Post(client, ref form, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl01$v$innerCtrl", "zoe@example.org" }, { "ctl02$v$innerCtrl", "Zoe" } });
                 Assert.StartsWith("list.aspx?", form);
             }
             Assert.Equal(46, Emails("ListGrid").Length);

@@ -28,10 +28,11 @@ namespace welnoRenClient
         }
 
         /// <summary>
-        /// The data source tells neither which fields it fills itself nor their defaults: every
-        /// field of an updatable list is written, may be empty and has no default.
+        /// The data source tells which fields it numbers itself, but neither their defaults nor
+        /// which may be empty: the other fields of an updatable list are written, may be empty and
+        /// have no default.
         /// </summary>
-        public bool ReadOnly => !_list.CanUpdate;
+        public bool ReadOnly => !_list.CanUpdate || (Field.Attributes & (int) FieldAttributeEnum.adFldUpdatable) == 0;
 
         public bool Nullable => true;
 
