@@ -36,7 +36,7 @@ namespace welnoRen.UI.Web
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
-				// intentionally left blank
+				throw;
 			}
 			catch(Exception ex)
 			{
@@ -66,14 +66,14 @@ namespace welnoRen.UI.Web
 				if (!string.IsNullOrEmpty(sFolder))
 				{
 					_oFolder.CreateFolder(sFolder);
-					// Response.Redirect ends the request with ThreadAbortException. The empty
-					// catch below keeps that from being reported as an error.
-					Response.Redirect(this.ProjectFolder.BuildUrl(null, "expand", ActivePlus.Web.HttpUtility.UrlEncode(this.ProjectFolder.ID)));
+					// Response.Redirect ends the request with ThreadAbortException. The catch
+					// below passes it on, so it is not reported as an error.
+					Response.Redirect(this.ProjectFolder.BuildUrl(null, "expand", this.ProjectFolder.ID));
 				}
 			}
 			catch(System.Threading.ThreadAbortException)
 			{
-				// intentionally left blank
+				throw;
 			}
 			catch(Exception ex)
 			{

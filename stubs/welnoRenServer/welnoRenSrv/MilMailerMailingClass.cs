@@ -29,6 +29,17 @@ namespace welnoRenSrv
             if (!Directory.Exists(Engine.MailingDir(mailingId)))
                 throw Engine.Error("Unknown mailing: " + mailingId);
             _id = mailingId;
+            Engine.Register(this);
+        }
+
+        /// <summary>
+        /// The message store of a mailing folder changed: the client of this mailing drops what it
+        /// keeps of the message folders.
+        /// </summary>
+        internal void StoreChanged(string dir)
+        {
+            if (_id != null && Dir == dir)
+                Changed("QueryStore");
         }
 
         private string Dir => Engine.MailingDir(_id);
