@@ -157,10 +157,8 @@ namespace welnoRen.UI.Web
 			}
 			else if(_verifyAction == VerifyAction.Manual)
 			{
-				// Table row i is matched to the i-th sorted position. This assumes the rows were
-				// built in ascending position order.
+				// Table row i is matched to the i-th position, in the order the rows were built in.
 				int i = 1; //Rowindex 0 is the header which does not carry a Position
-				Positions.Sort();
 
 				foreach(int position in Positions)
 				{

@@ -173,6 +173,21 @@ namespace welnoRen.Tests
         }
 
         [SiteFact]
+        public void AddressesEditedByHandGoToTheirOwnRecords()
+        {
+            ListRecordJobTests.Make("ListEdited", ListRecordJobTests.People.Take(4));
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                string url = "listcheckaddr.aspx?mlg=acme%5cListEdited&type=receiver&listname=Receivers+list";
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_btNext", "", new Dictionary<string, string> { { "$action", "_rbEdit" } });
+                string eve = Regex.Match(page, "value=\"eve@@example\" name=\"[^\"]*(\\$ctl\\d+\\$innerCtrl)\"").Groups[1].Value;
+                Post(client, ref url, page, "_btSave", "", new Dictionary<string, string> { { eve, "eve@example.org" } });
+            }
+            Assert.Equal(new[] { "carol@example.org", "bob@example.org", "not-an-address", "eve@example.org" }, Emails("ListEdited"));
+        }
+
+        [SiteFact]
         public void J27_TheDuplicateCheckGroupsTheRecordsByValueAndKeepsTheTickedOne()
         {
             ListRecordJobTests.Make("ListDuplicates", ListRecordJobTests.People.Concat(new[] { new[] { "bob@example.org", "Robert" } }));
