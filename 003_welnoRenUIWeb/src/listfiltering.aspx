@@ -5,6 +5,7 @@
 <div id="_divContainer" runat="server">
 <p><ap:ImageRadioButton ID="_rbFilterAnd" runat="server" GroupName="operator" Text="Records that meet all the filters" Checked='<%# Operator == welnoRen.Model.OperatorValue.And %>' /><br />
 <ap:ImageRadioButton ID="_rbFilterOr" runat="server" GroupName="operator" Text="Records that meet at least one filter" Checked='<%# Operator != welnoRen.Model.OperatorValue.And %>' /></p>
+</div>
 <table class="rpt">
 <tr class="rpthdr"><th><welnoRen:SelectAllCheckBox ID="_chkAll" runat="server" /></th><th>Filter</th><th></th></tr>
 <asp:Repeater ID="rpt" runat="server" DataSource='<%# Filters %>' OnItemDataBound="rpt_ItemDataBound">
@@ -17,7 +18,6 @@
 </ItemTemplate>
 </asp:Repeater>
 </table>
-</div>
 <welnoRen:SaveBar ID="_sb" runat="server" />
 <script type="text/javascript">
 function setDirtyFlag(ctrl) {
