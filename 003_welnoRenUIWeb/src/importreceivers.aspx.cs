@@ -149,7 +149,8 @@ namespace welnoRen.UI.Web {
 				this.CurrentContainer.IsFinished = false;
 				this.MovePrevious();
 			} catch (System.Threading.ThreadAbortException) {
-				; // base.MovePrevious calls Redirect wich raises an exception
+				// base.MovePrevious calls Redirect wich raises an exception, passed on
+				throw;
 			} catch (Exception ex) {
 				this.RedirectError(ex);
 			}
@@ -170,12 +171,11 @@ namespace welnoRen.UI.Web {
 					// skipped. Otherwise it rewinds to the first row before copying.
 					if (!this.ReadList.Bof) {
 						this.ReadList.MoveFirst();
-						bool mandatoryIsNotNullOrEmpty = !this.IsNullOrEmpty(this.MandatoryNames);
 						bool importIgnoreEmptySelected = this._chkImportIgnoreEmpty.Checked;
 						while (!this.ReadList.Eof) {
 							// Without the ignore-empty option every row is written. With it, a row
 							// is written only when the mandatory-field check allows it.
-							if (!importIgnoreEmptySelected || mandatoryIsNotNullOrEmpty) {
+							if (!importIgnoreEmptySelected || !this.IsNullOrEmpty(this.MandatoryNames)) {
 								this.WriteList.AddNew();
 								foreach (KeyValuePair<int, int> assocFields in this.AssociatedFields) {
 									// Copies each linked source value into the new record, using
@@ -206,8 +206,8 @@ namespace welnoRen.UI.Web {
 				   // after this line runs.
 				   this.RedirectToFinish();
 				} catch (System.Threading.ThreadAbortException) {
-					// base.RedirectToFinish raises an exception 
-					// so no error, no reset, do anything here.
+					// base.RedirectToFinish raises an exception, passed on
+					throw;
 				} catch (Exception ex) {
 					this.RedirectError(ex);
 				}
