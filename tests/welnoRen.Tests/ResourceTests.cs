@@ -51,7 +51,7 @@ namespace welnoRen.Tests
         // A literal key, not an indexer's argument (ViewState["Resource"]).
         static readonly Regex Key = new Regex(@"(?<!\[\s*)@?""(\w+)""");
         // Calls that carry a key to GetString: the pattern up to "(" and how its arguments hold the key.
-        static readonly Regex ResourceException = new Regex(@"\bResourceException\s*\("); // (key, format args...)
+        static readonly Regex ResourceException = new Regex(@"\b(?:Resource|ColumnBinding)Exception\s*\("); // (key, format args...)
         static readonly Regex Encoder = new Regex(@"\bnew HtmlEncoder\s*\(");              // (key) read at PreRender
         static readonly Regex TabItem = new Regex(@"\bGetTabItem\s*\(");                   // (page, tab, key)
         static readonly Regex Statistic = new Regex(@"\bnew (?:Statistic|RecurrenceStatistic|StatisticBounceDictionary)\s*\("); // key arguments
@@ -134,8 +134,8 @@ namespace welnoRen.Tests
                 foreach (Match m in BaseSentence.Matches(s))
                 {
                     var a = Args(s, m);
-                    foreach (string k in a.Where(k => Regex.IsMatch(k, @"^""\w+Fmt""$")))
-                        Add(k, a.Count);
+                    foreach (string k in a.Where(k => Regex.IsMatch(k, @"^""(\w+Fmt|Err\w+)""$")))
+                        Add(k, k.EndsWith("Fmt\"") ? a.Count : -1);
                 }
                 foreach (Match m in Assigned.Matches(s))
                     Add(m.Groups[1].Value, -1);
