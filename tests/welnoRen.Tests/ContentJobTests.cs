@@ -130,8 +130,8 @@ namespace welnoRen.Tests
                 mailing.Save();
 
                 string list = mailing.Receivers[0].Name;
-                Assert.Equal("For you, Ann", Encoding.UTF8.GetString((byte[]) mailing.GetMessagePreview(list, 1).FindPart("Offer.txt").GetData()));
-                Assert.Null(mailing.GetMessagePreview(list, 2).FindPart("Offer.txt"));
+                Assert.Equal("For you, Ann", Encoding.UTF8.GetString((byte[]) mailing.GetMessagePreview(list, 1).FindPart("Offer").GetData()));
+                Assert.Null(mailing.GetMessagePreview(list, 2).FindPart("Offer"));
             }
         }
 
@@ -149,13 +149,13 @@ namespace welnoRen.Tests
 
                 offer.Conditions.Operator = OperatorValue.And;
                 mailing.Save();
-                Assert.Null(mailing.GetMessagePreview(list, 1).FindPart("Offer.txt"));
-                Assert.NotNull(mailing.GetMessagePreview(list, 2).FindPart("Offer.txt"));
+                Assert.Null(mailing.GetMessagePreview(list, 1).FindPart("Offer"));
+                Assert.NotNull(mailing.GetMessagePreview(list, 2).FindPart("Offer"));
 
                 offer.Conditions.Operator = OperatorValue.Or;
                 mailing.Save();
-                Assert.NotNull(mailing.GetMessagePreview(list, 1).FindPart("Offer.txt"));
-                Assert.NotNull(mailing.GetMessagePreview(list, 2).FindPart("Offer.txt"));
+                Assert.NotNull(mailing.GetMessagePreview(list, 1).FindPart("Offer"));
+                Assert.NotNull(mailing.GetMessagePreview(list, 2).FindPart("Offer"));
             }
         }
 

@@ -70,20 +70,20 @@ namespace welnoRen.Tests
         }
 
         [Fact]
-        public void PartsAreFoundByNameAndTheBodyShowsInlinePartsByContentId()
+        public void PartsAreFoundByTheirContentsNameAndTheBodyShowsInlinePartsByContentId()
         {
             using (Server server = ServerManager.CreateInstance())
             {
                 MessagePreview preview = Make(server, "Parts").GetMessagePreview("Receivers list", 1);
                 preview.RootUrl = "previewdata.aspx?p=1";
 
-                Assert.True(preview.FindPart("terms.txt").Attachment);
-                Assert.Equal("Valid until May.", Encoding.ASCII.GetString((byte[]) preview.FindPart("terms.txt").GetData()));
-                Assert.StartsWith("image/gif", preview.FindPart("logo.gif").Type);
+                Assert.True(preview.FindPart("Terms").Attachment);
+                Assert.Equal("Valid until May.", Encoding.ASCII.GetString((byte[]) preview.FindPart("Terms").GetData()));
+                Assert.StartsWith("image/gif", preview.FindPart("Logo").Type);
                 Assert.Null(preview.FindPart("missing.gif"));
                 string html = Encoding.UTF8.GetString(preview.GetHtml());
-                Assert.Contains("<img src=\"previewdata.aspx?p=1&partname=logo.gif\">", html);
-                Assert.Equal("<img src=\"previewdata.aspx?p=1&amp;partname=logo.gif\" alt=\"\">", Encoding.UTF8.GetString(preview.FindPart("logo.gif").GetHtml()));
+                Assert.Contains("<img src=\"previewdata.aspx?p=1&partname=Logo\">", html);
+                Assert.Equal("<img src=\"previewdata.aspx?p=1&amp;partname=Logo\" alt=\"\">", Encoding.UTF8.GetString(preview.FindPart("Logo").GetHtml()));
             }
         }
 

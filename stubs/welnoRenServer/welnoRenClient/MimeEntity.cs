@@ -44,7 +44,7 @@ namespace welnoRenClient
                 _parts = pieces.Skip(1).TakeWhile(p => !p.StartsWith("--")).Select((p, i) =>
                     new MimeEntity(Latin1.GetBytes(Regex.Replace(p, @"^[ \t]*\r?\n", string.Empty)), (path.Length == 0 ? string.Empty : path + ".") + (i + 1))).ToList();
             }
-            _name = Parameter(GetHeader("Content-Disposition"), "filename") ?? Parameter(ContentType, "name") ?? (path.Length == 0 ? "1" : path);
+            _name = GetHeader("Content-Description") ?? Parameter(GetHeader("Content-Disposition"), "filename") ?? Parameter(ContentType, "name") ?? (path.Length == 0 ? "1" : path);
         }
 
         public string Name => _name;

@@ -169,12 +169,14 @@ namespace welnoRenSrv
                 string type;
                 byte[] data = Data(id, content, fill, encoding, record, out type);
                 string fileName = Path.GetFileName(Engine.Local(fill((string) content.Element("FileName") ?? string.Empty)));
+                // Each part carries the name of its content, by which the program finds it in the preview.
+                string description = "Content-Description: " + Word((string) content.Attribute("name") ?? fileName, encoding) + "\r\n";
                 if ((string) content.Element("MessageBody") == "yes" && type.StartsWith("text/"))
-                    bodies.Add(Leaf(type, data, null));
+                    bodies.Add(description + Leaf(type, data, null));
                 else if ((string) content.Element("Disposition") == "Inline")
-                    attachments.Add(Leaf(type, data, "inline; filename=\"" + fileName + "\"\r\nContent-ID: <" + fileName + ">"));
+                    attachments.Add(description + Leaf(type, data, "inline; filename=\"" + fileName + "\"\r\nContent-ID: <" + fileName + ">"));
                 else
-                    attachments.Add(Leaf(type, data, "attachment; filename=\"" + fileName + "\""));
+                    attachments.Add(description + Leaf(type, data, "attachment; filename=\"" + fileName + "\""));
             }
             bodies.Sort((a, b) => a.Contains("text/html").CompareTo(b.Contains("text/html")));
             string body = bodies.Count == 0 ? Leaf("text/plain; charset=" + encoding.WebName, new byte[0], null)
