@@ -51,7 +51,8 @@ namespace welnoRen.UI.Web {
 
 			if (message != null) {
 				Response.StatusCode = (int)code;
-				Response.StatusDescription = message;
+				// A status line holds one line: an exception's message may hold more ("Parameter name: ...").
+				Response.StatusDescription = message.Split('\r', '\n')[0];
 
 				if (code == HttpStatusCode.Unauthorized) {
 					Response.AddHeader("WWW-Authenticate", "Basic realm=\"PELDAREX User Logon\"");
