@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using welnoRen.Model;
+using welnoRen.Model.Contents;
 using Xunit;
 
 namespace welnoRen.Tests
@@ -34,6 +37,27 @@ namespace welnoRen.Tests
                 HttpResponseMessage response = client.PostAsync(mailing + "mailingQueryStore", new StringContent("<query />", Encoding.UTF8, "text/xml")).Result;
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
                 Assert.Contains("<xemill type=\"Error\">", response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [SiteFact]
+        public void TheEditTabOfAContentThatCannotBeSavedOffersNoSaveButtons()
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts["acme"].CreateMailing("Attached", false, false, true, false, null, null, null);
+                File.WriteAllBytes(Path.Combine(mailing.ProjectDirectory, "terms.pdf"), new byte[] { 37, 80, 68, 70 });
+                mailing.Contents.Add(new FileContent { Name = "Terms", FileName = @"%ProjectDir%\terms.pdf", ContentType = "application/pdf" });
+                mailing.Save();
+            }
+            using (HttpClient client = _site.NewClient())
+            {
+                _site.SignIn(client, "welnoren");
+                Assert.Contains("$_sb$Save", client.GetStringAsync("content.aspx?mlg=acme%5cAttached&type=content&q=HTML+body&tab=edit").Result);
+                // Its Save and Save and preview did nothing but show the page again.
+                string page = client.GetStringAsync("content.aspx?mlg=acme%5cAttached&type=content&q=Terms&tab=edit").Result;
+                Assert.Contains("terms.pdf", page);
+                Assert.DoesNotContain("$_sb$", page);
             }
         }
     }
