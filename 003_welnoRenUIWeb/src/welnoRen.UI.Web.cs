@@ -117,7 +117,8 @@ namespace welnoRen.UI.Web
 					authTicketString = context.Request.QueryString[cookieName];
 					if (authTicketString == null)
 					{
-						System.Web.Security.FormsAuthentication.RedirectToLoginPage();
+						// The page asked for, which the sign-in page goes on to: Mono's RedirectToLoginPage does not add it.
+						System.Web.Security.FormsAuthentication.RedirectToLoginPage("ReturnUrl=" + System.Web.HttpUtility.UrlEncode(context.Request.RawUrl));
 						return;
 					}
 				}
@@ -154,14 +155,14 @@ namespace welnoRen.UI.Web
 				{
 					// the key in the web.config has changed so clear the cookie and redirect to login page
 					System.Web.Security.FormsAuthentication.SignOut();
-					System.Web.Security.FormsAuthentication.RedirectToLoginPage();
+					System.Web.Security.FormsAuthentication.RedirectToLoginPage("ReturnUrl=" + System.Web.HttpUtility.UrlEncode(context.Request.RawUrl));
 				}
 				catch (System.Web.HttpException)
 				{
 					// an exception has occured when trying to decrypt the authentication ticket cookie
 					// e.g. ticket has expired so clear the cookie and redirect to login page
 					System.Web.Security.FormsAuthentication.SignOut();
-					System.Web.Security.FormsAuthentication.RedirectToLoginPage();
+					System.Web.Security.FormsAuthentication.RedirectToLoginPage("ReturnUrl=" + System.Web.HttpUtility.UrlEncode(context.Request.RawUrl));
 				}
 			}
 		}

@@ -25,7 +25,7 @@ namespace welnoRen.Tests
                 HttpResponseMessage refused = _site.SignIn(client, "wrong");
                 Assert.StartsWith("/defaulterror.aspx?msg=", refused.Headers.Location.OriginalString);
                 Assert.Contains("Logon failure", client.GetStringAsync(refused.Headers.Location).Result);
-                Assert.Equal("/login.aspx", client.GetAsync("default.aspx").Result.Headers.Location.OriginalString);
+                Assert.Equal("/login.aspx?ReturnUrl=%2fdefault.aspx", client.GetAsync("default.aspx").Result.Headers.Location.OriginalString);
 
                 HttpResponseMessage signedIn = _site.SignIn(client, "welnoren");
                 Assert.Equal("/default.aspx", signedIn.Headers.Location.OriginalString);
