@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -82,15 +84,7 @@ namespace welnoRen.Tests
         /// </summary>
         public HttpResponseMessage SignIn(HttpClient client, string password)
         {
-            string page = client.GetStringAsync(Url + "login.aspx").Result;
-            FormUrlEncodedContent form = new FormUrlEncodedContent(new[]
-            {
-                Field(page, "__VIEWSTATE"), Field(page, "__EVENTVALIDATION"),
-                new System.Collections.Generic.KeyValuePair<string, string>("__EVENTTARGET", Regex.Match(page, @"__doPostBack\(&#39;([^&]*\$sb\$[^&]*)&#39;").Groups[1].Value),
-                new System.Collections.Generic.KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*txtLogin)\"").Groups[1].Value, "welnoren"),
-                new System.Collections.Generic.KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*txtPassword)\"").Groups[1].Value, password),
-            });
-            return client.PostAsync(Url + "login.aspx", form).Result;
+            return PostBack(client, Url + "login.aspx", client.GetStringAsync(Url + "login.aspx").Result, "$sb$ctl00", "txtLogin", "welnoren", "txtPassword", password);
         }
 
         public HttpClient NewClient()
@@ -98,9 +92,59 @@ namespace welnoRen.Tests
             return new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Url) };
         }
 
-        private static System.Collections.Generic.KeyValuePair<string, string> Field(string page, string name)
+        /// <summary>
+        /// A new client signed in as start.sh's user.
+        /// </summary>
+        public HttpClient SignedInClient()
         {
-            return new System.Collections.Generic.KeyValuePair<string, string>(name, Regex.Match(page, "name=\"" + name + "\" id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
+            HttpClient client = NewClient();
+            SignIn(client, "welnoren");
+            return client;
+        }
+
+        /// <summary>
+        /// The fields a browser posts back from a page: its inputs (boxes and radio buttons only when
+        /// ticked, a box with no value as "on"), text areas, and the chosen option of each list (else
+        /// its first).
+        /// </summary>
+        public static Dictionary<string, string> Form(string page)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
+            {
+                string type = Regex.Match(input.Value, "type=\"([^\"]*)\"").Groups[1].Value, value = Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value;
+                Match name = Regex.Match(input.Value, "name=\"([^\"]*)\"");
+                if (name.Success && (type != "checkbox" && type != "radio" || input.Value.Contains("checked=\"checked\"")))
+                    form[WebUtility.HtmlDecode(name.Groups[1].Value)] = WebUtility.HtmlDecode(value.Length == 0 && type == "checkbox" ? "on" : value);
+            }
+            foreach (Match area in Regex.Matches(page, "<textarea [^>]*name=\"([^\"]*)\"[^>]*>\r?\n?([^<]*)</textarea>"))
+                form[WebUtility.HtmlDecode(area.Groups[1].Value)] = WebUtility.HtmlDecode(area.Groups[2].Value);
+            foreach (Match select in Regex.Matches(page, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                form[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode((option.Success ? option : Regex.Match(select.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value);
+            }
+            return form;
+        }
+
+        /// <summary>
+        /// Posts a page back as a click on the control whose postback name ends with target, with the
+        /// fields named by the end of their names (name, value, name, value...) set; a null value
+        /// leaves the field out, as an unticked box. Answers the response, which the client does not
+        /// follow.
+        /// </summary>
+        public static HttpResponseMessage PostBack(HttpClient client, string url, string page, string target, params string[] fields)
+        {
+            Dictionary<string, string> form = Form(page);
+            form["__EVENTTARGET"] = Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(target) + ")&#39;").Groups[1].Value;
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                foreach (string key in form.Keys.Where(k => k.EndsWith(fields[i])).ToList())
+                    form.Remove(key);
+                if (fields[i + 1] != null)
+                    form[WebUtility.HtmlDecode(Regex.Match(page, "name=\"([^\"]*" + Regex.Escape(fields[i]) + ")\"").Groups[1].Value)] = fields[i + 1];
+            }
+            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
         }
 
         private static int FreePort()
