@@ -1,11 +1,9 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Mail;
 using System.Text;
-using System.Text.RegularExpressions;
 using Connection = ADODB.Connection;
 using ConnectionClass = ADODB.ConnectionClass;
 using welnoRen.Model;
@@ -109,11 +107,8 @@ namespace welnoRen.Tests
                 file = mailing.Contents.GetMessageBody().GetFileInfo(mailing).FullName;
             }
             _site.Start(_server);
-            using (HttpClient client = _site.NewClient())
-            {
-                _site.SignIn(client, "welnoren");
+            using (HttpClient client = _site.SignedInClient())
                 Save(client, "contentproperties.aspx?mlg=acme%5cCharset&type=content&q=HTML+body&tab=prop", "$_sb$Save", "_ddlCharset", "28591");
-            }
             Assert.Equal("<html><head><meta http-equiv=\"content-type\" content=\"text/html; charset=iso-8859-1\"></head><body>café</body></html>",
                 Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(file)));
         }
@@ -208,12 +203,9 @@ namespace welnoRen.Tests
                 project = server.Accounts["acme"].CreateMailing("Roles", false, false, true, false, null, null, null).ProjectDirectory;
             File.WriteAllText(Path.Combine(project, "Notes.txt"), "an older file");
             _site.Start(_server);
-            using (HttpClient client = _site.NewClient())
-            {
-                _site.SignIn(client, "welnoren");
+            using (HttpClient client = _site.SignedInClient())
                 foreach (string name in new[] { "Notes", "Summary" })
                     Save(client, "contentadd.aspx?mlg=acme%5cRoles&type=contents", "$_sb$Save", "_txtName", name, "_lstFileExtensions", ".txt");
-            }
             using (Server server = ServerManager.CreateInstance())
             {
                 ContentCollection contents = server.Accounts["acme"].Mailings["Roles"].Contents;
@@ -238,14 +230,7 @@ namespace welnoRen.Tests
             {
                 HttpResponseMessage response = client.GetAsync(url).Result;
                 if (response.StatusCode == HttpStatusCode.OK)
-                {
-                    string page = response.Content.ReadAsStringAsync().Result;
-                    Dictionary<string, string> form = Form(page);
-                    for (int i = 0; i < changes.Length; i += 2)
-                        form[form.Keys.Single(k => k.EndsWith(changes[i]))] = changes[i + 1];
-                    form["__EVENTTARGET"] = Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(button) + ")&#39;").Groups[1].Value;
-                    response = client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
-                }
+                    response = SiteFixture.PostBack(client, url, response.Content.ReadAsStringAsync().Result, button, changes);
                 if (response.StatusCode != HttpStatusCode.BadGateway || attempt == 2)
                 {
                     Assert.Equal(HttpStatusCode.Found, response.StatusCode);
@@ -253,28 +238,6 @@ namespace welnoRen.Tests
                     return;
                 }
             }
-        }
-
-        /// <summary>
-        /// The fields a browser posts back from a page: inputs, and the selected option of each list.
-        /// </summary>
-        private static Dictionary<string, string> Form(string page)
-        {
-            Dictionary<string, string> form = new Dictionary<string, string>();
-            foreach (Match input in Regex.Matches(page, "<input([^>]*)>"))
-            {
-                string attributes = input.Groups[1].Value, type = Regex.Match(attributes, "type=\"([^\"]*)\"").Groups[1].Value;
-                Match name = Regex.Match(attributes, "name=\"([^\"]*)\"");
-                if (name.Success && (type != "checkbox" && type != "radio" || attributes.Contains("checked")))
-                    form[WebUtility.HtmlDecode(name.Groups[1].Value)] = WebUtility.HtmlDecode(Regex.Match(attributes, "value=\"([^\"]*)\"").Groups[1].Value);
-            }
-            foreach (Match select in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-            {
-                Match selected = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
-                if (selected.Success)
-                    form[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(selected.Groups[1].Value);
-            }
-            return form;
         }
     }
 }

@@ -31,40 +31,12 @@ namespace welnoRen.Tests
         }
 
         /// <summary>
-        /// What a browser posts from a page: hidden and text inputs, ticked boxes and radio buttons,
-        /// the chosen option of each list (else its first); fields whose name ends with one of the
-        /// given names take the given value (a box or radio group named but not set is left out).
+        /// Posts the page back as its control (the name's end) does, with the given fields (name
+        /// endings and values), and follows the redirect.
         /// </summary>
-        private static List<KeyValuePair<string, string>> Form(string page, string target, IDictionary<string, string> set)
+        private static string Post(HttpClient client, ref string url, string page, string control, params string[] fields)
         {
-            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
-            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
-            {
-                string type = Regex.Match(input.Value, "type=\"([^\"]*)\"").Groups[1].Value, value = Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value;
-                if (type == "hidden" || type == "text" || (type == "checkbox" || type == "radio") && input.Value.Contains("checked=\"checked\""))
-                    form.Add(new KeyValuePair<string, string>(Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value, WebUtility.HtmlDecode(value.Length == 0 && type == "checkbox" ? "on" : value)));
-            }
-            foreach (Match select in Regex.Matches(page, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-            {
-                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
-                form.Add(new KeyValuePair<string, string>(select.Groups[1].Value, WebUtility.HtmlDecode((option.Success ? option : Regex.Match(select.Groups[2].Value, "value=\"([^\"]*)\"")).Groups[1].Value)));
-            }
-            form.RemoveAll(f => f.Key == "__EVENTTARGET" || set.Keys.Any(k => f.Key.EndsWith(k)));
-            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", target));
-            foreach (KeyValuePair<string, string> field in set.Where(s => s.Value != null))
-                form.Add(new KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*" + Regex.Escape(field.Key) + ")\"").Groups[1].Value, field.Value));
-            return form;
-        }
-
-        /// <summary>
-        /// Posts the page back as its control (the name's end) does, and follows the redirect.
-        /// </summary>
-        private static string Post(HttpClient client, ref string url, string page, string control, string argument = "", Dictionary<string, string> set = null)
-        {
-            set = set ?? new Dictionary<string, string>();
-            set["__EVENTARGUMENT"] = argument;
-            string target = Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(control) + ")&#39;").Groups[1].Value;
-            HttpResponseMessage answer = client.PostAsync(url, new FormUrlEncodedContent(Form(page, target, set))).Result;
+            HttpResponseMessage answer = SiteFixture.PostBack(client, url, page, control, fields);
             Assert.True(answer.StatusCode == HttpStatusCode.Found, url + " answered " + answer.StatusCode + ": " + answer.Content.ReadAsStringAsync().Result);
             url = answer.Headers.Location.OriginalString.TrimStart('/');
             return client.GetStringAsync(url).Result;
@@ -83,20 +55,19 @@ namespace welnoRen.Tests
         public void J22_TheGridShowsFortyRecordsAPageAndTheFormRefusesABadAddress()
         {
             ListRecordJobTests.Make("ListGrid", Enumerable.Range(1, 45).Select(i => new[] { "m" + i + "@example.org", "M" + i }));
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string url = List("ListGrid") + "&p=2";
                 string page = client.GetStringAsync(url).Result;
                 Assert.Equal(new[] { "m41@example.org", "m42@example.org", "m43@example.org", "m44@example.org", "m45@example.org" },
                     Regex.Matches(page, @"m\d+@example\.org").Cast<Match>().Select(m => m.Value).ToArray());
 
-                page = Post(client, ref url, page, "_wpRecords", "add");
+                page = Post(client, ref url, page, "_wpRecords", "__EVENTARGUMENT", "add");
                 Assert.StartsWith("record.aspx?", url);
                 string form = url;
-                Post(client, ref url, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl01$v$innerCtrl", "zoe(at)example.org" }, { "ctl02$v$innerCtrl", "Zoe" } });
+                Post(client, ref url, page, "_sb$ctl00", "ctl01$v$innerCtrl", "zoe(at)example.org", "ctl02$v$innerCtrl", "Zoe");
                 Assert.StartsWith("error.aspx?", url);
-                Post(client, ref form, page, "_sb$ctl00", "", new Dictionary<string, string> { { "ctl01$v$innerCtrl", "zoe@example.org" }, { "ctl02$v$innerCtrl", "Zoe" } });
+                Post(client, ref form, page, "_sb$ctl00", "ctl01$v$innerCtrl", "zoe@example.org", "ctl02$v$innerCtrl", "Zoe");
                 Assert.StartsWith("list.aspx?", form);
             }
             Assert.Equal(46, Emails("ListGrid").Length);
@@ -106,18 +77,18 @@ namespace welnoRen.Tests
         /// <summary>
         /// Chooses for each field of the list the source's column of its name.
         /// </summary>
-        private static Dictionary<string, string> ByName(string page)
+        private static string[] ByName(string page)
         {
-            Dictionary<string, string> mapping = new Dictionary<string, string>();
+            List<string> mapping = new List<string>();
             foreach (Match row in Regex.Matches(page, "<tr class=\"rpt[a-z]*item\">(.*?)</tr>", RegexOptions.Singleline))
             {
                 Match select = Regex.Match(row.Value, "name=\"([^\"]*_ddlFields)\"");
                 string field = Regex.Replace(row.Groups[1].Value.Split(new[] { "<select" }, 2, System.StringSplitOptions.None)[0], "<[^>]*>|&nbsp;|\\s", "");
                 Match column = Regex.Match(row.Value, "<option (?:selected=\"selected\" )?value=\"(\\d+)\">" + Regex.Escape(field) + "</option>");
                 if (select.Success && column.Success)
-                    mapping[select.Groups[1].Value] = column.Groups[1].Value;
+                    mapping.AddRange(new[] { select.Groups[1].Value, column.Groups[1].Value });
             }
-            return mapping;
+            return mapping.ToArray();
         }
 
         [SiteFact]
@@ -131,16 +102,15 @@ namespace welnoRen.Tests
                 File.WriteAllText(Path.Combine(mailing.ProjectDirectory, "newcomers.csv"),
                     "Email,FirstName,MemberNo\r\nfrank@example.org,Frank,M-100\r\ngrace@example.org,Grace,M-200\r\nhenry@example.org,Henry,M-100\r\n,Ivy,M-300\r\n");
             }
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string url = List("ListImport");
-                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpTools", "importreceivers");
-                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_dplSources", "Text" } });
-                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_fb", "newcomers.csv" } });
-                page = Post(client, ref url, page, "_btNext", "", new Dictionary<string, string> { { "_lstField", null } });
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpTools", "__EVENTARGUMENT", "importreceivers");
+                page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
+                page = Post(client, ref url, page, "_btNext", "_fb", "newcomers.csv");
+                page = Post(client, ref url, page, "_btNext", "_lstField", null);
                 Assert.StartsWith("DataSourceWizard/importreceivers.aspx?", url);
-                page = Post(client, ref url, page, "_btNext", "", ByName(page));
+                page = Post(client, ref url, page, "_btNext", ByName(page));
 
                 Assert.Contains("Records imported: 2. Errors: 1.", page);
                 Assert.Matches("<td>3</td><td>[^<]*UNIQUE[^<]*MemberNo</td>", page);
@@ -152,12 +122,11 @@ namespace welnoRen.Tests
         public void J26_TheAddressCheckListsTheBadAddressesThenDeletesThem()
         {
             ListRecordJobTests.Make("ListAddresses", ListRecordJobTests.People);
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string url = "listcheckaddr.aspx?mlg=acme%5cListAddresses&type=receiver&listname=Receivers+list", start = url;
                 string page = client.GetStringAsync(url).Result;
-                string withEmpty = Post(client, ref start, page, "_btNext", "", new Dictionary<string, string> { { "_chkEmpty", null } });
+                string withEmpty = Post(client, ref start, page, "_btNext", "_chkEmpty", null);
                 Assert.Contains(">Fay<", withEmpty);
 
                 page = Post(client, ref url, page, "_btNext");
@@ -176,13 +145,12 @@ namespace welnoRen.Tests
         public void AddressesEditedByHandGoToTheirOwnRecords()
         {
             ListRecordJobTests.Make("ListEdited", ListRecordJobTests.People.Take(4));
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string url = "listcheckaddr.aspx?mlg=acme%5cListEdited&type=receiver&listname=Receivers+list";
-                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_btNext", "", new Dictionary<string, string> { { "$action", "_rbEdit" } });
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_btNext", "$action", "_rbEdit");
                 string eve = Regex.Match(page, "value=\"eve@@example\" name=\"[^\"]*(\\$ctl\\d+\\$innerCtrl)\"").Groups[1].Value;
-                Post(client, ref url, page, "_btSave", "", new Dictionary<string, string> { { eve, "eve@example.org" } });
+                Post(client, ref url, page, "_btSave", eve, "eve@example.org");
             }
             Assert.Equal(new[] { "carol@example.org", "bob@example.org", "not-an-address", "eve@example.org" }, Emails("ListEdited"));
         }
@@ -191,16 +159,15 @@ namespace welnoRen.Tests
         public void J27_TheDuplicateCheckGroupsTheRecordsByValueAndKeepsTheTickedOne()
         {
             ListRecordJobTests.Make("ListDuplicates", ListRecordJobTests.People.Concat(new[] { new[] { "bob@example.org", "Robert" } }));
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string url = "listcheckdupl.aspx?mlg=acme%5cListDuplicates&type=receiver&listname=Receivers+list";
                 string page = Post(client, ref url, client.GetStringAsync(url).Result, "_btNext");
                 Assert.StartsWith("listcheckduplconfirm.aspx?", url);
                 Assert.Equal(new[] { "ann@example.org", "rb_5", "rb_6", "bob@example.org", "rb_2", "rb_8" },
                     Regex.Matches(page, "[a-z]+@example\\.org(?=\\s*<br />)|(?<=id=\"[^\"]*_)rb_\\d+(?=\")").Cast<Match>().Select(m => m.Value).ToArray());
 
-                page = Post(client, ref url, page, "_btSave", "", new Dictionary<string, string> { { "ann@example.org", "rb_6" } });
+                page = Post(client, ref url, page, "_btSave", "ann@example.org", "rb_6");
                 Assert.Contains("No two records share a value of the field Email now.", page);
             }
             using (Server server = ServerManager.CreateInstance())
