@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
-using System.Text.RegularExpressions;
 using welnoRen.Model;
 using Xunit;
 
@@ -30,14 +28,7 @@ namespace welnoRen.Tests
         /// </summary>
         private static string PostBack(HttpClient client, string url, string target, params string[] fields)
         {
-            string page = client.GetStringAsync(url).Result;
-            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
-            foreach (string hidden in new[] { "__VIEWSTATE", "__EVENTVALIDATION" })
-                form.Add(new KeyValuePair<string, string>(hidden, Regex.Match(page, "name=\"" + hidden + "\" id=\"" + hidden + "\" value=\"([^\"]*)\"").Groups[1].Value));
-            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + Regex.Escape(target) + ")&#39;").Groups[1].Value));
-            for (int i = 0; i < fields.Length; i += 2)
-                form.Add(new KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*" + Regex.Escape(fields[i]) + ")\"").Groups[1].Value, fields[i + 1]));
-            HttpResponseMessage answer = client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
+            HttpResponseMessage answer = SiteFixture.PostBack(client, url, client.GetStringAsync(url).Result, target, fields);
             Assert.Equal(HttpStatusCode.Found, answer.StatusCode);
             return Uri.UnescapeDataString(answer.Headers.Location.OriginalString.Replace('+', ' '));
         }
@@ -52,9 +43,8 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
                 server.Accounts["acme"].CreateMailing("Header page");
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 const string url = "header.aspx?mlg=acme%5cHeader+page";
                 Assert.Contains("error.aspx?", PostBack(client, url, "$_sb$Save", "$_txtFrom", "Ann Lee <ann@example.org>", "$_txtReplyTo", "no address"));
                 Assert.Contains("msg=The e-mail address is not valid.", PostBack(client, url, "$_sb$Save", "$_txtFrom", "ann@@example"));
@@ -77,9 +67,8 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
                 server.Accounts["acme"].CreateMailing("Mailer page");
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 const string url = "mailer.aspx?mlg=acme%5cMailer+page";
                 string refused = PostBack(client, url, "$_sb$Save", "$_txtRetriesMax", "5");
                 Assert.Contains("msg=Select at least one outgoing queue, or check All available queues.", refused);
@@ -106,9 +95,8 @@ namespace welnoRen.Tests
                 mailing.Dialing.Transformations.Add(new DialingTransformation("0#########", "+33#########"));
                 mailing.Save();
             }
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string project = client.GetStringAsync("project.aspx?mlg=acme%5cLicensed+tabs").Result;
                 Assert.Contains("/header.aspx?", project);
                 foreach (string hidden in new[] { "/smime.aspx?", "/dialing.aspx?", "/sms.aspx?", "/messagestatistics.aspx?" })

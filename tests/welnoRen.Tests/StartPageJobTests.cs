@@ -1,9 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using System.Net.Mail;
-using System.Text.RegularExpressions;
 using welnoRen.Model;
 using welnoRen.Model.Exceptions;
 using Xunit;
@@ -87,20 +84,19 @@ namespace welnoRen.Tests
         [SiteFact]
         public void J6_AChosenThemeIsTheOneTheNextPageUses()
         {
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string page = client.GetStringAsync("theme.aspx").Result;
                 Assert.Contains("App_Themes/BasicBlue/BasicBlue.css", page);
 
                 // Choosing in the list shows the theme before it is saved.
-                HttpResponseMessage chosen = Post(client, "theme.aspx", page, @"\$_lstTheme", "_lstTheme", "BasicGray");
+                HttpResponseMessage chosen = SiteFixture.PostBack(client, "theme.aspx", page, "$_lstTheme", "_lstTheme", "BasicGray");
                 Assert.Equal("/theme.aspx?theme=BasicGray", chosen.Headers.Location.OriginalString);
                 page = client.GetStringAsync("theme.aspx?theme=BasicGray").Result;
                 Assert.Contains("App_Themes/BasicGray/BasicGray.css", page);
                 Assert.DoesNotContain("BasicGray", client.GetStringAsync("default.aspx").Result);
 
-                HttpResponseMessage saved = Post(client, "theme.aspx?theme=BasicGray", page, @"\$_sb\$Save", "_lstTheme", "BasicGray");
+                HttpResponseMessage saved = SiteFixture.PostBack(client, "theme.aspx?theme=BasicGray", page, "$_sb$Save", "_lstTheme", "BasicGray");
                 Assert.Equal("/default.aspx", saved.Headers.Location.OriginalString);
 
                 string next = client.GetStringAsync("default.aspx").Result;
@@ -121,13 +117,12 @@ namespace welnoRen.Tests
             foreach (string file in Directory.GetFiles(Path.Combine(repo, "engine", "samples", "Newsletter")))
                 File.Copy(file, Path.Combine(samples, Path.GetFileName(file)), true);
 
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string page = client.GetStringAsync("sample.aspx").Result;
                 Assert.Contains("A monthly newsletter", page);
 
-                HttpResponseMessage opened = Post(client, "sample.aspx", page, @"\$_sb\$ctl00", @"_rpt\$ctl01\$_chk", "on");
+                HttpResponseMessage opened = SiteFixture.PostBack(client, "sample.aspx", page, "$_sb$ctl00", "_rpt$ctl01$_chk", "on");
                 Assert.Equal("/project.aspx?mlg=acme%5cNewsletter", opened.Headers.Location.OriginalString);
             }
             using (Server server = ServerManager.CreateInstance())
@@ -136,21 +131,6 @@ namespace welnoRen.Tests
                 Assert.Equal("A monthly newsletter: an HTML body greeting each receiver by first name.", mailing.Project.Description);
                 Assert.Equal("HTML body", mailing.Contents[0].Name);
             }
-        }
-
-        /// <summary>
-        /// Posts a page's form back as a click on the control whose postback target ends with
-        /// target, with one field (named by the end of its name) set.
-        /// </summary>
-        private static HttpResponseMessage Post(HttpClient client, string url, string page, string target, string field, string value)
-        {
-            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
-            foreach (Match hidden in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                if (hidden.Groups[1].Value != "__EVENTTARGET")
-                    form.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
-            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", Regex.Match(page, @"__doPostBack\(&#39;([^&]*" + target + ")&#39;").Groups[1].Value));
-            form.Add(new KeyValuePair<string, string>(Regex.Match(page, "name=\"([^\"]*" + field + ")\"").Groups[1].Value, value));
-            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result;
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Text.RegularExpressions;
 using welnoRen.Model;
 using Xunit;
 
@@ -49,14 +48,7 @@ namespace welnoRen.Tests
         private static HttpResponseMessage Post(HttpClient client, string url, string button, params string[] fields)
         {
             string page = Send(() => client.GetAsync(url).Result).Content.ReadAsStringAsync().Result;
-            Func<string, string> name = end => Regex.Match(page, "(?:name=\"|__doPostBack\\(&#39;)([^\"&]*\\$" + Regex.Escape(end) + ")[\"&]").Groups[1].Value;
-            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
-            foreach (string hidden in new[] { "__VIEWSTATE", "__EVENTVALIDATION" })
-                form.Add(new KeyValuePair<string, string>(hidden, WebUtility.HtmlDecode(Regex.Match(page, "id=\"" + hidden + "\" value=\"([^\"]*)\"").Groups[1].Value)));
-            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", name(button)));
-            for (int i = 0; i < fields.Length; i += 2)
-                form.Add(new KeyValuePair<string, string>(name(fields[i]), fields[i + 1]));
-            return Send(() => client.PostAsync(url, new FormUrlEncodedContent(form)).Result);
+            return Send(() => SiteFixture.PostBack(client, url, page, button, fields));
         }
 
         /// <summary>
@@ -65,9 +57,8 @@ namespace welnoRen.Tests
         /// </summary>
         private Dictionary<string, string> ExportCsv(string mailing, string fileName)
         {
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 HttpResponseMessage next = Post(client, "statisticsexportformat.aspx?mlg=acme%5c" + Uri.EscapeDataString(mailing), "_btNext", "format", "rbCsv");
                 Assert.StartsWith("/statisticsexporttype.aspx", next.Headers.Location.OriginalString);
                 next = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btNext", "chkDataDeliveries", "on", "chkDataOpens", "on", "chkDataClicks", "on");
