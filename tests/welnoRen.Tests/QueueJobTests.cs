@@ -220,15 +220,13 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
                 QueueJobTests.WithThreeReceivers(server, "Queue pages");
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string queues = client.GetStringAsync("queues.aspx?mlg=acme%5cQueue+pages&type=queues").Result;
                 Assert.Contains("Outbox</a></td><td>0</td>", queues.Replace("\n", string.Empty));
 
                 // The render's Start, as the browser posts it from the update panel.
-                var form = Regex.Matches(queues, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
-                    .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+                var form = SiteFixture.Form(queues);
                 form["__EVENTTARGET"] = "ctl00$ctl00$_plhMaster$_plhRight$_wpRender";
                 form["__EVENTARGUMENT"] = "StartRender";
                 form["ctl00$ctl00$sm"] = "ctl00$ctl00$_plhMaster$_plhRight$RenderMailerPanel|" + form["__EVENTTARGET"];

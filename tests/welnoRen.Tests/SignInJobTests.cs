@@ -40,9 +40,8 @@ namespace welnoRen.Tests
         {
             using (Server server = ServerManager.CreateInstance())
                 server.Accounts["acme"].CreateMailing("Site news");
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 string start = client.GetStringAsync("default.aspx").Result;
                 Assert.Contains("Account acme:", start);
                 Assert.Contains("<a href=\"project.aspx?mlg=acme%5cSite+news\">Site news</a>", start);
