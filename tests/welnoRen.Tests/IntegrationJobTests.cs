@@ -50,9 +50,8 @@ namespace welnoRen.Tests
                 mailing.Contents.Add(new FileContent { Name = "Terms", FileName = @"%ProjectDir%\terms.pdf", ContentType = "application/pdf" });
                 mailing.Save();
             }
-            using (HttpClient client = _site.NewClient())
+            using (HttpClient client = _site.SignedInClient())
             {
-                _site.SignIn(client, "welnoren");
                 Assert.Contains("$_sb$Save", client.GetStringAsync("content.aspx?mlg=acme%5cAttached&type=content&q=HTML+body&tab=edit").Result);
                 // Its Save and Save and preview did nothing but show the page again.
                 string page = client.GetStringAsync("content.aspx?mlg=acme%5cAttached&type=content&q=Terms&tab=edit").Result;
