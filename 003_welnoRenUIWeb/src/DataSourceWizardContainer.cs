@@ -498,8 +498,8 @@ namespace welnoRen.UI.Web
 			if (type == welnoRen.Model.ListType.Receivers)
 			{
 				list = new welnoRen.Model.ReceiversList(Common.GetCurrentMailing(), Name, sConnectionString, SqlQuery);
-				((welnoRen.Model.ReceiversList)list).FirstNameColumn = FirstNameColumn;
-				((welnoRen.Model.ReceiversList)list).LastNameColumn = LastNameColumn;
+				((welnoRen.Model.ReceiversList)list).FirstNameColumn = FirstNameColumn ?? new welnoRen.Model.Data.Column(string.Empty);
+				((welnoRen.Model.ReceiversList)list).LastNameColumn = LastNameColumn ?? new welnoRen.Model.Data.Column(string.Empty);
 			}
 			else
 				list = new welnoRen.Model.BlackList(Common.GetCurrentMailing(), Name, sConnectionString, SqlQuery);

@@ -171,6 +171,9 @@ namespace ADODB
             sql = Regex.Replace(sql, @"^\s*DROP\s+INDEX\s+(" + Name + @")\s+ON\s+" + Name + @"\s*;?\s*$", "DROP INDEX $1", options);
             if (!Regex.IsMatch(sql, @"^\s*(CREATE|ALTER)\s+TABLE\b", options))
                 return sql;
+            // Jet refuses a column with an empty name, which SQLite would make.
+            if (Regex.IsMatch(sql, @"(?:[(,]|\bADD(?:\s+COLUMN)?)\s*\[\s*\]", options))
+                throw new COMException("Syntax error in field definition.", E_FAIL);
             // A column typed AUTOINCREMENT (or COUNTER) becomes INTEGER: as the PRIMARY KEY, SQLite
             // numbers it itself. MEMO becomes TEXT, so that long text keeps text affinity.
             sql = Regex.Replace(sql, @"(?<=(?:[(,]|\bADD(?:\s+COLUMN)?)\s*" + Name + @"\s+)(AUTOINCREMENT|COUNTER|MEMO)\b",

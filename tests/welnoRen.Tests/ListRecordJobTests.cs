@@ -166,5 +166,35 @@ namespace welnoRen.Tests
                 Assert.Equal("Email", list.EmailColumn.Name);
             }
         }
+
+        [Fact]
+        public void TheTableOfAListIsFoundInEachFormOfItsQuery()
+        {
+            Make("ListQueries", People.Take(1));
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts["acme"].Mailings["ListQueries"];
+                Func<string, string> table = sql => mailing.DatabaseManager.GetQueryInfo(mailing.Receivers[0].ConnectionString, sql).GetUniqueTableName();
+
+                Assert.Equal("Contacts", table("SELECT * FROM [Contacts]"));
+                Assert.Equal("Contacts", table("SELECT * FROM `Contacts`"));
+                Assert.Equal("Contacts", table("SELECT * FROM \"Contacts\""));
+                Assert.Equal("Contacts", table("SELECT * FROM Contacts"));
+                Assert.Equal("", table("SELECT * FROM Contacts WHERE Email IS NULL"));
+            }
+        }
+
+        [Fact]
+        public void AColumnWithAnEmptyNameIsRefused()
+        {
+            Make("ListEmptyColumn", People.Take(1));
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts["acme"].Mailings["ListEmptyColumn"];
+                ReceiversList list = mailing.Receivers[0];
+                Assert.Throws<System.Runtime.InteropServices.COMException>(() => mailing.ListManager.GetMilList(list).GetColumnFactory(list).CreateColumn("", ColumnDataType.Text));
+                Assert.Equal(4, mailing.ListManager.RefreshList(list, true).Fields.Count);
+            }
+        }
     }
 }

@@ -74,6 +74,30 @@ namespace welnoRen.Tests
             Assert.Equal("zoe@example.org", Emails("ListGrid").Last());
         }
 
+        [SiteFact]
+        public void AListMadeByTheWizardWithNoLastNameColumnOpensAtOnce()
+        {
+            ListRecordJobTests.Make("ListNoLastName", ListRecordJobTests.People.Take(1));
+            using (Server server = ServerManager.CreateInstance())
+                File.WriteAllText(Path.Combine(server.Accounts["acme"].Mailings["ListNoLastName"].ProjectDirectory, "members.csv"), "Email,FirstName,LastName\r\nada@example.org,Ada,Lovelace\r\n");
+            using (HttpClient client = _site.SignedInClient())
+            {
+                string url = "lists.aspx?mlg=acme%5cListNoLastName&type=receivers";
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpLists", "__EVENTARGUMENT", "add");
+                page = Post(client, ref url, page, "_btNext", "_txtName", "Members");
+                page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
+                page = Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+                page = Post(client, ref url, page, "_btNext", "_lstField", null);
+                page = Post(client, ref url, page, "_btNext", "_ddlFirstName", "FirstName", "_ddlLastName", "");
+                page = Post(client, ref url, page, "_btNext");
+                Post(client, ref url, page, "_sb$Save");
+
+                HttpResponseMessage list = client.GetAsync(List("ListNoLastName").Replace("Receivers+list", "Members")).Result;
+                Assert.Equal(HttpStatusCode.OK, list.StatusCode);
+                Assert.Contains("ada@example.org", list.Content.ReadAsStringAsync().Result);
+            }
+        }
+
         /// <summary>
         /// Chooses for each field of the list the source's column of its name.
         /// </summary>

@@ -58,17 +58,17 @@ namespace welnoRen.Model.Data
 
       int ndxEnd;
 
-      // Only '[' or '`' opens a quoted name; any other first character means an unquoted name
+      // '[', '`' or '"' opens a quoted name; any other first character means an unquoted name
       // ending at a space, ';' or a line break.
-      if (!Char.IsLetterOrDigit (beginQuote) && (beginQuote == '[' || beginQuote == '`'))
+      if (!Char.IsLetterOrDigit (beginQuote) && (beginQuote == '[' || beginQuote == '`' || beginQuote == '"'))
       { 
         if (beginQuote == '[')
         {
           endQuote = ']';
         } 
-        else if (beginQuote == '`')
+        else if (beginQuote == '`' || beginQuote == '"')
         {
-          endQuote = '`';
+          endQuote = beginQuote;
         }
         else
         {
@@ -87,7 +87,7 @@ namespace welnoRen.Model.Data
         }
       }
 
-      string s4 = (ndxEnd == s2.Length) ? s2 : s2.Substring (ndxEnd + 1);
+      string s4 = (ndxEnd == s2.Length) ? string.Empty : s2.Substring (ndxEnd + 1);
 
       for (int i = 0; i < s4.Length; i++)
       {
