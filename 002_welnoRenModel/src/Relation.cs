@@ -5,8 +5,9 @@ namespace welnoRen.Model
 {
 	/// <summary>
 	/// A relation of a condition or filter, such as "is" or "contains". It is saved in the
-	/// "relation" attribute as the name of its RelationType; text that names no relation, an
-	/// empty attribute included, gives Unknown.
+	/// "relation" attribute as the name of its RelationType; a field saved with no relation is an
+	/// assignment, which takes its value as Is does, and other text that names no relation gives
+	/// Unknown.
 	/// </summary>
 	[Serializable]
 	public sealed class Relation
@@ -22,8 +23,9 @@ namespace welnoRen.Model
 		{
 			RelationType type;
 			// Enum.TryParse also accepts numbers, so only names are let through.
-			if (string.IsNullOrEmpty(stringValue) || !char.IsLetter(stringValue[0])
-				|| !Enum.TryParse(stringValue.Trim(), true, out type))
+			if (string.IsNullOrEmpty(stringValue))
+				type = RelationType.Is;
+			else if (!char.IsLetter(stringValue[0]) || !Enum.TryParse(stringValue.Trim(), true, out type))
 				type = RelationType.Unknown;
 			_type = type;
 		}

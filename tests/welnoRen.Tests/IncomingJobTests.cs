@@ -136,6 +136,46 @@ namespace welnoRen.Tests
             Assert.Equal("Unsubscribed", Assert.IsType<MoveMessageAction>(rule.Actions[1]).Folder);
         }
 
+        [Fact]
+        public void RecordActionsKeepTheValuesOfTheirFieldsWhenReadAndSavedAgain()
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts[Account].CreateMailing("Subscribe", false, true, false, false, null, null, null);
+                AddRecordAction add = new AddRecordAction { Type = RecordActionListType.Receivers, ListName = mailing.Receivers[0].Name };
+                add.InsertFields.Add(Assigned("Email", new BodyFieldValue("Email")));
+                UpdateRecordAction update = new UpdateRecordAction { Type = RecordActionListType.Receivers, ListName = mailing.Receivers[0].Name };
+                update.WhereFields.Add(SenderIsInField("Email"));
+                update.UpdateFields.Add(Assigned("FirstName", new DynamicValue(DynamicValueType.FromFirstName)));
+                IncomingRule rule = new IncomingRule { Name = "Subscribe" };
+                rule.Actions.Add(add);
+                rule.Actions.Add(update);
+                mailing.MessageProcessor.IncomingRules.Add(rule);
+                mailing.Save();
+            }
+            // A new session reads the rule and saves the mailing again.
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing mailing = server.Accounts[Account].Mailings["Subscribe"];
+                Assert.Single(mailing.MessageProcessor.IncomingRules);
+                mailing.Save();
+            }
+
+            IncomingRule read = Reloaded("Subscribe").MessageProcessor.IncomingRules["Subscribe"];
+            Assert.Equal("body:Email", Assert.IsAssignableFrom<ColumnCondition>(Assert.Single(Assert.IsType<AddRecordAction>(read.Actions[0]).InsertFields)).Value.StringValue);
+            UpdateRecordAction updated = Assert.IsType<UpdateRecordAction>(read.Actions[1]);
+            AssertSenderIsInField("Email", updated.WhereFields);
+            Assert.Equal("dynamic:FromFirstName", Assert.IsAssignableFrom<ColumnCondition>(Assert.Single(updated.UpdateFields)).Value.StringValue);
+        }
+
+        private static ColumnCondition Assigned(string field, FieldValue value)
+        {
+            ColumnCondition condition = ColumnCondition.GetColumnCondition(new FieldType("VarWChar"));
+            condition.FieldName = field;
+            condition.Value = value;
+            return condition;
+        }
+
         private static ColumnCondition SenderIsInField(string field)
         {
             ColumnCondition condition = ColumnCondition.GetColumnCondition(new FieldType("VarWChar"));

@@ -14,8 +14,6 @@ namespace welnoRen.Tests
         }
 
         [Theory]
-        [InlineData("")]
-        [InlineData(null)]
         [InlineData("bogus")]
         [InlineData("3")]
         public void UnreadableAttributeGivesUnknownWithoutValue(string attribute)
