@@ -38,7 +38,8 @@ namespace ExpertPdf.HtmlToPdf
             s = Regex.Replace(s, @"\s+", " ");
             s = Regex.Replace(s, @"<(br|/p|/div|/tr|/h\d|/li|/table)\b[^>]*>", "\n", RegexOptions.IgnoreCase);
             s = Regex.Replace(s, @"<(/td|/th)\b[^>]*>", "  ", RegexOptions.IgnoreCase);
-            s = WebUtility.HtmlDecode(Regex.Replace(s, "<[^>]*>", ""));
+            // A tag ends at the first '>' outside its quoted attribute values.
+            s = WebUtility.HtmlDecode(Regex.Replace(s, "<(?:[^>\"']|\"[^\"]*\"|'[^']*')*>", ""));
             return Regex.Replace(s, @"\n[ \t]*(\n[ \t]*)+", "\n\n").Trim();
         }
 

@@ -52,23 +52,31 @@ namespace welnoRen.Tests
         }
 
         /// <summary>
-        /// Runs the wizard for the CSV of every data part over all messages; answers the files of
-        /// the zip by name.
+        /// Runs the wizard for a format (its radio button) with every data part ticked, over all
+        /// messages; answers the download's bytes.
         /// </summary>
-        private Dictionary<string, string> ExportCsv(string mailing, string fileName)
+        private byte[] Export(string mailing, string format, string fileName, string extension)
         {
             using (HttpClient client = _site.SignedInClient())
             {
-                HttpResponseMessage next = Post(client, "statisticsexportformat.aspx?mlg=acme%5c" + Uri.EscapeDataString(mailing), "_btNext", "format", "rbCsv");
+                HttpResponseMessage next = Post(client, "statisticsexportformat.aspx?mlg=acme%5c" + Uri.EscapeDataString(mailing), "_btNext", "format", format);
                 Assert.StartsWith("/statisticsexporttype.aspx", next.Headers.Location.OriginalString);
                 next = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btNext", "chkDataDeliveries", "on", "chkDataOpens", "on", "chkDataClicks", "on");
                 next = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btNext", "filter", "rbDefault");
                 HttpResponseMessage download = Post(client, next.Headers.Location.OriginalString.TrimStart('/'), "btDownload", "txtFileName", fileName);
                 Assert.Equal(HttpStatusCode.OK, download.StatusCode);
-                Assert.Equal(fileName + ".zip", download.Content.Headers.ContentDisposition.FileName.Trim('"'));
-                using (ZipArchive zip = new ZipArchive(new MemoryStream(download.Content.ReadAsByteArrayAsync().Result)))
-                    return zip.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open(), Encoding.UTF8).ReadToEnd());
+                Assert.Equal(fileName + extension, download.Content.Headers.ContentDisposition.FileName.Trim('"'));
+                return download.Content.ReadAsByteArrayAsync().Result;
             }
+        }
+
+        /// <summary>
+        /// The CSV of every data part; answers the files of the zip by name.
+        /// </summary>
+        private Dictionary<string, string> ExportCsv(string mailing, string fileName)
+        {
+            using (ZipArchive zip = new ZipArchive(new MemoryStream(Export(mailing, "rbCsv", fileName, ".zip"))))
+                return zip.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open(), Encoding.UTF8).ReadToEnd());
         }
 
         [SiteFact]
@@ -91,6 +99,15 @@ namespace welnoRen.Tests
             string[] clicks = files["clicks.csv"].Trim().Split('\n');
             Assert.Equal(2, clicks.Length);
             Assert.Contains(",http://x.test/offer,Offer,html,ann@x.test,", clicks[1]);
+        }
+
+        [SiteFact]
+        public void APdfExportHoldsTheRowsOfTheDataParts()
+        {
+            using (Server server = ServerManager.CreateInstance())
+                TrackedMailing.Send(server, "Printed", "ann@x.test");
+
+            Assert.Contains("ann@x.test", Encoding.ASCII.GetString(Export("Printed", "rbPdf", "Printed report", ".pdf")));
         }
 
         [SiteFact]

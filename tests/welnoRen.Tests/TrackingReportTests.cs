@@ -49,5 +49,20 @@ namespace welnoRen.Tests
                 Assert.Equal(0.5f, report.PerDomain["y.test"].Failed.Rate, 3);
             }
         }
+
+        [Fact]
+        public void ReportsOverAFilterWithBlankConditionsCountEveryMessage()
+        {
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Tracking tracking = TrackedMailing.Send(server, "Blank conditions", "ann@x.test", "bob@x.test").Statistics.Tracking;
+                Reports reports = tracking.GetReports();
+                DeliveriesReportFilter filter = new DeliveriesReportFilter(tracking.FirstMessageSentDate);
+                filter.Matches.Add(new ColumnMatch());
+
+                Assert.Equal(2, reports.GetDeliveriesReport(filter).Sent.Value);
+                Assert.Equal(2, reports.GetTotalReceivers(filter));
+            }
+        }
     }
 }

@@ -62,11 +62,11 @@ namespace welnoRen.Model.Tracking.Filtering
 
 		/// <summary>
 		/// Equal ranges and conditions give equal hashes whatever the kind of filter, so reports
-		/// share their receivers counts.
+		/// share their receivers counts. Blank conditions count for nothing, as in ToXml.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return _sent.GetHashCode() ^ _matches.GetHashCode();
+			return _sent.GetHashCode() ^ new ColumnMatchCollection(_matches.FindAll(match => !match.IsEmpty)) { Operator = _matches.Operator }.GetHashCode();
 		}
 
 		internal virtual string ToXml()
