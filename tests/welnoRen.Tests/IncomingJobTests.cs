@@ -178,10 +178,8 @@ namespace welnoRen.Tests
 
         private static ColumnCondition SenderIsInField(string field)
         {
-            ColumnCondition condition = ColumnCondition.GetColumnCondition(new FieldType("VarWChar"));
-            condition.FieldName = field;
+            ColumnCondition condition = Assigned(field, new DynamicValue(DynamicValueType.FromEmail));
             condition.Relation = new Relation(RelationType.Is);
-            condition.Value = new DynamicValue(DynamicValueType.FromEmail);
             return condition;
         }
 
