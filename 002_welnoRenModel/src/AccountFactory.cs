@@ -41,7 +41,7 @@ namespace welnoRen.Model
                     // cached and is not reloaded.
                     if (_accounts == null)
                     {
-                        _accounts = new AccountDictionary();
+                        AccountDictionary accounts = new AccountDictionary();
                         string raw = _server.MilMailer.GetAccounts();
                         XmlHelper xhelp = new XmlHelper(raw, "xemill type=\"accounts\"");
                         XmlElement accountsNode = xhelp.RootNode as XmlElement;
@@ -59,12 +59,13 @@ namespace welnoRen.Model
                                     string aName = n.Value;
                                     // Names that differ only by case make Add throw, because of
                                     // the dictionary's comparer.
-                                    _accounts.Add(aName, new Account(aName, this));
+                                    accounts.Add(aName, new Account(aName, this));
                                     if (autoLoadOnlyFirstAccount)
                                         break;
                                 }
                             }
                         }
+                        _accounts = accounts;
                     }
                     return _accounts;
                 }
