@@ -58,9 +58,8 @@ namespace welnoRen.Model
                 if (String.Compare(name, charset.Name, true) == 0)
                     return charset.CodePage;
             }
-            // With no matching name, the current culture's LCID is returned. That is a locale id,
-            // not a code page.
-            return Thread.CurrentThread.CurrentCulture.LCID;
+            // With no matching name, the current culture's ANSI code page is returned.
+            return Thread.CurrentThread.CurrentCulture.TextInfo.ANSICodePage;
         }
 
         public Charset GetDefaultCharset()
