@@ -136,12 +136,13 @@ namespace welnoRen.Model
             string destDir = fullName.ToLower();
             string ret = null;
 
-            if (string.Compare(prjDir, destDir, true) == 0)
+            if (string.Compare(prjDir, destDir, true) == 0 || destDir == "%ProjectDir%".ToLower())
                 return "%ProjectDir%";
 
-            // This is a plain prefix test, so "C:\Proj2\a" also matches a project at "C:\Proj" and
-            // loses one character.
-            if (destDir.IndexOf(prjDir) == 0)
+            // The prefix must be followed by a separator, so "C:\Proj2\a" does not match a project
+            // at "C:\Proj".
+            if (destDir.IndexOf(prjDir) == 0 && destDir.Length > prjDir.Length &&
+                (destDir[prjDir.Length] == Path.DirectorySeparatorChar || destDir[prjDir.Length] == Path.AltDirectorySeparatorChar))
             {
                 ret = fullName.Substring(prjDir.Length + 1);
             }
