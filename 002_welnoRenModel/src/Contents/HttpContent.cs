@@ -253,7 +253,7 @@ namespace welnoRen.Model.Contents
 
     #region Load
     /// <summary>
-    /// Always returns true, even when base.Load fails or no HTTP element exists; in those cases
+    /// Returns false when base.Load fails. Returns true when no HTTP element exists; in that case
     /// only the HTTP settings are skipped.
     /// </summary>
     internal override bool Load (XmlNode node)
@@ -275,6 +275,10 @@ namespace welnoRen.Model.Contents
 
           Data.Load (httpNode);
         }
+      }
+      else
+      {
+        return false;
       }
 
       return true;
