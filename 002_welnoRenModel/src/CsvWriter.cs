@@ -121,9 +121,9 @@ namespace welnoRen.Model
             for (int i = 0; i < content.Length; i++)
             {
                 string text = content[i] != null ? content[i].ToString() : "";
-                // A field containing the separator or a double quote is quoted, and inner quotes
+                // A field containing the separator, a double quote or a line break is quoted, and inner quotes
                 // are doubled. Example: He said "hi", ok becomes "He said ""hi"", ok".
-                if (text.IndexOfAny(new char[]{Separator, '"'}) >= 0)
+                if (text.IndexOfAny(new char[]{Separator, '"', '\r', '\n'}) >= 0)
                     text = "\"" + text.Replace("\"", "\"\"") + "\"";
                 this.Write(text);
                 // Separators go only between fields, with no trailing one.
