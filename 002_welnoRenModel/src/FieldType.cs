@@ -24,8 +24,10 @@ namespace welnoRen.Model
 					return EditDataType.Boolean;
 				case DataTypeEnum.adCurrency:
 				case DataTypeEnum.adDouble:
-				// adDecimal and adNumeric are not listed here and so become Invalid, although
-				// GetClrTypeFromAdoType maps them to decimal.
+				// adDecimal and adNumeric are listed here as well, matching
+				// GetClrTypeFromAdoType, which maps them to decimal.
+				case DataTypeEnum.adDecimal:
+				case DataTypeEnum.adNumeric:
 				case DataTypeEnum.adVarNumeric:
 				case DataTypeEnum.adTinyInt:
 				case DataTypeEnum.adSingle:
