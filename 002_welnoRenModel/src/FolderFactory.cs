@@ -216,12 +216,13 @@ namespace welnoRen.Model
 		public void DeleteFolder(long folderId)
 		{
 			// Unknown ids are ignored; otherwise the store is asked to delete first and the local
-			// tree is then updated whatever the reply.
+			// tree is then updated unless the folder still has subfolders, which the store refuses.
 			if (FlatFolders.ContainsKey(folderId))
 			{
 				_mailing.QueryStore(string.Format("<query type=\"DeleteFolder\"><folderId>{0}</folderId></query>",
 			                                  folderId));
-				_DeleteFolder(folderId);
+				if (FlatFolders[folderId].Folders.Count == 0)
+					_DeleteFolder(folderId);
 			}
 		}
 

@@ -272,7 +272,7 @@ namespace welnoRenSrv
                     break;
                 case "DeleteFolder":
                     long folder = (long) query.Element("folderId");
-                    if (folder > Deleted)
+                    if (folder > Deleted && !Root.Elements("folder").Any(f => (long) f.Attribute("parent") == folder))
                     {
                         foreach (XElement message in Messages.Where(m => (long) m.Attribute("FolderID") == folder).ToList())
                             Remove(message);
