@@ -32,11 +32,11 @@ namespace welnoRen.Model
 							return string.Empty;
 						_script = StringUtility.GetDecodedString(data);
 					}
-					catch (Exception e)
+					catch (Exception)
 					{
-						// A read failure is not rethrown: the exception message becomes the script
-						// text, and GetBytes would then write that message out.
-						_script = e.Message;
+						// A read failure is rethrown and the script stays unloaded, so no other text
+						// stands in for it and GetBytes cannot write such text out.
+						throw;
 					}
 				}
 				return _script;
