@@ -35,11 +35,11 @@ namespace welnoRen.Model
 			{
 				foreach (var columnSelection in columnList.Value)
 				{
-					// This condition accepts every column, but the inner test still requires
-					// Selected, so the flag has no effect on the result.
+					// This condition accepts every column unless getSelectedOnly is set, in which
+					// case only selected columns are taken.
 					if (getSelectedOnly && columnSelection.Selected || !getSelectedOnly)
 					{
-						if (columnSelection.Selected && !uniqueDict.ContainsKey(columnSelection.Column.Name))
+						if (!uniqueDict.ContainsKey(columnSelection.Column.Name))
 							uniqueDict.Add(columnSelection.Column.Name, null);
 					}
 				}
