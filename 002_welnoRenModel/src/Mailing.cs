@@ -1012,6 +1012,7 @@ namespace welnoRen.Model
                     }
                     return _contents;
                 } catch (Exception) {
+                    _contents = null;
                     return new ContentCollection();
                 }
             }
