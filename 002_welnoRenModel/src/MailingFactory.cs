@@ -54,6 +54,9 @@ namespace welnoRen.Model
 		{
 			MailingDictionary mailings;
 
+			_account.OwnerServer.MailingClosed -= new MailingEventHandler(OwnerServer_MailingClosed);
+			_account.OwnerServer.MailingAdded -= new MailingEventHandler(OwnerServer_MailingAdded);
+
 			// The dictionary is detached under the lock, and the mailings are disposed outside it
 			// so Mailing.Dispose never runs while _lock is held.
 			lock (_lock)
@@ -203,7 +206,7 @@ namespace welnoRen.Model
 
             // The new mailing is read through Mailings, which turns pending names into Mailing
             // instances. This depends on MailingAdded having fired during CreateMailing.
-            Mailing mailing = Mailings[mailingName];
+            Mailing mailing = account.MailingFactory.Mailings[mailingName];
 
             //create an empty project
             mailing.ProjectDocument = new XmlHelper(XmlHelper.CreateEmptyXml());
