@@ -145,7 +145,7 @@ namespace welnoRen.Model
 				throw new ApplicationException(Resources.Resource.GetString("ErrEmptyMailRedirect"));
 
 			// The receivers and ids are put into the query through their ToString output.
-			_mailing.QueryStore(String.Format("<query type=\"RedirectMessages\"><receivers>{0}</receivers><messages><ids>{1}</ids></messages></query>", receivers, ids));
+			_mailing.QueryStore(String.Format("<query type=\"RedirectMessages\"><receivers>{0}</receivers><messages><ids>{1}</ids></messages></query>", System.Security.SecurityElement.Escape(receivers.ToString()), ids));
 		}
 
 		internal void RedirectMessages(Folder folder, MailAddressCollection receivers)
@@ -153,7 +153,7 @@ namespace welnoRen.Model
 			if (receivers == null || receivers.Count == 0)
 				throw new ApplicationException(Resources.Resource.GetString("ErrEmptyMailRedirect"));
 
-			_mailing.QueryStore(String.Format("<query type=\"RedirectMessages\"><receivers>{0}</receivers><messages><folderId>{1}</folderId></messages></query>", receivers, folder.ID));
+			_mailing.QueryStore(String.Format("<query type=\"RedirectMessages\"><receivers>{0}</receivers><messages><folderId>{1}</folderId></messages></query>", System.Security.SecurityElement.Escape(receivers.ToString()), folder.ID));
 		}
 
 		internal void MoveMessages(IntegerCollection ids, Folder destinationFolder)
