@@ -94,7 +94,8 @@ namespace welnoRen.Model
 					_columnsString = helper.GetValue(FieldsElement, String.Empty);
 					// Old projects are upgraded with opens and clicks tracking both turned on.
 					// Tracking may be null here if the account lacks view rights.
-					this.Tracking.Mode = TrackingMode.Opens | TrackingMode.Clicks;
+					if (this.Tracking != null)
+						this.Tracking.Mode = TrackingMode.Opens | TrackingMode.Clicks;
 				}
 			}
 			else
@@ -103,7 +104,8 @@ namespace welnoRen.Model
 				// missing element, means disabled.
 				RecordMessagesStatistics = helper.GetValue(EnabledElement, '0') == '1';
 				_columnsString = helper.GetValue(FieldsElement, String.Empty);
-				this.Tracking.Load(node);
+				if (this.Tracking != null)
+					this.Tracking.Load(node);
 			}
 
 			return true;
