@@ -326,7 +326,7 @@ namespace welnoRen.Model
                     return false;
                 // Unlike the list branch, the Ado branch keeps its connection string and query
                 // inside the condition's own DataSource element.
-                _connectionString = List.UnencryptConnectionString(connectionStringElement.InnerText, _password);
+                _connectionString = connectionStringElement.InnerText;
 
                 XmlElement sqlQueryElement = ds.SelectSingleNode(SqlQueryElement) as XmlElement;
                 if (sqlQueryElement == null)
@@ -365,8 +365,7 @@ namespace welnoRen.Model
                 ds.SetAttribute(TypeAttribute, AdoAttributeValue);
                 
                 XmlElement conStr = doc.CreateElement(ConnectionStringElement);
-                // This writes the in-memory value, which Load has already passed through
-                // UnencryptConnectionString.
+                // This writes the in-memory value, which Load keeps in its stored encrypted form.
                 conStr.InnerText = ConnectionString;
                 ds.AppendChild(conStr);
 
@@ -422,8 +421,7 @@ namespace welnoRen.Model
 
             if (Type == RecordActionListType.Ado)
             {
-                // The connection string is passed through UnencryptConnectionString again here,
-                // even though Load has already run it through once.
+                // The connection string is kept encrypted in memory and is decrypted here.
                 string decrypt = List.UnencryptConnectionString(ConnectionString, Password);
                 ret = mailing.DatabaseManager.GetQueryInfo(decrypt, SqlQuery).Columns;
             }
