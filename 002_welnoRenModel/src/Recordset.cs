@@ -395,7 +395,7 @@ namespace welnoRen.Model
                 // straight from the project list's connection string and query; any other COM
                 // error propagates unchanged.
                 if (e.ErrorCode == -1058404315)
-                    return GetMilList(projectList.ConnectionString, projectList.SqlQuery, forceRefresh);
+                    return GetMilList(Common.GetFullConnectionString(projectList.ConnectionString, _mailing), projectList.SqlQuery, forceRefresh);
 
                 throw;
             }
@@ -484,9 +484,8 @@ namespace welnoRen.Model
         {
             lock (_lock)
             {
-                // When the list is already at BOF, which also happens when it is empty, the
-                // position is left as it is.
-                if (!_milList.BOF)
+                // When the list is empty, i.e. at both BOF and EOF, the position is left as it is.
+                if (!_milList.BOF || !_milList.EOF)
                     _milList.position = 1;
             }
         }
@@ -672,6 +671,8 @@ namespace welnoRen.Model
                 // builds a new one. Both steps run inside this lock, and the lock can be taken
                 // again because the same thread already holds it.
                 Close();
+                _fields = null;
+                _writableFields = null;
                 _milList = RefreshMilList();
 
                 if (!_milList.BOF)
