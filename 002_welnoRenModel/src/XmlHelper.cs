@@ -452,8 +452,9 @@ namespace welnoRen.Model
 		/// </returns>
 		public Char GetValue(String xPath, Char defValue)
 		{
-			// An empty node text would make this index throw IndexOutOfRangeException.
-			return this.GetValue(xPath, defValue.ToString())[0];
+			// An empty node text gives the default.
+			String value = this.GetValue(xPath, defValue.ToString());
+			return String.IsNullOrEmpty(value) ? defValue : value[0];
 		}
 
 		/// <summary>
@@ -549,11 +550,10 @@ namespace welnoRen.Model
 
 			try
 			{
-				// Convert.ToDateTime throws FormatException on bad text, which is not caught here
-				// and reaches the caller.
+				// Convert.ToDateTime throws FormatException on bad text, which leaves the default.
 				retVal = Convert.ToDateTime(Node.InnerText);
 			}
-			catch (InvalidCastException)
+			catch (FormatException)
 			{
 				// A pesar de que es un cast de String -> DateTime siempre que haya error estrictamente tendría que saltar FormatException
 			}
@@ -616,9 +616,8 @@ namespace welnoRen.Model
 		/// </remarks>
 		public void SetValue(String xPath, Boolean nodeValue, Boolean Create)
 		{
-			// Written as "True" or "False", which GetBoolValue does not accept, so reading back
-			// gives the default.
-			this.SetValue(xPath, Convert.ToString(nodeValue), Create);
+			// Written as "yes" or "no", the values GetBoolValue accepts.
+			this.SetValue(xPath, nodeValue ? TrueValue : FalseValue, Create);
 		}
 		/// <summary>
 		/// Modifica el valor o crea el nodo, con el valor indicado por parámetro, según la ruta XPath especificada.
