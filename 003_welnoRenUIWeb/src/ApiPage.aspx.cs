@@ -175,6 +175,7 @@ namespace welnoRen.UI.Web {
 
 			try {
 				doc = new XmlDocument();
+				doc.XmlResolver = null;
 				doc.Load(new StreamReader(Request.InputStream, Encoding.UTF8));
 			}
 			catch (XmlException err) {
