@@ -169,7 +169,7 @@ namespace welnoRen.UI.Web
 			int index = url.IndexOf('?');
 			if (index == -1)
 				return url;
-			StringBuilder sb = new StringBuilder();
+			StringBuilder sb = new StringBuilder(url, 0, index, url.Length);
 			bool first = true;
 			foreach (string nameValue in url.Substring(index + 1).Split('&'))
 			{
@@ -197,9 +197,8 @@ namespace welnoRen.UI.Web
 					sb.Append(nameValue);
 				}
 			}
-			// Only the query part is returned; the path before '?' is dropped. With
-			// "a.aspx?x=1&y=2" and remove "x" the result is "?y=2", and it is empty when every
-			// parameter is removed.
+			// The path before '?' is kept. With "a.aspx?x=1&y=2" and remove "x" the result is
+			// "a.aspx?y=2", and it is the bare path when every parameter is removed.
 			return sb.ToString();
 		}
 
@@ -280,10 +279,11 @@ namespace welnoRen.UI.Web
 				string[] pairs = new string[list.Count];
 				list.CopyTo(pairs);
 				string url = ProjectItemManager.Current.Selected.BuildUrl("error.aspx", pairs);
-				// GetCurrentMailing redirects to the default error page itself when no valid
-				// mailing is found, so on pages without a mailing the outer catch is not reached
-				// with a redirect of its own.
-				GetCurrentMailing().Dispose();
+				// Only a mailing already cached in this request is released, so pages without a
+				// valid mailing still go on to the error page below.
+				welnoRen.Model.Mailing mailing = HttpContext.Current.Items[CurrentMailingKey] as welnoRen.Model.Mailing;
+				if (mailing != null)
+					mailing.Dispose();
 				response.Redirect(url);
 			}
 			catch(System.Threading.ThreadAbortException)
@@ -711,14 +711,13 @@ namespace welnoRen.UI.Web
 			HttpRequest request = HttpContext.Current.Request;
 			HttpResponse response = HttpContext.Current.Response;
 			HttpCookie cookie = request.Cookies["UserPreferences"];
-			// A new cookie gets a 50-year expiry; when one came in with the request it is reused
-			// and sent back with its values, and since the browser does not return an expiry, that
-			// cookie is sent without one.
+			// When one came in with the request it is reused and sent back with its values; since
+			// the browser does not return an expiry, the 50-year expiry is set again every time.
 			if (cookie == null || cookie.Values == null || cookie.Values.Count == 0)
 			{
 				cookie = new HttpCookie("UserPreferences");
-				cookie.Expires = DateTime.Now.AddYears(50);
 			}
+			cookie.Expires = DateTime.Now.AddYears(50);
 			// Set replaces an existing value of the same name rather than adding a second one.
 			cookie.Values.Set(name, value);
 			response.Cookies.Set(cookie);
