@@ -71,7 +71,7 @@ namespace welnoRen.UI.Web.Controls
 				foreach (XmlNode groupNode in oGroupList)
 				{
 					string sName = groupNode.Attributes["name"] == null ? null : groupNode.Attributes["name"].Value;
-					string sIconUrl = groupNode.Attributes["iconurl"] == null ? null : Common.UrlResolve("~/" + oUtility.MapPath(groupNode.Attributes["iconurl"].Value));
+					string sIconUrl = groupNode.Attributes["iconurl"] == null ? null : Common.UrlResolve("~/" + groupNode.Attributes["iconurl"].Value);
 					ConnectionStringGroup oGroup = new ConnectionStringGroup(sName, sIconUrl);
 					if (parentGroup != null)
 						parentGroup.Groups.Add(oGroup);
