@@ -74,7 +74,14 @@ namespace welnoRen.UI.Web.Controls
 						// The cast to int limits this path to files under 2 GB.
 						int uncLength = (int) uncFile.Length;
 						content = new byte[uncLength];
-						uncFile.Read(content, 0, uncLength);
+						int uncRead = 0;
+						while (uncRead < uncLength)
+						{
+							int uncCount = uncFile.Read(content, uncRead, uncLength - uncRead);
+							if (uncCount <= 0)
+								break;
+							uncRead += uncCount;
+						}
 						uncFile.Close();
 					}
 				}
