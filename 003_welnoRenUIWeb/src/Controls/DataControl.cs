@@ -92,7 +92,7 @@ namespace welnoRen.UI.Web.Controls
 			{
 				System.Collections.Specialized.NameValueCollection postParams = this.Context.Request.Form;
 
-				if (Type == EditDataType.DateTime)
+				if (Type == EditDataType.DateTime || Type == EditDataType.Date)
 				{
                // Date and time parts are posted under the inner control ID plus the "cl" and "tp"
                // suffixes. For example, a date and a time give "date time", and an empty date
@@ -125,9 +125,8 @@ namespace welnoRen.UI.Web.Controls
     /// <param name="e"></param>
 		protected override void OnPreRender(EventArgs e)
 		{
-			// The using block disposes the control once the handler ends, even though it has just
-			// been added to Controls.
-			using (Control ctrl = GetControl())
+			// The control is added to Controls, and the page disposes it with the control tree.
+			Control ctrl = GetControl();
 			{
 				if (ctrl != null)
 				{
