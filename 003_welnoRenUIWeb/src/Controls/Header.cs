@@ -65,14 +65,14 @@ namespace welnoRen.UI.Web.Controls {
 
 		protected override void Render(HtmlTextWriter writer) {
 			if(HideRule) {
-				writer.WriteAttribute("border-bottom", "none");
+				Style.Remove("border-bottom");
 			}
 			base.Render(writer);
 		}
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer) {
 			if(HideRule) {
-				writer.AddAttribute("border-bottom", "none");
+				writer.AddStyleAttribute("border-bottom", "none");
 			}
 			base.AddAttributesToRender(writer);
 		}
