@@ -88,8 +88,16 @@ namespace welnoRen.UI.Web.Controls
                 }
                 // Sorted in descending order so that callers removing items by position keep the
                 // lower indexes valid.
-                pos.Sort(); pos.Reverse();
+                pos.Sort(new PositionComparer()); pos.Reverse();
                 return pos;
+            }
+        }
+
+        private class PositionComparer : IComparer
+        {
+            public int Compare(object x, object y)
+            {
+                return int.Parse(x.ToString()).CompareTo(int.Parse(y.ToString()));
             }
         }
     }
