@@ -46,7 +46,7 @@ namespace welnoRen.UI.Web.FreeTextBox {
 
 			string sInitUpdate=string.Format(
 				"InternetProtocolsDropDownList_UpdateListBox(document.getElementById('{0}'), document.getElementById('{1}'));",
-				this.ClientID, txtHref.ClientID
+				_ddlProto.ClientID, txtHref.ClientID
 			);
 
 			// On load, syncs the protocol list with the address field and then refreshes the
