@@ -86,6 +86,7 @@ namespace welnoRen.UI.Web
 					ddlColumn.SelectedValue = selValue;
 				}
 			}
+			ddlRelation = GetRelationDropDown( item, ddlColumn.SelectedColumnType );
 			DropDownList ddlStringRelation = GetStringRelationDropDown( item );
 			DropDownList ddlOtherRelation = GetOtherRelationDropDown( item );
 			TextBox txtCustom = GetCustomTextBox( item );
