@@ -166,7 +166,7 @@ namespace welnoRen.UI.Web {
                             {
                                 Panel pnl = new Panel();
                                 Label lbl = new Label();
-                                lbl.Text = System.Text.Encoding.Default.GetString(file.GetBytes());
+                                lbl.Text = HttpUtility.HtmlEncode(System.Text.Encoding.Default.GetString(file.GetBytes()));
                                 if (lbl.Text.Length == 0) 
                                 {
                                     lbl.Text = String.Format(Resources.Resource.GetString("EmptyTextFileFmt"), file.Name);
