@@ -84,7 +84,7 @@ namespace welnoRen.UI.Web
                         // redirect URL action.
                         CurrentIncomingConditions.Action = IncomingAvailableAction.RedirectUrl;
                         CurrentIncomingConditions.Add(condition);
-                        KeepIncomingAndRedirect(resultPage, ConditionTypeQuery, RuleConditionQueryValue);
+                        KeepIncomingAndRedirect(resultPage, ConditionTypeQuery, ConditionQueryValue);
                     }
                     else
                     {
