@@ -140,7 +140,7 @@ namespace welnoRen.UI.Web
                         // Project paths are stored relative to the "%ProjectDir%" token, with the
                         // browser's forward slashes turned into backslashes, e.g. "img/a.htm"
                         // becomes "%ProjectDir%\img\a.htm".
-                        newFile.FileName = newFile.FileName = String.Format(@"{0}\{1}", "%ProjectDir%", _fb.SelectedValue.Replace('/', '\\'));
+                        newFile.FileName = string.IsNullOrEmpty(_fb.SelectedValue) == true ? string.Empty : String.Format(@"{0}\{1}", "%ProjectDir%", _fb.SelectedValue.Replace('/', '\\'));
                     }
                     else if (_rbExistingNetwork.Checked == true)
                     {
