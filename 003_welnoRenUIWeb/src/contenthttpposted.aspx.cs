@@ -293,13 +293,13 @@ namespace welnoRen.UI.Web
 		}
 		/// <summary>
 		/// Without receivers the record option does not exist, so the session item becomes the
-		/// default choice even when editing.
+		/// default choice unless an existing non-record single field is edited.
 		/// </summary>
 		protected string SingleFieldSelectedValue
 		{
 			get
 			{
-				if(!this.HasReceiversList)
+				if(!this.HasReceiversList && !(this.Data is HttpContentDataSingleField && !(((HttpContentDataSingleField)this.Data).Value is RecordFieldValue)))
 					return HttpSingleFieldType.SessionItem.ToString();
 
 				// When editing a single field, its own type is preselected; a new entry or a field
@@ -330,7 +330,7 @@ namespace welnoRen.UI.Web
 		{
 			get
 			{
-				if(!this.HasReceiversList)
+				if(!this.HasReceiversList && !(this.Data is HttpContentDataFieldSet && !(((HttpContentDataFieldSet)this.Data).Value is RecordFieldsValue)))
 					return HttpFieldSetType.SessionItems.ToString();
 
 				// Same rule as SingleFieldSelectedValue: the stored type when editing a field set,
