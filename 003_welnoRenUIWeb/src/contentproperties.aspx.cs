@@ -260,13 +260,13 @@ namespace welnoRen.UI.Web
 					HtmlDocument doc = new HtmlDocument(sContent);
 					int offset = 0, length = 0;
 					HtmlMark m = new HtmlMark();
-					// The last META tag that has any http-equiv value wins; its span is replaced
+					// The last META tag with http-equiv="content-type" wins; its span is replaced
 					// below.
 					while(doc.GetNextTag(ref m, "META"))
 					{
 						// Is this <META http-equiv="Content-Type">?
 						//
-						if(!string.IsNullOrEmpty((string)((HtmlMark)m.Clone()).GetAttribute("http-equiv").Value))
+						if(string.Equals((string)((HtmlMark)m.Clone()).GetAttribute("http-equiv").Value, "content-type", StringComparison.OrdinalIgnoreCase))
 						{
 							offset = m.Offset;
 							length = m.Length;
