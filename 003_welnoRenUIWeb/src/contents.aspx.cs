@@ -268,7 +268,7 @@ namespace welnoRen.UI.Web
 			StringBuilder sb = new StringBuilder ();
 			foreach (RepeaterItem item in _rptContents.Items) {
 				if (item.ItemType == ListItemType.Item || item.ItemType == ListItemType.AlternatingItem) {
-					Content c = ProjectContents.Contents [item.ItemIndex];
+					Content c = CurrentContents [item.ItemIndex];
 					// Collects client references to the checkboxes of file contents whose name
 					// does not start with a UNC prefix. The result is a comma-separated JavaScript
 					// list, and it is empty when there are none.
