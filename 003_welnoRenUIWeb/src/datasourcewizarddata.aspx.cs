@@ -226,14 +226,15 @@ namespace welnoRen.UI.Web {
 		}
 
 		/// <summary>
-		/// Replaces every non-letter, digits included, with '_' so the name can be used as a script
-		/// identifier; "Sheet1$" becomes "Sheet__". Different table names can therefore collide.
+		/// Replaces every character that is neither a letter nor a digit with '_' so the name can be
+		/// used as a script identifier; "Sheet1$" becomes "Sheet1_". Different table names can
+		/// therefore collide.
 		/// </summary>
 		private static string NormalizeTableName(string tableName) {
 			StringBuilder result = new StringBuilder(tableName.Length);
 
 			foreach(char c in tableName) {
-				if(!char.IsLetter(c))
+				if(!char.IsLetterOrDigit(c))
 					result.Append('_');
 				else
 					result.Append(c);
