@@ -48,8 +48,9 @@ namespace welnoRen.UI.Web {
 				this.SetSessionVariables();
 				// When the data source changes, the old query no longer fits its tables, so it is
 				// dropped.
-				if ( string.Compare( this.CurrentContainer.ConnectionString, this.RelConnectString, true ) != 0 &&
-					 string.Compare( this.CurrentContainer.ConnectionString, this.RelConnectString, true ) != 0
+				string current = this.CurrentContainer.Database == null ? null : this.CurrentContainer.Database.ConnectionString;
+				if ( string.Compare( current, this.RelConnectString, true ) != 0 &&
+					 string.Compare( current, this._connectionString, true ) != 0
 					 ) { 
 					/* remove the query if datasource has been changed */
 					this.CurrentContainer.Query = null;
