@@ -28,8 +28,8 @@ namespace welnoRen.UI.Web {
 		#region Private constants
 
 		/// <summary>
-		/// Placeholders: {0} service URL, {1} list id, {2} login, {3} password. The values are
-		/// inserted as they are, without escaping.
+		/// Placeholders: {0} service URL, {1} list id, {2} login, {3} password. Login and password
+		/// are quoted when they contain separators or quotes.
 		/// </summary>
 		private const string ConnectionStringFmt = "Provider=welnoRenConnector; Data Source=soap; Soap Url={0}; Soap Method=GetList; Soap Namespace=http://optin.welnoren.net/service/services; Soap Parameters=\"listId={1}\"; User ID={2}; Password={3}; Extended Properties=\"Import Engine=XML;\";";
 
@@ -108,13 +108,21 @@ namespace welnoRen.UI.Web {
 			string connectionString = string.Format(ConnectionStringFmt,
 				welnoRen.Model.Server.welnoRenOptInServiceListWebServiceUrl,
 				CurrentContainer.welnoRenOptInServiceList.ID,
-				CurrentContainer.welnoRenOptInServiceLogin,
-				CurrentContainer.welnoRenOptInServicePassword);
+				QuoteValue(CurrentContainer.welnoRenOptInServiceLogin),
+				QuoteValue(CurrentContainer.welnoRenOptInServicePassword));
 
 			// The database metadata is reloaded only when the connection string changes, which
 			// avoids another service call for the same list and credentials.
 			if(CurrentContainer.ConnectionString != connectionString)
 				CurrentContainer.Database = Mailing.DatabaseManager.GetDatabaseInfo(connectionString, CurrentContainer.Password, false);
+		}
+
+		private static string QuoteValue(string value) {
+			if(value == null)
+				return value;
+			if(value.IndexOfAny(new char[] { ';', '"', '\'' }) < 0 && value.Trim().Length == value.Length)
+				return value;
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
 		}
 
 		private List GetListFromId(Guid id) {
