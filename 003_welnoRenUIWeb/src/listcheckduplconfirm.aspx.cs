@@ -238,7 +238,7 @@ namespace welnoRen.UI.Web
         Table GetTable(KeyValuePair<string, List<int>> duplicate)
         {
             string sFieldName = duplicate.Key;
-            List<int> duplPositions = duplicate.Value;
+            List<int> duplPositions = duplicate.Value.FindAll(p => null != this.List.GetRecord(p));
             Table t = new Table();
             t.CssClass = "rpt";
             t.CellSpacing = 0;
@@ -271,8 +271,8 @@ namespace welnoRen.UI.Web
                 DataRow r = dt.Rows[nRowIndex];
                 using (TableRow vr = new TableRow())
                 {
-                	// Uses duplPositions[nRowIndex], which stays correct only while GetDataTable
-                	// returns a row for every position; a missing record shifts every later ID.
+                	// Uses duplPositions[nRowIndex]; duplPositions holds only positions that have a
+                	// record, so it lines up with the rows GetDataTable returns.
                 	vr.ID = string.Format("{0}_{1}", RowID, duplPositions[nRowIndex]);
                 	vr.CssClass = ((nRowIndex % 2 == 0) ? "rptitem" : "rptaltitem");
                     //
