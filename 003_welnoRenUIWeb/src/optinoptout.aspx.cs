@@ -281,8 +281,8 @@ namespace welnoRen.UI.Web
 				return false;
 			}
 
-			if ( string.Compare( recv.FirstNameColumn.Name, field, true ) == 0
-					|| string.Compare( recv.LastNameColumn.Name, field, true ) == 0 )
+			if ( ( recv.FirstNameColumn != null && string.Compare( recv.FirstNameColumn.Name, field, true ) == 0 )
+					|| ( recv.LastNameColumn != null && string.Compare( recv.LastNameColumn.Name, field, true ) == 0 ) )
 			{
 				return true;
 			}
@@ -299,8 +299,8 @@ namespace welnoRen.UI.Web
 		{
 			ReceiversList recv = (ReceiversList) Mailing.Receivers[ this.ProjectList.Name ];
 
-			if ( recv == null || string.Compare( recv.FirstNameColumn.Name, field, true ) == 0
-					|| string.Compare( recv.LastNameColumn.Name, field, true ) == 0
+			if ( recv == null || ( recv.FirstNameColumn != null && string.Compare( recv.FirstNameColumn.Name, field, true ) == 0 )
+					|| ( recv.LastNameColumn != null && string.Compare( recv.LastNameColumn.Name, field, true ) == 0 )
 					|| string.Compare( recv.EmailColumn.Name, field, true ) == 0 )
 			{
 				return false;
@@ -441,8 +441,8 @@ namespace welnoRen.UI.Web
 						+ "	<input type=\"hidden\" name=\"ConfirmationSubject\" value=\"{5}\">\r\n"
 						+ "	<input type=\"hidden\" name=\"HtmlConfirmationMessage\" value=\"{6}\">",
 						_sEmailField, Mailing.Name, Mailing.Project.ID,
-						_txtCustomerEmail.Text, _txtRedirectionUrl.Text,
-						_txtSubject.Text,
+						_txtCustomerEmail.Text, System.Web.HttpUtility.HtmlEncode( _txtRedirectionUrl.Text ),
+						System.Web.HttpUtility.HtmlEncode( _txtSubject.Text ),
 						ActivePlus.Web.HttpUtility.HtmlEncode( _txtHtml.Text.Replace( "'", "''" ) ) );
 
 			html.Append( "\r\n	<table>" );
@@ -460,7 +460,7 @@ namespace welnoRen.UI.Web
 					+ "		</tr>", field );
 
 				js.AppendFormat( "\r\n"
-					+ "	if (form.{0}.value == \"\") {{\r\n"
+					+ "	if (form[\"{0}\"].value == \"\") {{\r\n"
 					+ "		alert(\"{1}\");\r\n"
 					+ "		return false;\r\n"
 					+ "	}}", field, string.Format( Resource.GetString( "MsgOptInOptOutFillFieldFmt" ), field ) );
