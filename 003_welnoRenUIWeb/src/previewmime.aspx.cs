@@ -19,6 +19,8 @@ namespace welnoRen.UI.Web
 
 		protected void Page_Init(Object sender, EventArgs e)
 		{
+			this.Load += new EventHandler(this.Page_OnLoad);
+
 			if (!this.IsPostBack)
 			{
 				// Only the first request checks the selection; a preview in error sends the user
