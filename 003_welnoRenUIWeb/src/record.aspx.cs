@@ -489,7 +489,7 @@ namespace welnoRen.UI.Web
 					Boolean fcMail = IsEmailChannelSelected(list1.Channels) || !Common.License.Sms;
 					Boolean fcSms = IsSmsChannelSelected(list1.Channels) && Common.License.Sms;
 
-					if (fcMail && String.Compare(strName, list1.EmailColumn.Name, StringComparison.InvariantCultureIgnoreCase) == 0)
+					if (fcMail && list1.EmailColumn != null && String.Compare(strName, list1.EmailColumn.Name, StringComparison.InvariantCultureIgnoreCase) == 0)
 					{
 						// A required, well-formed e-mail address; failures surface as
 						// ApplicationException so the save is cancelled.
