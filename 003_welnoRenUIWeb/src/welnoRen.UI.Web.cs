@@ -130,6 +130,12 @@ namespace welnoRen.UI.Web
 				{
 					// decrypt it and get user data from the cookie
 					System.Web.Security.FormsAuthenticationTicket authTicket = System.Web.Security.FormsAuthentication.Decrypt(authTicketString);
+					if (authTicket == null)
+					{
+						System.Web.Security.FormsAuthentication.SignOut();
+						System.Web.Security.FormsAuthentication.RedirectToLoginPage("ReturnUrl=" + System.Web.HttpUtility.UrlEncode(context.Request.RawUrl));
+						return;
+					}
 
 					string userData = authTicket.UserData;
 					int separator = userData.IndexOf(',');
@@ -149,6 +155,8 @@ namespace welnoRen.UI.Web
                         {
                             // the user may already have logged out
                         }
+                        context.SkipAuthorization = false;
+                        System.Web.Security.FormsAuthentication.RedirectToLoginPage("ReturnUrl=" + System.Web.HttpUtility.UrlEncode(context.Request.RawUrl));
 					}
 				}
 				catch (System.Security.Cryptography.CryptographicException)
