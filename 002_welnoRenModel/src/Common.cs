@@ -312,13 +312,23 @@ namespace welnoRen.Model
                     throw new ArgumentException("Unsupported file type");
             }
 
-            // Credentials are appended as written, so a ';' in a value would split the key.
+            // Credentials holding separators or quotes are quoted, so a ';' in a value does not
+            // split the key.
             if (!string.IsNullOrEmpty(userId))
-                connectionString += string.Format(" User ID={0};", userId);
+                connectionString += string.Format(" User ID={0};", QuoteConnectionStringValue(userId));
             if (!string.IsNullOrEmpty(password))
-                connectionString += string.Format(" Password={0};", password);
+                connectionString += string.Format(" Password={0};", QuoteConnectionStringValue(password));
 
             return connectionString;
+        }
+
+        public static string QuoteConnectionStringValue(string value)
+        {
+            if (value == null)
+                return value;
+            if (value.IndexOfAny(new char[] { ';', '"', '\'' }) < 0 && value.Trim().Length == value.Length)
+                return value;
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         public static Account GetAccount(Server server, string id)

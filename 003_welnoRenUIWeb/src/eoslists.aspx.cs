@@ -108,21 +108,13 @@ namespace welnoRen.UI.Web {
 			string connectionString = string.Format(ConnectionStringFmt,
 				welnoRen.Model.Server.welnoRenOptInServiceListWebServiceUrl,
 				CurrentContainer.welnoRenOptInServiceList.ID,
-				QuoteValue(CurrentContainer.welnoRenOptInServiceLogin),
-				QuoteValue(CurrentContainer.welnoRenOptInServicePassword));
+				welnoRen.Model.Common.QuoteConnectionStringValue(CurrentContainer.welnoRenOptInServiceLogin),
+				welnoRen.Model.Common.QuoteConnectionStringValue(CurrentContainer.welnoRenOptInServicePassword));
 
 			// The database metadata is reloaded only when the connection string changes, which
 			// avoids another service call for the same list and credentials.
 			if(CurrentContainer.ConnectionString != connectionString)
 				CurrentContainer.Database = Mailing.DatabaseManager.GetDatabaseInfo(connectionString, CurrentContainer.Password, false);
-		}
-
-		private static string QuoteValue(string value) {
-			if(value == null)
-				return value;
-			if(value.IndexOfAny(new char[] { ';', '"', '\'' }) < 0 && value.Trim().Length == value.Length)
-				return value;
-			return "\"" + value.Replace("\"", "\"\"") + "\"";
 		}
 
 		private List GetListFromId(Guid id) {
