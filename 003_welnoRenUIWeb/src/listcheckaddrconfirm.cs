@@ -57,7 +57,7 @@ namespace welnoRen.UI.Web
 					DataRow row = dt.Rows[i];
 
 					// Fields[j] is taken to line up with the table's column j.
-					using(TableRow rowCtrl = new TableRow())
+					TableRow rowCtrl = new TableRow();
 					{
 						// Rows alternate between the two styles, starting with rptitem.
 						rowCtrl.CssClass = (i%2 == 0)?"rptitem":"rptaltitem";
@@ -73,7 +73,7 @@ namespace welnoRen.UI.Web
 							dc.ReadOnly = field.ReadOnly || (this._verifyAction != VerifyAction.Manual);
 							dc.DataSourceValue = row.ItemArray[j];
 
-							using(TableCell cell = new TableCell())
+							TableCell cell = new TableCell();
 							{
 								cell.Controls.Add(dc);
 

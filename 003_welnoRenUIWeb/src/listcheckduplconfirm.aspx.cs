@@ -269,7 +269,7 @@ namespace welnoRen.UI.Web
             for (int nRowIndex = 0; nRowIndex < dt.Rows.Count; nRowIndex++)
             {
                 DataRow r = dt.Rows[nRowIndex];
-                using (TableRow vr = new TableRow())
+                TableRow vr = new TableRow();
                 {
                 	// Uses duplPositions[nRowIndex]; duplPositions holds only positions that have a
                 	// record, so it lines up with the rows GetDataTable returns.
@@ -303,8 +303,8 @@ namespace welnoRen.UI.Web
                         // locked in every mode.
                         dataControl.ReadOnly = field.ReadOnly || !(VerifyAction.Manual == this._verifyAction);
                         dataControl.DataSourceValue = r.ItemArray[nRowMemberIndex];
-                        using (TableCell tdValue = new TableCell())
                         {
+                            TableCell tdValue = new TableCell();
                             tdValue.Controls.Add(dataControl);
                             // In update mode the target column also shows a preview of the new
                             // value beside the current one.

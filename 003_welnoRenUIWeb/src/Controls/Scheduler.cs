@@ -245,7 +245,7 @@ namespace welnoRen.UI.Web.Controls
                     tdName.Text = GetDayText(dn);
                     row.Cells.Add(tdName);
                 }
-                using (TableCell td = new TableCell())
+                TableCell td = new TableCell();
                 {
                     // The cell ID is the index into the schedule bit array, which the client
                     // script relies on.
