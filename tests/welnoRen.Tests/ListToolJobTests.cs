@@ -75,6 +75,26 @@ namespace welnoRen.Tests
         }
 
         [SiteFact]
+        public void J22_ADateTypedInTheRecordFormIsSaved()
+        {
+            ListRecordJobTests.Make("ListDate", ListRecordJobTests.People.Take(1));
+            using (HttpClient client = _site.SignedInClient())
+            {
+                string url = List("ListDate");
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpTools", "__EVENTARGUMENT", "addcolumn");
+                page = Post(client, ref url, page, "_sb$Save", "_txtName", "Born", "_lstDataType", "DateTime");
+                page = Post(client, ref url, page, "_wpRecords", "__EVENTARGUMENT", "add");
+                Post(client, ref url, page, "_sb$ctl00", "ctl01$v$innerCtrl", "ann@example.org", "ctl02$v$innerCtrl", "Ann", "ctl04$v$innerCtrl$cl", "05/17/1990");
+            }
+            using (Server server = ServerManager.CreateInstance())
+            {
+                Mailing m = server.Accounts["acme"].Mailings["ListDate"];
+                System.Data.DataRow ann = m.ListManager.GetMilList(m.Receivers[0]).GetRecords().Rows.Cast<System.Data.DataRow>().Last();
+                Assert.Equal(new System.DateTime(1990, 5, 17), System.Convert.ToDateTime(ann["Born"]).Date);
+            }
+        }
+
+        [SiteFact]
         public void AListMadeByTheWizardWithNoLastNameColumnOpensAtOnce()
         {
             ListRecordJobTests.Make("ListNoLastName", ListRecordJobTests.People.Take(1));
