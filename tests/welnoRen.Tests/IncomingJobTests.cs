@@ -148,6 +148,8 @@ namespace welnoRen.Tests
                 update.WhereFields.Add(SenderIsInField("Email"));
                 update.UpdateFields.Add(Assigned("FirstName", new DynamicValue(DynamicValueType.FromFirstName)));
                 IncomingRule rule = new IncomingRule { Name = "Subscribe" };
+                List list = mailing.Receivers[0];
+                rule.Conditions.Add(new RecordMissingCondition { Type = RecordActionListType.Ado, ConnectionString = list.EncryptedConnectionString, Password = list.Password, SqlQuery = list.SqlQuery });
                 rule.Actions.Add(add);
                 rule.Actions.Add(update);
                 mailing.MessageProcessor.IncomingRules.Add(rule);
@@ -161,7 +163,9 @@ namespace welnoRen.Tests
                 mailing.Save();
             }
 
-            IncomingRule read = Reloaded("Subscribe").MessageProcessor.IncomingRules["Subscribe"];
+            Mailing reloaded = Reloaded("Subscribe");
+            IncomingRule read = reloaded.MessageProcessor.IncomingRules["Subscribe"];
+            Assert.Equal(reloaded.Receivers[0].EncryptedConnectionString, Assert.IsType<RecordMissingCondition>(Assert.Single(read.Conditions)).ConnectionString);
             Assert.Equal("body:Email", Assert.IsAssignableFrom<ColumnCondition>(Assert.Single(Assert.IsType<AddRecordAction>(read.Actions[0]).InsertFields)).Value.StringValue);
             UpdateRecordAction updated = Assert.IsType<UpdateRecordAction>(read.Actions[1]);
             AssertSenderIsInField("Email", updated.WhereFields);
