@@ -123,7 +123,7 @@ namespace welnoRen.Tests
                 long id = outbox.GetMessages(0, 1, FolderColumn.Receiver, false).Keys.Single();
                 Assert.Throws<ApplicationException>(() => outbox.RedirectMessages(Ids(id), new MailAddressCollection()));
 
-                outbox.RedirectMessages(Ids(id), "dave@example.org, eve@example.org");
+                outbox.RedirectMessages(Ids(id), "Dave <dave@example.org>, eve@example.org");
                 Message[] copies = outbox.GetMessages(0, 10, FolderColumn.Receiver, true).Values.Take(2).ToArray();
                 Assert.Equal(new[] { "eve@example.org", "dave@example.org" }, copies.Select(m => m.Receiver));
                 Assert.Contains("Subject: News for Ann (ann@example.org)\r\n", Encoding.ASCII.GetString(copies[0].GetBuffer()));
