@@ -103,13 +103,13 @@ namespace welnoRen.Tests
             {
                 Mailing mailing = server.Accounts["acme"].CreateMailing("Charset", false, false, true, false, null, null, null);
                 ((FileContent) mailing.Contents.GetMessageBody()).SaveData(mailing,
-                    "<html><head><meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\"></head><body>café</body></html>", true);
+                    "<html><head><meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\"><meta http-equiv=\"X-UA-Compatible\" content=\"IE=edge\"></head><body>café</body></html>", true);
                 file = mailing.Contents.GetMessageBody().GetFileInfo(mailing).FullName;
             }
             _site.Start(_server);
             using (HttpClient client = _site.SignedInClient())
                 Save(client, "contentproperties.aspx?mlg=acme%5cCharset&type=content&q=HTML+body&tab=prop", "$_sb$Save", "_ddlCharset", "28591");
-            Assert.Equal("<html><head><meta http-equiv=\"content-type\" content=\"text/html; charset=iso-8859-1\"></head><body>café</body></html>",
+            Assert.Equal("<html><head><meta http-equiv=\"content-type\" content=\"text/html; charset=iso-8859-1\"><meta http-equiv=\"X-UA-Compatible\" content=\"IE=edge\"></head><body>café</body></html>",
                 Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(file)));
         }
 
