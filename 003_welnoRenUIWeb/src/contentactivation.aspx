@@ -14,7 +14,7 @@
 </HeaderTemplate>
 <ItemTemplate>
 <tr class="<%# _sClass %>">
-<td><welnoRen:SelectCheckBox ID="_chk" runat="server" Value='<%# Container.ItemIndex.ToString() %>' /></td>
+<td><welnoRen:SelectCheckBox ID="_chk" runat="server" Value='<%# Container.ItemIndex %>' /></td>
 <td id="comp" runat="server"><%# Container.ItemIndex > 0 ? (CurrentConditions.Operator == welnoRen.Model.OperatorValue.And ? "and" : "or") : "" %></td>
 <td><%# HttpUtility.HtmlEncode(GetConditionString(Container)) %></td>
 <td><welnoRen:EditLink runat="server" Visible='<%# Security.ModifyMailings %>' /></td>
