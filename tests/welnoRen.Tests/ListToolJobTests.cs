@@ -118,6 +118,27 @@ namespace welnoRen.Tests
             }
         }
 
+        [SiteFact]
+        public void J20_GoingBackToTheSameFileKeepsTheQueryTypedForIt()
+        {
+            ListRecordJobTests.Make("ListBack", ListRecordJobTests.People.Take(1));
+            using (Server server = ServerManager.CreateInstance())
+                File.WriteAllText(Path.Combine(server.Accounts["acme"].Mailings["ListBack"].ProjectDirectory, "members.csv"), "Email,FirstName\r\nada@example.org,Ada\r\n");
+            using (HttpClient client = _site.SignedInClient())
+            {
+                string url = "lists.aspx?mlg=acme%5cListBack&type=receivers";
+                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpLists", "__EVENTARGUMENT", "add");
+                page = Post(client, ref url, page, "_btNext", "_txtName", "Members");
+                page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
+                page = Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+                page = Post(client, ref url, page, "_btNext", "_txtSql", "SELECT * FROM [members#csv] WHERE FirstName = 'Ada'");
+                page = Post(client, ref url, page, "_btPrevious");
+                page = Post(client, ref url, page, "_btPrevious");
+                page = Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+                Assert.Contains("WHERE FirstName = &#39;Ada&#39;", page);
+            }
+        }
+
         /// <summary>
         /// Chooses for each field of the list the source's column of its name.
         /// </summary>
