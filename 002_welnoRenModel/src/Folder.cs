@@ -231,7 +231,7 @@ namespace welnoRen.Model
 			{
 				List<Folder> list = new List<Folder>(_childrenIds.Count);
 				foreach (long id in _childrenIds)
-					list.Add(_factory.FlatFolders[(int)id]);
+					list.Add(_factory.FlatFolders[id]);
 				return new FolderCollection(list);
 			}
 		}
