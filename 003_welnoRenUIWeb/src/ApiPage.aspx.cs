@@ -422,7 +422,7 @@ namespace welnoRen.UI.Web {
 			Mailing mailing = GetMailingFromRequest();
 			XmlDocument request = GetPostedXml();
 
-			XmlDocument doc = mailing.QueryStore((object)request.OuterXml);
+			XmlDocument doc = mailing.QueryStore(request.OuterXml);
 			OutputXml(doc);
 		}
 

@@ -251,7 +251,7 @@ namespace welnoRen.UI.Web
 			if (items.Count <= n)
 				return null;
 
-			return ((ProjectContent)(object)items [n]).BuildUrl ("contentproperties.aspx", new string [] { "tab", "prop" });
+			return ((ProjectContent)items [n]).BuildUrl ("contentproperties.aspx", new string [] { "tab", "prop" });
 		}
 		protected static string GetEditUrl (object index)
 		{
@@ -260,7 +260,7 @@ namespace welnoRen.UI.Web
 			if (items.Count <= n)
 				return null;
 
-			return ((ProjectContent)(object)items [n]).BuildUrl (null);
+			return ((ProjectContent)items [n]).BuildUrl (null);
 		}
 
 		protected string BuildNonHttpJsArray ()
