@@ -771,7 +771,7 @@ namespace welnoRen.Model
             var relativeName = Common.GetRelativePath(this, fileName);
             // A relative path still starting with "\\" is a UNC path outside the project and is
             // refused.
-            if (((string)relativeName).IndexOf(@"\\") == 0) {
+            if (relativeName.IndexOf(@"\\") == 0) {
                 throw Common.ResourceException("ErrUncFileFmt", fileName);
             }
             
