@@ -94,19 +94,36 @@ namespace welnoRen.Tests
             }
         }
 
+        /// <summary>
+        /// A mailing of one receiver whose project folder holds members.csv with the given text.
+        /// </summary>
+        private static void MembersFile(string mailing, string csv)
+        {
+            ListRecordJobTests.Make(mailing, ListRecordJobTests.People.Take(1));
+            using (Server server = ServerManager.CreateInstance())
+                File.WriteAllText(Path.Combine(server.Accounts["acme"].Mailings[mailing].ProjectDirectory, "members.csv"), csv);
+        }
+
+        /// <summary>
+        /// From the lists page (url), adds a list named Members through the wizard over members.csv
+        /// as a Text source, and answers the page that follows the file's choice.
+        /// </summary>
+        private static string WizardOnMembersFile(HttpClient client, ref string url)
+        {
+            string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpLists", "__EVENTARGUMENT", "add");
+            page = Post(client, ref url, page, "_btNext", "_txtName", "Members");
+            page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
+            return Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+        }
+
         [SiteFact]
         public void AListMadeByTheWizardWithNoLastNameColumnOpensAtOnce()
         {
-            ListRecordJobTests.Make("ListNoLastName", ListRecordJobTests.People.Take(1));
-            using (Server server = ServerManager.CreateInstance())
-                File.WriteAllText(Path.Combine(server.Accounts["acme"].Mailings["ListNoLastName"].ProjectDirectory, "members.csv"), "Email,FirstName,LastName\r\nada@example.org,Ada,Lovelace\r\n");
+            MembersFile("ListNoLastName", "Email,FirstName,LastName\r\nada@example.org,Ada,Lovelace\r\n");
             using (HttpClient client = _site.SignedInClient())
             {
                 string url = "lists.aspx?mlg=acme%5cListNoLastName&type=receivers";
-                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpLists", "__EVENTARGUMENT", "add");
-                page = Post(client, ref url, page, "_btNext", "_txtName", "Members");
-                page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
-                page = Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+                string page = WizardOnMembersFile(client, ref url);
                 page = Post(client, ref url, page, "_btNext", "_lstField", null);
                 page = Post(client, ref url, page, "_btNext", "_ddlFirstName", "FirstName", "_ddlLastName", "");
                 page = Post(client, ref url, page, "_btNext");
@@ -121,16 +138,11 @@ namespace welnoRen.Tests
         [SiteFact]
         public void J20_GoingBackToTheSameFileKeepsTheQueryTypedForIt()
         {
-            ListRecordJobTests.Make("ListBack", ListRecordJobTests.People.Take(1));
-            using (Server server = ServerManager.CreateInstance())
-                File.WriteAllText(Path.Combine(server.Accounts["acme"].Mailings["ListBack"].ProjectDirectory, "members.csv"), "Email,FirstName\r\nada@example.org,Ada\r\n");
+            MembersFile("ListBack", "Email,FirstName\r\nada@example.org,Ada\r\n");
             using (HttpClient client = _site.SignedInClient())
             {
                 string url = "lists.aspx?mlg=acme%5cListBack&type=receivers";
-                string page = Post(client, ref url, client.GetStringAsync(url).Result, "_wpLists", "__EVENTARGUMENT", "add");
-                page = Post(client, ref url, page, "_btNext", "_txtName", "Members");
-                page = Post(client, ref url, page, "_btNext", "_dplSources", "Text");
-                page = Post(client, ref url, page, "_btNext", "_fb", "members.csv");
+                string page = WizardOnMembersFile(client, ref url);
                 page = Post(client, ref url, page, "_btNext", "_txtSql", "SELECT * FROM [members#csv] WHERE FirstName = 'Ada'");
                 page = Post(client, ref url, page, "_btPrevious");
                 page = Post(client, ref url, page, "_btPrevious");
