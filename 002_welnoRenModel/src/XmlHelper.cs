@@ -1126,8 +1126,23 @@ namespace welnoRen.Model
 
 		public Object Clone()
 		{
+			if (_root == null)
+				return new XmlHelper((XmlNode)null);
 			// No usar RootNode.CloneNode(true) ya que a veces en los Document retorna XmlDocumentFragment y en otros XmlElement.
-			return new XmlHelper(Document.CloneNode(true));
+			// The whole tree is cloned, and the copy is rooted at the node that stands at the root's place in it.
+			System.Collections.Generic.Stack<int> path = new System.Collections.Generic.Stack<int>();
+			XmlNode top = _root;
+			for (; top.ParentNode != null; top = top.ParentNode)
+			{
+				int index = 0;
+				for (XmlNode sibling = top.PreviousSibling; sibling != null; sibling = sibling.PreviousSibling)
+					index++;
+				path.Push(index);
+			}
+			XmlNode copy = top.CloneNode(true);
+			while (path.Count > 0)
+				copy = copy.ChildNodes[path.Pop()];
+			return new XmlHelper(copy);
 		}
 
 		#endregion
