@@ -209,9 +209,8 @@ namespace welnoRen.UI.Web
 					{
 						IncomingDirty = true;
 
-						// Positions are removed one by one, so each RemoveAt shifts the later
-						// items down. For example, removing positions 1 then 2 from [a,b,c,d]
-						// leaves [a,c], because "d" was at position 2 after "b" was removed.
+						// Positions come in descending order, so each RemoveAt leaves the
+						// lower positions still to be removed in place.
 						foreach (int i in _chkAllRules.SelectedPositions)
 						{
 							CurrentIncomingRules.RemoveAt(i);
